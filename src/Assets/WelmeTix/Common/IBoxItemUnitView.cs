@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IBoxItemUnitView : IDispose
+{
+    void InjectLocate(GameObject point);
+    void Update(float deltaTime);
+}

@@ -1,0 +1,6 @@
+using System.IO;
+
+public interface IConfig
+{
+    bool Setup(StreamReader reader);
+}

@@ -1,0 +1,4 @@
+public interface IPlayerInfo
+{
+    long this[PlayerInfoType type] { get; set; }
+}

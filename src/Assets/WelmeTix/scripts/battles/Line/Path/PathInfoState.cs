@@ -1,0 +1,10 @@
+public enum PathInfoState
+{
+    Walking,
+    Arrived,
+    UnReachable,
+    BeBreaked,
+    Repetition,
+    TargetLoss,
+    TeleportFail
+}

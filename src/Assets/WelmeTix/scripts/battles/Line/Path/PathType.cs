@@ -1,0 +1,7 @@
+public enum PathType
+{
+    Unkown,
+    NavMesh,
+    Teleport,
+    Collect,
+}

@@ -1,0 +1,6 @@
+public enum TeleportPathState
+{
+    Teleporting,
+    Success,
+    Failure
+}

@@ -1,0 +1,6 @@
+public enum PatrolUnitState
+{
+    None,
+    Start,
+    Stop,
+}

@@ -1,0 +1,6 @@
+public enum CameraConfigType
+{
+    Custom,
+    Castle,
+    CreateRole
+}

@@ -1,0 +1,8 @@
+public enum CurrencyType
+{
+    Diamond,
+    GoldCoin,
+    Lolly,
+    ClothChip,
+    DyeTool,
+}

@@ -1,0 +1,6 @@
+public enum Gender
+{
+    None = -1,
+    Male = 1,
+    Female = 0,
+}

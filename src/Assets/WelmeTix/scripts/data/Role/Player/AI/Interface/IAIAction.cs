@@ -1,0 +1,6 @@
+public interface IAIAction
+{
+    BattleConst.BattleAIActionType GetActionType();
+    void SetUpdateInterval(float i);
+    float GetUpdateInterval();
+}

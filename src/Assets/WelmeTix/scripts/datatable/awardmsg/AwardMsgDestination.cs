@@ -1,0 +1,7 @@
+public enum AwardMsgDestination
+{
+    None,
+    HeroExp,
+    Energe,
+    Bag
+}

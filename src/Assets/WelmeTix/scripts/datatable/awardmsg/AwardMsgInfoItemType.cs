@@ -1,0 +1,6 @@
+public enum AwardMsgInfoItemType
+{
+    Block,
+    Label,
+    Sprite,
+}

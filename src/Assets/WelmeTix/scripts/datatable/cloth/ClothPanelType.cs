@@ -1,0 +1,6 @@
+public enum ClothPanelType
+{
+    wardrobe = 1,
+    shop,
+    dye,
+}

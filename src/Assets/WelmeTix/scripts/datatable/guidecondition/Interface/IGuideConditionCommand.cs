@@ -1,0 +1,4 @@
+public interface IGuideConditionCommand
+{
+    bool Satisfy(object requireValue, object currValue);
+}

@@ -1,0 +1,7 @@
+public enum AutoSignType
+{
+    None,
+    AutoPath,
+    Watching,
+    AutoFight
+}

@@ -1,0 +1,15 @@
+public enum PlayerGameDataType
+{
+    arenaTimes,
+    winTimes,
+    bestPrize,
+    currentPrize,
+    totalKills,
+    quadraKill,
+    tripleKill,
+    doubleKill,
+    averageHit,
+    mvpTimes,
+    loseMvpTimes,
+    sharpShooter
+}

@@ -1,0 +1,5 @@
+public enum AvatarLoadState
+{
+    Load,
+    Finish,
+}

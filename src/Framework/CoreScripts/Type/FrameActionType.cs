@@ -1,0 +1,10 @@
+public enum FrameActionType
+{
+    Public,
+    Load,
+    Destroy,
+    Sign,
+    Bag,
+    Fight,
+    FightView,
+}

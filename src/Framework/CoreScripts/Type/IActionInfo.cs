@@ -1,0 +1,5 @@
+public interface IActionInfo
+{
+    string ActionName { get; set; }
+    ActionState ActionState { get; set; }
+}

@@ -1,0 +1,9 @@
+public enum LoadType
+{
+    NONE = 0,
+    CHARACTER,
+    EFFECT,
+    UI,
+    SOUND,
+    FONT
+}

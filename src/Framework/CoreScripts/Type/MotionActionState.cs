@@ -1,0 +1,5 @@
+public enum MotionActionState
+{
+    Start,
+    Stop
+}

@@ -1,0 +1,6 @@
+public enum RequireMapInfoState
+{
+    Asking,
+    Failed,
+    Success
+}

@@ -1,0 +1,6 @@
+public enum RoleEffectState
+{
+    None,
+    Start,
+    Stop
+}

@@ -1,0 +1,6 @@
+public enum RoleLifeState
+{
+    Live,
+    Dead,
+    NonLive
+}

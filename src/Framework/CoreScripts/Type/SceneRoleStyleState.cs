@@ -1,0 +1,7 @@
+public enum SceneRoleStyleState
+{
+    None,
+    Loading,
+    Loaded,
+    Invalid
+}

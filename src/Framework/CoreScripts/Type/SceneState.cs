@@ -1,0 +1,5 @@
+public enum SceneState
+{
+    Loading,
+    Loaded,
+}

@@ -1,0 +1,6 @@
+public enum ShaderEffectState
+{
+    Acting,
+    Pause,
+    Stop
+}

@@ -1,0 +1,6 @@
+public enum ShaderType
+{
+    Original,
+    Unlit_Color,
+    Unlit_Grey
+}

@@ -1,0 +1,7 @@
+public enum BoxItemType
+{
+    NotSet,
+    RoleEffect,
+    RoleShadow,
+    RoleBodyEffect
+}

@@ -1,0 +1,6 @@
+public enum RoleType
+{
+    Unkown,
+    Player,
+    Item,
+}

@@ -1,0 +1,5 @@
+public enum ActionState
+{
+	Play,
+	Stop
+}

@@ -1,0 +1,19 @@
+public enum AttrType
+{
+	none,
+	hp,
+	dmg,
+	atk,
+	def,
+	armor,
+	agility,
+	crit,
+	crit_res,
+	crit_inc,
+	dmg_inc,
+	fury,
+	strength,
+	radius,
+	act,
+	act_rate
+}

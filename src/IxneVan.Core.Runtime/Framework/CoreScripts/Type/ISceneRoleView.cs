@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ISceneRoleView : IDispose
+{
+    GameObject gameObject { get; }
+}

@@ -1,0 +1,8 @@
+using System;
+
+public class GuideActionInfo
+{
+    public int guideId;
+    public Action catchGuideAciton;
+    
+}

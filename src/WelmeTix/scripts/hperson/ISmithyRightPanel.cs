@@ -1,0 +1,9 @@
+using Interface.Base;
+using System.Collections.Generic;
+
+interface ISmithyRightPanel
+{
+    void InjectOtherModelsSelf(List<IModel> modelsI);
+    void ActItem(ItemData itemData);
+    void SetActive(bool isActive);
+}

@@ -1,0 +1,5 @@
+public class CurrencyInfo
+{
+    public int id;
+    public string num;
+}
