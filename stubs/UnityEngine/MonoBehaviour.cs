@@ -1,0 +1,133 @@
+// Unity engine stand-in: UnityEngine.MonoBehaviour (coroutines, Invoke), Coroutine and the yield instructions.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started, enableCalled;
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+        public bool useGUILayout { get; set; } = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new ArgumentNullException(nameof(routine));
+            if (!owner.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine(this, routine, null);
+            coroutines.Add(co);
+            EngineLoop.StepCoroutine(co);
+            return co;
+        }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, value != null ? 1 : 0) ?? EngineLoop.FindMethod(GetType(), methodName, 1);
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            object r = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            if (!(r is IEnumerator e)) return null;
+            Coroutine co = StartCoroutine(e);
+            if (co != null) co.methodName = methodName;
+            return co;
+        }
+        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (Coroutine co in coroutines.ToArray()) if (co.root == routine) co.Stop();
+        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine co in coroutines.ToArray()) if (co.methodName == methodName) co.Stop();
+        }
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in coroutines.ToArray()) co.Stop();
+        }
+
+        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
+        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
+        public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
+        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public virtual void Reset() { }
+    }
+
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
+        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting { get { return !predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting { get { return predicate(); } }
+    }
+
+    // A running coroutine: a stack of IEnumerators (a yielded IEnumerator runs nested) and what it waits for.
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator root;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal string methodName;
+        internal object waitFor;
+        internal float resumeTime;
+        internal int lastStepFrame = -1;
+        internal bool done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            this.owner = owner;
+            root = routine;
+            stack.Push(routine);
+            this.methodName = methodName;
+        }
+
+        internal void Stop()
+        {
+            done = true;
+            owner.coroutines.Remove(this);
+        }
+    }
+}

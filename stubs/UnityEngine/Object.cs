@@ -1,0 +1,122 @@
+// Unity engine stand-in: UnityEngine.Object (null-equality of destroyed objects, Destroy, Instantiate, DontDestroyOnLoad).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
+        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+    }
+
+    public class Object
+    {
+        static int nextId;
+        int instanceId = ++nextId;
+        string objectName = "";
+        internal bool destroyed;
+
+        public virtual string name { get { return objectName; } set { objectName = value; } }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() { return instanceId; }
+
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+        public override bool Equals(object other)
+        {
+            if (other is Object o) return this == o;
+            return other == null && destroyed;
+        }
+        public override int GetHashCode() { return instanceId; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            EngineLoop.QueueDestroy(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNull(obj)) return;
+            obj.DestroyNow();
+        }
+        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+
+        // Destroys this object now (the end-of-frame step of Destroy).
+        internal virtual void DestroyNow() { destroyed = true; }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+        }
+
+        public static Object Instantiate(Object original) { return CloneOf(original, null, false, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return CloneOf(original, null, false, t => { t.position = position; t.rotation = rotation; });
+        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            return CloneOf(original, parent, true, t => { t.position = position; t.rotation = rotation; });
+        }
+        public static Object Instantiate(Object original, Transform parent) { return CloneOf(original, parent, false, null); }
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return CloneOf(original, parent, instantiateInWorldSpace, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)CloneOf(original, null, false, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)CloneOf(original, parent, false, null); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)CloneOf(original, parent, worldPositionStays, null); }
+
+        static Object CloneOf(Object original, Transform parent, bool worldPositionStays, Action<Transform> place)
+        {
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            if (source == null)
+            {
+                Object copy = original.CloneAsset();
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            GameObject clone = EngineLoop.CloneHierarchy(source, map);
+            clone.name = source.name + "(Clone)";
+            if (parent != null) clone.transform.SetParentQuiet(parent, worldPositionStays);
+            place?.Invoke(clone.transform);
+            EngineLoop.CopyFields(map);
+            if (clone.activeInHierarchy) EngineLoop.Activate(clone);
+            return map[original];
+        }
+
+        // A copy of a plain (non-GameObject) object: Material, Texture, AudioClip...
+        internal virtual Object CloneAsset()
+        {
+            Object copy = (Object)MemberwiseClone();
+            copy.instanceId = ++nextId;
+            return copy;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object FindObjectOfType(Type type) { foreach (Object o in EngineLoop.FindAll(type, false)) return o; return null; }
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (Object o in EngineLoop.FindAll(typeof(T), false)) list.Add((T)o);
+            return list.ToArray();
+        }
+        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(EngineLoop.FindAll(type, false)).ToArray(); }
+    }
+}
