@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Interface.Base;
 using UI;
+using GUI = UI.GUI;
 using UnityEngine;
 
 public class GuideView : PopContainer

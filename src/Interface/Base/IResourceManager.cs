@@ -1,0 +1,9 @@
+namespace Interface.Base
+{
+    /// <summary>
+    /// 资源管理
+    /// </summary>
+    public interface IResourceManager
+    {
+    }
+}
