@@ -190,14 +190,30 @@ namespace pb
     [Serializable, ProtoContract(Name = @"sc_12400")]
     public class sc_12400 : IExtensible
     {
-        private int _ret;
+        private ERROR_CODE _ret;
         private IExtension extensionObject;
 
         [ProtoMember(1, IsRequired = true, Name = @"ret", DataFormat = DataFormat.TwosComplement)]
-        public int ret
+        public ERROR_CODE ret
         {
             get { return _ret; }
             set { _ret = value; }
+        }
+        [ProtoContract(Name = @"ERROR_CODE")]
+        public enum ERROR_CODE
+        {
+            [ProtoEnum(Name = @"SUCCESS")]
+            SUCCESS = 0,
+            [ProtoEnum(Name = @"EMPTY")]
+            EMPTY = 1,
+            [ProtoEnum(Name = @"CD")]
+            CD = 2,
+            [ProtoEnum(Name = @"USEDAYERROR")]
+            USEDAYERROR = 3,
+            [ProtoEnum(Name = @"USED1")]
+            USED1 = 4,
+            [ProtoEnum(Name = @"USED2")]
+            USED2 = 5
         }
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
         { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }

@@ -352,7 +352,7 @@ namespace Utils
                             if (pb_type != null)
                             {
                                 // using ReflectionMethod for Cross-Platfrom support (otherwise will get MissingMethodException)
-                                var method = typeof(ProtoBuf.Serializer).GetMethod("Deserialize");
+                                var method = typeof(ProtoBuf.Serializer).GetMethod("Deserialize", new[] { typeof(Stream) });
                                 var generic = method.MakeGenericMethod(pb_type);
                                 var data = generic.Invoke(null, new[] { withleStream });
                                 if (!NetworkMessageFilter.isFilter(real_length)) DebugUtil.Log("receive pkg " + data.ToString());
@@ -553,18 +553,18 @@ namespace Utils
             }
         }
 
-        public void Send( short cmdCode, object proto)
+        public void Send<T>(int cmdCode, T proto)
         {
             PackageOut pkg = new PackageOut();
-            pkg.cmd = cmdCode;
+            pkg.cmd = (short)cmdCode;
             pkg.data = proto;
             sendQueue.Enqueue(pkg);
         }
 
-        public void SendLogin(short cmdCode, object proto)
+        public void SendLogin(int cmdCode, object proto)
         {
             PackageOut pkg = new PackageOut();
-            pkg.cmd = cmdCode;
+            pkg.cmd = (short)cmdCode;
             pkg.data = proto;
             loginQueue.Enqueue(pkg);
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace SystemOpenModule
 {
-    public class SystemOpenController : Interface.Base.IController
+    public class SystemOpenController : Interface.Base.IController, Interface.Base.ISocketHandler
     {
         #region Inject models
         private SystemOpenModel m_systemOpenModel;
