@@ -493,6 +493,14 @@ namespace pb {
 			get { return _match_max; }
 			set { _match_max = value; }
 		}
+		private int _type;
+
+		[ProtoMember(6, IsRequired = true, Name=@"type", DataFormat = DataFormat.TwosComplement)]
+		public int type
+		{
+			get { return _type; }
+			set { _type = value; }
+		}
 		IExtension extensionObject;
 		IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
 			{ return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
@@ -919,6 +927,14 @@ namespace pb {
 		{
 			get { return _id; }
 			set { _id = value; }
+		}
+		private int _layer;
+
+		[ProtoMember(2, IsRequired = true, Name=@"layer", DataFormat = DataFormat.TwosComplement)]
+		public int layer
+		{
+			get { return _layer; }
+			set { _layer = value; }
 		}
 		IExtension extensionObject;
 		IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
