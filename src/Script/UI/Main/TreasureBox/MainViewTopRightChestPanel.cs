@@ -731,8 +731,8 @@ public class MainViewTopRightChestPanel: PopContainer
 
         var zeroScaleV = preCupAnimationScale * 0.2f;
         var cupMoveSeq = DOTween.Sequence().Append(
-                playCupScale(go, Vector3.zero, zeroScaleV, 0.5f)
-                        .Join(playCupMove(go, preCupAnimationWorldPosition, targetWorldPosition - preCupAnimationWorldPosition, 0.5f).OnComplete(delegate() {preCupAnimationWorldPosition = go.transform.position;})))
+                playCupScale(go, Vector3.zero, zeroScaleV, 0.5f))
+                        .Join(playCupMove(go, preCupAnimationWorldPosition, targetWorldPosition - preCupAnimationWorldPosition, 0.5f).OnComplete(delegate() {preCupAnimationWorldPosition = go.transform.position;}))
                 .Append(playCupMove(go, targetWorldPosition, cupChestButton.getProgressBarPosition() - targetWorldPosition, 1.0f)).Join(
             playCupScale(go, zeroScaleV, -zeroScaleV * 0.5f, 1.0f)).AppendCallback(delegate ()
             {
