@@ -2,7 +2,6 @@ using Interface.Base;
 using UnityEngine;
 using System;
 
-public enum SoundState { Play, Pause, Stop }
 
 public class SoundInfo : EventDispatcher
 {

@@ -293,7 +293,7 @@ public class SceneController : BaseSceneController
     {
         base.Dispose();
         sceneInput.Dispose();
-        Fight.DestroyHelper.Destroy(sceneInput.gameObject);
+        DestroyUtil.Destroy(sceneInput.gameObject);
         sceneInput = null;
         sceneUI.Dispose();
         sceneUI = null;

@@ -63,10 +63,10 @@ public class BoxItemUnitView<T1, T2> : IBoxItemUnitView, IDispose where T1 : Box
      */
     protected virtual void Listen()
     {
-        mItem.AddEventListener(BoxItemUnit.ActiveChange, ActiveChangeHandler);
-        mItem.AddEventListener(BoxItemUnit.LocalPositionChange, LocalPositionChangeHandler);
-        mItem.AddEventListener(BoxItemUnit.LocalEulerAnglesChange, LocalEulerAnglesChangeHandler);
-        mItem.AddEventListener(BoxItemUnit.LocalScaleChange, LocalScaleChangeHandler);
+        mItem.AddEventListener(BoxItemUnitEvent.ActiveChange, ActiveChangeHandler);
+        mItem.AddEventListener(BoxItemUnitEvent.LocalPositionChange, LocalPositionChangeHandler);
+        mItem.AddEventListener(BoxItemUnitEvent.LocalEulerAnglesChange, LocalEulerAnglesChangeHandler);
+        mItem.AddEventListener(BoxItemUnitEvent.LocalScaleChange, LocalScaleChangeHandler);
     }
 
     /**
@@ -74,10 +74,10 @@ public class BoxItemUnitView<T1, T2> : IBoxItemUnitView, IDispose where T1 : Box
      */
     protected virtual void UnListen()
     {
-        mItem.RemoveEventListener(BoxItemUnit.ActiveChange, ActiveChangeHandler);
-        mItem.RemoveEventListener(BoxItemUnit.LocalPositionChange, LocalPositionChangeHandler);
-        mItem.RemoveEventListener(BoxItemUnit.LocalEulerAnglesChange, LocalEulerAnglesChangeHandler);
-        mItem.RemoveEventListener(BoxItemUnit.LocalScaleChange, LocalScaleChangeHandler);
+        mItem.RemoveEventListener(BoxItemUnitEvent.ActiveChange, ActiveChangeHandler);
+        mItem.RemoveEventListener(BoxItemUnitEvent.LocalPositionChange, LocalPositionChangeHandler);
+        mItem.RemoveEventListener(BoxItemUnitEvent.LocalEulerAnglesChange, LocalEulerAnglesChangeHandler);
+        mItem.RemoveEventListener(BoxItemUnitEvent.LocalScaleChange, LocalScaleChangeHandler);
     }
 
     /**

@@ -58,18 +58,18 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
      */
     protected virtual void Listen()
     {
-        mSceneRole.AddEventListener(SceneRole.CullingChange, CullingChangeHandler);
-        mSceneRole.AddEventListener(SceneRole.ActiveChange, ActiveChangeHandler);
-        mSceneRole.AddEventListener(SceneRole.LayerChange, LayerChangeHandler);
-        mSceneRole.AddEventListener(SceneRole.PathChange, PathChangeHandler);
-        mSceneRole.AddEventListener(SceneRole.LocalPositionChange, LocalPositionChangeHandler);
-        mSceneRole.AddEventListener(SceneRole.LocalEulerAnglesChange, LocalEulerAnglesChangeHandler);
-        mSceneRole.AddEventListener(SceneRole.LocalScaleChange, LocalScaleChangeHandler);
-        mSceneRole.AddEventListener(SceneRole.PauseChange, PauseChangeHandler);
-        mSceneRole.AddEventListener(SceneRole.SpeedChange, SpeedChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.CullingChange, CullingChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.ActiveChange, ActiveChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.LayerChange, LayerChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.PathChange, PathChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.LocalPositionChange, LocalPositionChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.LocalEulerAnglesChange, LocalEulerAnglesChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.LocalScaleChange, LocalScaleChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.PauseChange, PauseChangeHandler);
+        mSceneRole.AddEventListener(SceneRoleEvent.SpeedChange, SpeedChangeHandler);
 
-		mSceneRole.style.AddEventListener(SceneRoleStyle.StyleChange, StyleChangeHandler);
-		mSceneRole.mountStyle.AddEventListener(SceneRoleStyle.StyleChange, StyleChangeHandler);
+		mSceneRole.style.AddEventListener(SceneRoleStyleEvent.StyleChange, StyleChangeHandler);
+		mSceneRole.mountStyle.AddEventListener(SceneRoleStyleEvent.StyleChange, StyleChangeHandler);
     }
 
     /**
@@ -77,18 +77,18 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
      */
     protected virtual void Unlisten()
     {
-        mSceneRole.RemoveEventListener(SceneRole.CullingChange, CullingChangeHandler);
-        mSceneRole.RemoveEventListener(SceneRole.ActiveChange, ActiveChangeHandler);
-        mSceneRole.RemoveEventListener(SceneRole.LayerChange, LayerChangeHandler);
-        mSceneRole.RemoveEventListener(SceneRole.PathChange, PathChangeHandler);
-        mSceneRole.RemoveEventListener(SceneRole.LocalPositionChange, LocalPositionChangeHandler);
-        mSceneRole.RemoveEventListener(SceneRole.LocalEulerAnglesChange, LocalEulerAnglesChangeHandler);
-        mSceneRole.RemoveEventListener(SceneRole.LocalScaleChange, LocalScaleChangeHandler);
-        mSceneRole.RemoveEventListener(SceneRole.PauseChange, PauseChangeHandler);
-        mSceneRole.RemoveEventListener(SceneRole.SpeedChange, SpeedChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.CullingChange, CullingChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.ActiveChange, ActiveChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.LayerChange, LayerChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.PathChange, PathChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.LocalPositionChange, LocalPositionChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.LocalEulerAnglesChange, LocalEulerAnglesChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.LocalScaleChange, LocalScaleChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.PauseChange, PauseChangeHandler);
+        mSceneRole.RemoveEventListener(SceneRoleEvent.SpeedChange, SpeedChangeHandler);
 
-		mSceneRole.style.RemoveEventListener(SceneRoleStyle.StyleChange, StyleChangeHandler);
-		mSceneRole.mountStyle.RemoveEventListener(SceneRoleStyle.StyleChange, StyleChangeHandler);
+		mSceneRole.style.RemoveEventListener(SceneRoleStyleEvent.StyleChange, StyleChangeHandler);
+		mSceneRole.mountStyle.RemoveEventListener(SceneRoleStyleEvent.StyleChange, StyleChangeHandler);
     }
 
     /**

@@ -1,0 +1,5 @@
+public enum UILoadType
+{
+    ATLAS,
+    VIEW
+}
