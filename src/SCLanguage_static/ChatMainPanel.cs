@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Interface.Base;
+using GameData;
 
 public class ChatMainPanel : PopContainer
 {

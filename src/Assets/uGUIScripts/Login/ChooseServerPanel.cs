@@ -297,7 +297,7 @@ public class ChooseServerPanel : PopContainer
 			if(si.server_display == 1){
 				serverInfoList.Add(si);
 			}else{
-                if(si.open_time>Net.Http.TimeUtils.ConvertDateTimeInt(System.DateTime.Now)){
+                if(si.open_time>TimeUtils.ConvertDateTimeInt(System.DateTime.Now)){
                     //服务器还没开服
                 }
                 else

@@ -25,8 +25,8 @@ public class SelfScenePlayer
 
     private void AddDefaultAnimation()
     {
-        mAnimateAvatarInfo.RemoveEventListener(AnimateAvatarInfoEvent.StateChange, OnAnimationStateChange);
-        mAnimateAvatarInfo.AddEventListener(AnimateAvatarInfoEvent.StateChange, OnAnimationStateChange);
+        mAnimateAvatarInfo.RemoveEventListener(ActionEvent.StateChange, OnAnimationStateChange);
+        mAnimateAvatarInfo.AddEventListener(ActionEvent.StateChange, OnAnimationStateChange);
     }
 
     private void OnAnimationStateChange(IEvent e)

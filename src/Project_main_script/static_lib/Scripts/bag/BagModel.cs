@@ -490,7 +490,7 @@ public class BagModel : EventDispatcher, Interface.Base.IModel
         if (num == 0)
         {
             ItemTemplate template = TemplateManager.inst.GetTemplate<ItemTemplate>(templateID);
-            if (template != null && template.category_id == (int)Defines.ItemType.ItemPlayerAttr && SelfPlayer.inst != null)
+            if (template != null && template.category_id == ItemConst.ItemType.virtrul && SelfPlayer.inst != null)
                 return (int)SelfPlayer.inst[(PlayerInfoType)templateID];
         }
         return num;

@@ -562,7 +562,7 @@ public class MainViewTopRightChestPanel: PopContainer
 
             const float ANIM_SCALE = 0.5f;
             obj.transform.localScale *= ANIM_SCALE;
-            GameUITools.SetModelLayerRecursively(obj, (int)Layers.UI_Model);
+            GameUITools.SetModelLayerRecursively(obj, LayerConst.UIModel);
 
             //播放一遍动作，得到动作播放之后的坐标
             preAnimationAngles = animationGo.transform.localRotation.eulerAngles;

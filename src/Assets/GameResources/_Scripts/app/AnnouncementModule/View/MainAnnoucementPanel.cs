@@ -246,7 +246,7 @@ class MainAnnoucementPanel : PopContainer
             {
                 if (temp.type == (int)AnnounceType.FIXEDTIME)
                 {
-                    if (SelfPlayer.inst != null && temp.level > SelfPlayer.inst[pb.PlayerInfoType.Level])
+                    if (SelfPlayer.inst != null && temp.level > SelfPlayer.inst[PlayerInfoType.Level])
                     {
                         continue;
                     }

@@ -51,7 +51,7 @@ internal class CupContestResultDetailPanelCard : CupContestBaseInjectView
         mIcon = Find<UISprite>("icon");
         mInviteBtn = Find<UIButton>("plusBtn");
 
-        mHeadIcon = HeadIcon.CreateHeadIcon(new pb.AnimateAvatarInfo(), "1", mHead.gameObject, 100, 101, 102);
+        mHeadIcon = HeadIcon.CreateHeadIcon(new AnimateAvatarInfo(), "1", mHead.gameObject, 100, 101, 102);
 
         if (mHeadIcon != null)
         {

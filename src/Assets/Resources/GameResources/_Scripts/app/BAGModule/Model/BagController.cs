@@ -201,7 +201,7 @@ public class BagController : BaseSocketHandler, IController, Interface.Base.IMod
                 if (templateId != 0)
                 {
                     var tid = TemplateManager.inst.GetTemplate<ItemTemplate>(templateId);
-                    if (tid != null && tid.sub_category_id == (int)ItemSubCategoryType.CHEST)
+                    if (tid != null && tid.sub_category_id == ItemConst.SubItemType.treasureBox)
                     {
                         string[] chest = TemplateUtil.ParseFieldToArray(tid.use_effect);
                         if (chest.Length > 1)

@@ -130,7 +130,7 @@ public class SmithyStrengthView : UIContainer, ISmithyRightPanel
                 mMatNums[index].gameObject.SetActive(true);
 
                 var itemTemplate = TemplateManager.inst.GetTemplate<ItemTemplate>(key);
-                if (itemTemplate.category_id == (int)CategoryType.Fashion && mBagModel != null)
+                if (itemTemplate.category_id == ItemConst.ItemType.cloth && mBagModel != null)
                 {
                     int bagHas = mBagModel.GetNumByTID(key);
                     mMatNums[index].text = mat[key].ToString();

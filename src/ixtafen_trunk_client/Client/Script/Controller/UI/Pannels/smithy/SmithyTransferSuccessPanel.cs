@@ -130,7 +130,7 @@ public class SmithyTransferSuccessPanel : PopContainer
     private void Awake()
     {
         mTitleDrawer = ItemDrawerFactory.GetDrawer(ItemDrawerFactory.ItemDrawerType.title) as ItemTitleDrawer;
-        mTitleDrawer.itemIconMask = (int)ItemIconMask.以品阶框屏蔽;
+        mTitleDrawer.itemIconMask = (int)ItemIcon.ShowCompMaskType.stage;
 
         stageUpCount = Find<UILabel>("strengthAttr/stageUpCount/attrNum");
         stageAdd = Find<UILabel>("strengthAttr/stageUpCount/attrAdd");
