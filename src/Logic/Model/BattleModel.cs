@@ -3,6 +3,7 @@ using UnityEngine;
 using pb;
 using System;
 using Interface.Base;
+using sc;
 
 /// <summary>
 /// 战斗模块
@@ -29,17 +30,17 @@ public class BattleModel : EventDispatcher, IModel
 	public void UpdateCurrentMySelectNormalSkillId(int id)
 	{
         currentMySelectNormalSkillId = id;
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SELECT_CURRENT_NORMAL_SKILL));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SELECT_CURRENT_NORMAL_SKILL));
 	}
 
     public void SendMyAuto()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_MY_AUTO, !isAuto));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_MY_AUTO, !isAuto));
     }
     public void UpdateMyAuto(bool flag)
     {
         isAuto = flag;
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_MY_AUTO));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_MY_AUTO));
     }
 
 	public void SomebodyDie(int id)
@@ -48,7 +49,7 @@ public class BattleModel : EventDispatcher, IModel
 
     public void ActiveBattleBuff(sc_11031 sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_ACTIVE_BATTLE_BUFF,sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_ACTIVE_BATTLE_BUFF,sc));
     }
 
     public void AddBattleBuff(sc_11029 sc)
@@ -61,7 +62,7 @@ public class BattleModel : EventDispatcher, IModel
         {
             battleBuffDict[sc.obj_id][sc.buff_list[i]] = true;
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_ADD_BATTLE_BUFF,sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_ADD_BATTLE_BUFF,sc));
     }
 
     public void RemoveBattleBuff(sc_11030 sc)
@@ -76,7 +77,7 @@ public class BattleModel : EventDispatcher, IModel
                 }
             }
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_REMOVE_BATTLE_BUFF, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_REMOVE_BATTLE_BUFF, sc));
     }
 
     public void ClearBattleBuff()
@@ -106,7 +107,7 @@ public class BattleModel : EventDispatcher, IModel
         set
         {
             _battleSystem = value;
-            DispatchEvent(new CustomEvent(CustomEventType.EVNET_BATTLE_SYSTEM_CHANGE));
+            DispatchEvent(new CustomEvent(BattleModelEvent.EVNET_BATTLE_SYSTEM_CHANGE));
         }
     }
 
@@ -247,7 +248,7 @@ public class BattleModel : EventDispatcher, IModel
 		set
 		{
 			_battleType = value;
-            DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_BATTLE_TYPE_CHANGE));
+            DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_BATTLE_TYPE_CHANGE));
 		}
 	}
 
@@ -261,7 +262,7 @@ public class BattleModel : EventDispatcher, IModel
         set
         {
             _fightObjId = value;
-            DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_BATTLE_OBJECT_CHANGE));
+            DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_BATTLE_OBJECT_CHANGE));
         }
     }
     public int fightLastTime = 0;
@@ -272,11 +273,11 @@ public class BattleModel : EventDispatcher, IModel
         fightObjId = sc.obj_id;
         fightLastTime = sc.time;
         battleType = sc.type;
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_BATTLE_TYPE_AND_TURN));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_TYPE_AND_TURN));
 
         if (battleType == (int)BattleConst.BattleType.player || battleType == (int)BattleConst.BattleType.monster)
         {
-            DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_CLEAR_OBJECT_SKILL_SHOW));
+            DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_CLEAR_OBJECT_SKILL_SHOW));
         }
 	}
 
@@ -397,7 +398,7 @@ public class BattleModel : EventDispatcher, IModel
         set
         {
             _battleSceneId = value;
-            DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SCENE_CHANGE));
+            DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SCENE_CHANGE));
         }
     }
     #endregion
@@ -420,7 +421,7 @@ public class BattleModel : EventDispatcher, IModel
             DebugUtil.Log("get fight object name = " + fol[i].name);
 
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_ADD_PLAYERS));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_ADD_PLAYERS));
     }
     public void InitBattleObjectDict(List<fight_object> fol)
     {
@@ -439,7 +440,7 @@ public class BattleModel : EventDispatcher, IModel
                 myRoomId = fol[i].room_id;
             }
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_INIT_PLAYERS));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_INIT_PLAYERS));
     }
     public void UpdateBattleObjectDict(List<fight_object> fol)
     {
@@ -447,7 +448,7 @@ public class BattleModel : EventDispatcher, IModel
         {
             battleObjectDict[fol[i].obj_id] = fol[i];
             DebugUtil.Log("update fight object name = " +  fol[i].name);
-            DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.all, fol[i].obj_id }));
+            DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.all, fol[i].obj_id }));
         }
 
     }
@@ -470,7 +471,7 @@ public class BattleModel : EventDispatcher, IModel
 		{
 			battleObjectDict[objId].alive_state = 1;
 		}
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_DEAD_PLAYER, objId));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_DEAD_PLAYER, objId));
 	}
 
 	public void RemoveBattleObjectFromDict(int objId)
@@ -479,12 +480,12 @@ public class BattleModel : EventDispatcher, IModel
 		{
 			battleObjectDict.Remove(objId);
 		}
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_REMOVE_PLAYER, objId));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_REMOVE_PLAYER, objId));
 	}
 
     public void UpdateBattleObjectAttackAction(fight_action fa)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_BATTLE_OBJECT_ATTACK_ACTION, fa));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT_ATTACK_ACTION, fa));
     }
 
 
@@ -501,7 +502,7 @@ public class BattleModel : EventDispatcher, IModel
         {
             _isInBattle = value;
 
-            DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_IS_IN_BATTLE ));
+            DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_IS_IN_BATTLE ));
             AfterIsInBattleChanged();
         }
     }
@@ -525,7 +526,7 @@ public class BattleModel : EventDispatcher, IModel
 		{
 			battleSkillDict[sc.skill_list[i].skill_id] = sc.skill_list[i];
 		}
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_SKILL_INFOS));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_SKILL_INFOS));
     }
     public void ClearBattleSkills()
     {
@@ -551,7 +552,7 @@ public class BattleModel : EventDispatcher, IModel
 	public void UpdateWindPower(int w)
 	{
 		windPower = w;
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_WIND_POWER ) );
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_WIND_POWER ) );
 	}
 
 
@@ -578,103 +579,103 @@ public class BattleModel : EventDispatcher, IModel
     #region 请求
     public void RequestBattleInfo()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_REQUEST_BATTLE_INFO ) );
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_REQUEST_BATTLE_INFO ) );
     }
     #endregion
     #region 自身逻辑驱动
 
     public void SendBattleInitPercent(float percent)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_BATTLE_INIT_PERCENT, percent));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_BATTLE_INIT_PERCENT, percent));
     }
     public void BattleStart()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_START));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_START));
     }
 
     public void BattleEnd(sc_11099 sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_END, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_END, sc));
     }
 
     public void BattleQuit()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_QUIT));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_QUIT));
     }
 
 
     public void OpenBattleJoyStickView()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SHOW_BATTLE_VIEW));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SHOW_BATTLE_VIEW));
     }
     public void CloseBattleJoyStickView()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_CLOSE_BATTLE_VIEW));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_CLOSE_BATTLE_VIEW));
     }
 
     
     public void SendPass()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_PASS));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_PASS));
     }
 
     public void SendLaunch(Vector2 dis)
     {
         dis = new Vector2(dis.x, dis.y);
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_LAUNCH,dis));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_LAUNCH,dis));
     }
 
     public void Launch(sc_11008 sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_LAUNCH, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_LAUNCH, sc));
 
     }
     //贴图技能
     public void ItemSkill(sc_11027 sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_ITEM_SKILL, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_ITEM_SKILL, sc));
     }
 
     public void SendLaunchEnd(Vector2 dis,int laucherId,bool isBorder,int objId)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_LAUNCH_END, new object[] { dis, laucherId, isBorder, objId }));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_LAUNCH_END, new object[] { dis, laucherId, isBorder, objId }));
     }
     public void SendQuitBattle()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_QUIT_BATTLE));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_QUIT_BATTLE));
     }
     public void SendPlayerCrash(int objId)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_PLAYER_CRASH, objId));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_PLAYER_CRASH, objId));
     }
 
     public void SendBattleWarnings(string content)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_ADD_WARNINGS, content));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_ADD_WARNINGS, content));
     }
 
     public void ChangeBattleParebola(Vector2 v2)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_CHANGE_PARABOLA, v2));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_CHANGE_PARABOLA, v2));
     }
 
     public void ResetBattleParebola()
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_RESET_PARABOLA));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_RESET_PARABOLA));
     }
 
     public void SendSyncPosition(int objId,bool isFall,Vector2 v2)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SYNC_POSITION, new object[] { objId, isFall, v2 }));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SYNC_POSITION, new object[] { objId, isFall, v2 }));
     }
 
     public void ControlMove(float dis)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_CONTROL_MOVE, dis));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_CONTROL_MOVE, dis));
     }
     public void DoMove(sc_11010 sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_DO_MOVE, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_DO_MOVE, sc));
 
     }
     public void SendFaceTo(int dir)
@@ -687,7 +688,7 @@ public class BattleModel : EventDispatcher, IModel
         }
         if (sendFaceTo)
         {
-            DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_FACE_TO, dir));
+            DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_FACE_TO, dir));
         }
     }
 
@@ -698,7 +699,7 @@ public class BattleModel : EventDispatcher, IModel
         {
             fo.dir = dir;
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_DO_FACE_TO, new object[] { id, dir }));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_DO_FACE_TO, new object[] { id, dir }));
     }
 
     public void UpdateObjectFury(int id, int f)
@@ -708,7 +709,7 @@ public class BattleModel : EventDispatcher, IModel
         {
             fo.cur_fury = f;
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.fury, id }));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.fury, id }));
     }
 
     public void UpdateObjectMotion(int id, int f)
@@ -718,7 +719,7 @@ public class BattleModel : EventDispatcher, IModel
         {
             fo.cur_act = f;
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.motion, id }));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.motion, id }));
     }
 
     public void UpdateObjectHp(int id, int f)
@@ -728,7 +729,7 @@ public class BattleModel : EventDispatcher, IModel
         {
             fo.cur_hp = f;
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.hp, id }));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.hp, id }));
 
     }
     public void UpdateObjectStrength(int id, int f)
@@ -738,7 +739,7 @@ public class BattleModel : EventDispatcher, IModel
         {
             fo.strength = f;
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.strength, id }));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.strength, id }));
 
     }
     public void UpdateObjectKillNum(int id, int f)
@@ -748,13 +749,13 @@ public class BattleModel : EventDispatcher, IModel
         {
             fo.kill_num = f;
         }
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.killnum, id }));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, new object[] { BattleConst.BattleUpdateObjectField.killnum, id }));
 
     }
 
     public void Crash(sc_11016 sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_CRASH, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_CRASH, sc));
     }
 
     #endregion
@@ -762,30 +763,30 @@ public class BattleModel : EventDispatcher, IModel
     #region 战斗表现
     public void SelectSkill(int skillId)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SELECT_SKILL, skillId));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SELECT_SKILL, skillId));
     }
     public void SendAutoLaunch(AIAttack sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_AUTO_LAUNCH, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_AUTO_LAUNCH, sc));
     }
 
     public void SendAutoMove(AIMove sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_AUTO_MOVE, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_AUTO_MOVE, sc));
     }
 
     public void SendAutoFly(AIFly sc)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_SEND_AUTO_FLY, sc));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_SEND_AUTO_FLY, sc));
     }
 
     public void BattleCameraAutoMove(Vector3 tar)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_CAMERA_AUTO_MOVE, tar));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_CAMERA_AUTO_MOVE, tar));
     }
     public void BattleCameraAutoMoveToObject(int id)
     {
-        DispatchEvent(new CustomEvent(CustomEventType.EVENT_BATTLE_CAMERA_AUTO_MOVE_TO_BOJECT, id));
+        DispatchEvent(new CustomEvent(BattleModelEvent.EVENT_BATTLE_CAMERA_AUTO_MOVE_TO_BOJECT, id));
     }
 
     #endregion

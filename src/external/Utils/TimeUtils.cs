@@ -8,6 +8,17 @@ using UnityEngine;
 public class TimeUtils
 {
     /// <summary>
+    /// Time2Array 返回数组的下标
+    /// </summary>
+    public enum TimeProcessType
+    {
+        Day,
+        Hour,
+        Minute,
+        Second,
+    }
+
+    /// <summary>
     /// 分为天、小时、分、秒时间段
     /// </summary>
     /// <param name="seconds">秒数</param>

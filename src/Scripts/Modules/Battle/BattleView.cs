@@ -1235,32 +1235,32 @@ public class BattleView : PopContainer
 
 	private void RegisterEventHandlers()
 	{
-		model.AddEventListener(BattleConst.EVENT_BATTLE_BATTLE_TYPE_CHANGE, OnBattleTypeChange);
-		model.AddEventListener(BattleConst.EVENT_BATTLE_ADD_WARNINGS, OnBattleWarnings);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_BATTLE_TYPE_CHANGE, OnBattleTypeChange);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_ADD_WARNINGS, OnBattleWarnings);
 
-		model.AddEventListener(BattleConst.EVENT_BATTLE_UPDATE_WIND_POWER, UpdateWindPower);
-		model.AddEventListener(BattleConst.EVENT_BATTLE_UPDATE_SKILL_INFOS, UpdateBattleSkills);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_WIND_POWER, UpdateWindPower);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_SKILL_INFOS, UpdateBattleSkills);
 
-		model.AddEventListener(BattleConst.EVENT_BATTLE_SELECT_CURRENT_NORMAL_SKILL, UpdateBattleSkills);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_SELECT_CURRENT_NORMAL_SKILL, UpdateBattleSkills);
 
-		model.AddEventListener(BattleConst.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, UpdateBattleObject);
-		model.AddEventListener(BattleConst.EVENT_BATTLE_INIT_PLAYERS, InitBattleObject);
-		model.AddEventListener(BattleConst.EVENT_BATTLE_ADD_PLAYERS, OnAddPlayers);
-		model.AddEventListener(BattleConst.EVENT_BATTLE_REMOVE_PLAYER, OnRemoveMotion);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, UpdateBattleObject);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_INIT_PLAYERS, InitBattleObject);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_ADD_PLAYERS, OnAddPlayers);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_REMOVE_PLAYER, OnRemoveMotion);
 
-		model.AddEventListener(BattleConst.EVENT_BATTLE_DEAD_PLAYER, OnRemoveMotion);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_DEAD_PLAYER, OnRemoveMotion);
 
-		model.AddEventListener(BattleConst.EVENT_BATTLE_UPDATE_BATTLE_TYPE_AND_TURN, OnUpdateTypeAndTurn);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_TYPE_AND_TURN, OnUpdateTypeAndTurn);
 
-		model.AddEventListener(BattleConst.EVENT_BATTLE_KILL_INFO_WARNING, OnShowKillInfos);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_KILL_INFO_WARNING, OnShowKillInfos);
 
 		model.AddEventListener(ChatConst.EVENT_GUIDE_TALK_HIDE_RIGHT_BOTTOM, OnHideRightBottom);
 		model.AddEventListener(ChatConst.EVENT_GUIDE_TALK_SHOW_RIGHT_BOTTOM, OnShowRightBottom);
 
-        model.AddEventListener(BattleConst.EVNET_BATTLE_SYSTEM_CHANGE, OnChangeBattleSystem);
-		model.AddEventListener(BattleConst.EVENT_BATTLE_SELF_PLAYER_DIE, OnSelfPlayerDie);
+        model.AddEventListener(BattleModelEvent.EVNET_BATTLE_SYSTEM_CHANGE, OnChangeBattleSystem);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_SELF_PLAYER_DIE, OnSelfPlayerDie);
 
-		model.AddEventListener(BattleConst.EVENT_BATTLE_UPDATE_MY_AUTO, OnUpdateMyAuto);
+		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_MY_AUTO, OnUpdateMyAuto);
 		
 	}
 
@@ -1268,29 +1268,29 @@ public class BattleView : PopContainer
 
 	private void UnregisterEventHandlers()
 	{
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_BATTLE_TYPE_CHANGE, OnBattleTypeChange);
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_ADD_WARNINGS, OnBattleWarnings);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_BATTLE_TYPE_CHANGE, OnBattleTypeChange);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_ADD_WARNINGS, OnBattleWarnings);
 		
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_UPDATE_WIND_POWER, UpdateWindPower);
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_UPDATE_SKILL_INFOS, UpdateBattleSkills);
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_SELECT_CURRENT_NORMAL_SKILL, UpdateBattleSkills);
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, UpdateBattleObject);
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_INIT_PLAYERS, InitBattleObject);
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_ADD_PLAYERS, OnAddPlayers);
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_REMOVE_PLAYER, OnRemoveMotion);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_WIND_POWER, UpdateWindPower);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_SKILL_INFOS, UpdateBattleSkills);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_SELECT_CURRENT_NORMAL_SKILL, UpdateBattleSkills);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_OBJECT, UpdateBattleObject);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_INIT_PLAYERS, InitBattleObject);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_ADD_PLAYERS, OnAddPlayers);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_REMOVE_PLAYER, OnRemoveMotion);
 
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_DEAD_PLAYER, OnRemoveMotion);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_DEAD_PLAYER, OnRemoveMotion);
 
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_UPDATE_BATTLE_TYPE_AND_TURN, OnUpdateTypeAndTurn);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_TYPE_AND_TURN, OnUpdateTypeAndTurn);
 
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_KILL_INFO_WARNING, OnShowKillInfos);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_KILL_INFO_WARNING, OnShowKillInfos);
 		model.RemoveEventListener(ChatConst.EVENT_GUIDE_TALK_HIDE_RIGHT_BOTTOM, OnHideRightBottom);
 		model.RemoveEventListener(ChatConst.EVENT_GUIDE_TALK_SHOW_RIGHT_BOTTOM, OnShowRightBottom);
 
-        model.RemoveEventListener(BattleConst.EVNET_BATTLE_SYSTEM_CHANGE, OnChangeBattleSystem);
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_SELF_PLAYER_DIE, OnSelfPlayerDie);
+        model.RemoveEventListener(BattleModelEvent.EVNET_BATTLE_SYSTEM_CHANGE, OnChangeBattleSystem);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_SELF_PLAYER_DIE, OnSelfPlayerDie);
 
-		model.RemoveEventListener(BattleConst.EVENT_BATTLE_UPDATE_MY_AUTO, OnUpdateMyAuto);
+		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_MY_AUTO, OnUpdateMyAuto);
 	
 	}
 

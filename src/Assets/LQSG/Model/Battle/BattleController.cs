@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using pb;
 using Interface.Base;
+using sc;
 using System;
 using UnityEngine;
 

@@ -96,7 +96,7 @@ public class BattleSkillView : PopContainer
                 GameUITools.SetGray(this.count.gameObject, true);
             }
 
-            if (this.skill.type != (int)BattleConst.BattleSkillType.NORMAL)
+            if (this.skill.type != (int)BattleConst.BattleSkillType.normal)
             {
                 if (this.model.currentMySelectNormalSkillId != 0)
                 {
@@ -131,7 +131,7 @@ public class BattleSkillView : PopContainer
     /// <param name="go"></param>
     private void OnClickSelf(GameObject go)
     {
-        if (this.model.battleSystem == (int)BattleConst.BattleSystem.GUIDE)
+        if (this.model.battleSystem == (int)BattleConst.BattleSystem.guide)
         {           
             if (guideModel.GuidingUsingSkillBlockVisible || guideModel.GuidingGetSkill || guideModel.GuideRoundBeginLimit)
             {

@@ -171,7 +171,7 @@ public class BattleModelEvent : CustomEvent
    /// <summary>
    /// 更新技能列表
    /// </summary>
-   public const string EVENT_BATTLE_UPDATE_SKILL_LIST = "EVENT_BATTLE_UPDATE_SKILL_INFOS";
+   public const string EVENT_BATTLE_UPDATE_SKILL_INFOS = "EVENT_BATTLE_UPDATE_SKILL_INFOS";
 
    /// <summary>
    /// 刷新风力

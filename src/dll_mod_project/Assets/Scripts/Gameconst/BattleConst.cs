@@ -107,6 +107,37 @@ public class BattleConst
     }
     #endregion
 
+    #region 战斗回合类型
+    public enum BattleType
+    {
+        player = 2,
+        monster = 3,
+        NEW3V3PVP = player,
+    };
+
+    public class BattleMsgType
+    {
+        public const int fight = 2;
+    }
+    #endregion
+
+    #region 战斗结果
+    public enum BattleResultType
+    {
+        WIN = 1,
+        LOSE = 2,
+    };
+    #endregion
+
+    #region 战斗对象移动方向
+    public class BattleObjectMovingDir
+    {
+        public const int left = -1;
+        public const int stop = 0;
+        public const int right = 1;
+    }
+    #endregion
+
     #region 战斗系统
     public enum BattleSystem
     {

@@ -41,52 +41,52 @@ public class CupContestController : BaseSocketHandler , IController
     #region 初始化和释放
     public override void Dispose()
     {
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_VIEW, OnOpenView);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_VIEW, OnCloseView);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_RESULT_DETAIL_PANEL, OnOpenDetailResultView);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_RESULT_DETAIL_PANEL, OnCloseDetailResultView);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_RESULT_VIEW, OnOpenBattleResultView);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_RESULT_VIEW, OnCloseBattleResultView);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_INVITE_PANEL, OnOpenInvitePanel);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_INVITE_PANEL, OnCloseInviteView);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_MATCH_TIP_PANEL, OnOpenMatchTipPanel);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_VIEW, OnOpenView);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CLOSE_CUP_CONTEST_VIEW, OnCloseView);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_RESULT_DETAIL_PANEL, OnOpenDetailResultView);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CLOSE_CUP_CONTEST_RESULT_DETAIL_PANEL, OnCloseDetailResultView);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_RESULT_VIEW, OnOpenBattleResultView);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CLOSE_CUP_CONTEST_RESULT_VIEW, OnCloseBattleResultView);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_INVITE_PANEL, OnOpenInvitePanel);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CLOSE_CUP_CONTEST_INVITE_PANEL, OnCloseInviteView);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_MATCH_TIP_PANEL, OnOpenMatchTipPanel);
         
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_REQUIRE_LEAVE, OnLeaveRoom);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_REQUIRE_MATCH, OnBeginMatch);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_REQUIRE_CREATE_ROOM, OnCreateRoom);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_REQUIRE_CANCLE_MATCH, OnCancleMatch);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_CLICK_ON_KEEP_OUT, OnKeepOutPlayer);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_REQUIRE_INVITE_PANEL_ONLINES, OnRequireOnliner);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_INVITE_PERSON, OnInvite);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_INVITE_ONE_KEY, OnInviteOneKey);
-        mCupContestModel.RemoveEventListener(MainCityEvent.EVENT_CUP_INVITE_WORLD, OnInviteWorld);
-        mChatModel.RemoveEventListener(MainCityEvent.EVENT_TOUCH_CHAT_UNIT_TEAM_INVITE, OnChatInvite);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_REQUIRE_LEAVE, OnLeaveRoom);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_REQUIRE_MATCH, OnBeginMatch);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_REQUIRE_CREATE_ROOM, OnCreateRoom);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_REQUIRE_CANCLE_MATCH, OnCancleMatch);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_CLICK_ON_KEEP_OUT, OnKeepOutPlayer);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_REQUIRE_INVITE_PANEL_ONLINES, OnRequireOnliner);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_INVITE_PERSON, OnInvite);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_INVITE_ONE_KEY, OnInviteOneKey);
+        mCupContestModel.RemoveEventListener(CupContestModel.EVENT_CUP_INVITE_WORLD, OnInviteWorld);
+        mChatModel.RemoveEventListener(ChatModel.EVENT_TOUCH_CHAT_UNIT_TEAM_INVITE, OnChatInvite);
         base.Dispose();
     }
 
     public override void OnInit()
     {
 
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_VIEW, OnOpenView);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_VIEW, OnCloseView);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_RESULT_DETAIL_PANEL, OnOpenDetailResultView);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_RESULT_DETAIL_PANEL, OnCloseDetailResultView);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_RESULT_VIEW, OnOpenBattleResultView);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_RESULT_VIEW, OnCloseBattleResultView);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_INVITE_PANEL, OnOpenInvitePanel);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_INVITE_PANEL, OnCloseInviteView);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_OPEN_CUP_CONTEST_MATCH_TIP_PANEL, OnOpenMatchTipPanel);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_VIEW, OnOpenView);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CLOSE_CUP_CONTEST_VIEW, OnCloseView);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_RESULT_DETAIL_PANEL, OnOpenDetailResultView);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CLOSE_CUP_CONTEST_RESULT_DETAIL_PANEL, OnCloseDetailResultView);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_RESULT_VIEW, OnOpenBattleResultView);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CLOSE_CUP_CONTEST_RESULT_VIEW, OnCloseBattleResultView);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_INVITE_PANEL, OnOpenInvitePanel);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CLOSE_CUP_CONTEST_INVITE_PANEL, OnCloseInviteView);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_OPEN_CUP_CONTEST_MATCH_TIP_PANEL, OnOpenMatchTipPanel);
 
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_REQUIRE_LEAVE, OnLeaveRoom);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_REQUIRE_MATCH, OnBeginMatch);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_REQUIRE_CREATE_ROOM, OnCreateRoom);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_REQUIRE_CANCLE_MATCH, OnCancleMatch);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_CLICK_ON_KEEP_OUT, OnKeepOutPlayer);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_REQUIRE_INVITE_PANEL_ONLINES, OnRequireOnliner);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_INVITE_PERSON, OnInvite);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_INVITE_ONE_KEY, OnInviteOneKey);
-        mCupContestModel.AddEventListener(MainCityEvent.EVENT_CUP_INVITE_WORLD, OnInviteWorld);
-        mChatModel.AddEventListener(MainCityEvent.EVENT_TOUCH_CHAT_UNIT_TEAM_INVITE, OnChatInvite);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_REQUIRE_LEAVE, OnLeaveRoom);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_REQUIRE_MATCH, OnBeginMatch);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_REQUIRE_CREATE_ROOM, OnCreateRoom);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_REQUIRE_CANCLE_MATCH, OnCancleMatch);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_CLICK_ON_KEEP_OUT, OnKeepOutPlayer);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_REQUIRE_INVITE_PANEL_ONLINES, OnRequireOnliner);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_INVITE_PERSON, OnInvite);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_INVITE_ONE_KEY, OnInviteOneKey);
+        mCupContestModel.AddEventListener(CupContestModel.EVENT_CUP_INVITE_WORLD, OnInviteWorld);
+        mChatModel.AddEventListener(ChatModel.EVENT_TOUCH_CHAT_UNIT_TEAM_INVITE, OnChatInvite);
         this.RegistSocketHandler<sc_13001>((sc) =>
         {
             handleSocket13001(sc);
@@ -521,8 +521,8 @@ public class CupContestController : BaseSocketHandler , IController
         if (null != mCupContestModel)
         {
             mCupContestModel.ClearRoom();
-            mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_VIEW));
-            mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_INVITE_PANEL));
+            mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_CLOSE_CUP_CONTEST_VIEW));
+            mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_CLOSE_CUP_CONTEST_INVITE_PANEL));
         }
     }
 
@@ -553,7 +553,7 @@ public class CupContestController : BaseSocketHandler , IController
             if (null != mCupContestModel)
             {
                 mCupContestModel.ClearRoom();
-                mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_CLOSE_CUP_CONTEST_VIEW));
+                mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_CLOSE_CUP_CONTEST_VIEW));
                 mSceneModel.DispatchEvent(new CustomEvent("SyncCupContestInfo"));
             }
         }
@@ -578,12 +578,12 @@ public class CupContestController : BaseSocketHandler , IController
                     PopupConfirmView.instance.ShowMsg(
                         "房间已满，返回房间开始匹配？",
                         "",
-                        ()=>{ if (null != mCupContestModel) mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_OPEN_CUP_CONTEST_VIEW)); },
+                        ()=>{ if (null != mCupContestModel) mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_OPEN_CUP_CONTEST_VIEW)); },
                         null, true, (int)GuideID.CupConteset, false, false);
                 }
                     
                 mCupContestModel.UpdateRoomInfo(sc);
-                mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_CUP_ROOM_INFO_UPDATE));
+                mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_CUP_ROOM_INFO_UPDATE));
             }
        }
         mSceneModel.DispatchEvent(new CustomEvent("SyncCupContestInfo"));
@@ -615,7 +615,7 @@ public class CupContestController : BaseSocketHandler , IController
         if (null != mCupContestModel)
         {
             mCupContestModel.UpdateOnlinesState(sc.user_id, sc.state);
-            mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_CUP_UPDATE_ONLINES_STATE));
+            mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_CUP_UPDATE_ONLINES_STATE));
         }
     }
 
@@ -638,7 +638,7 @@ public class CupContestController : BaseSocketHandler , IController
         {
             if (null != mCupContestModel)
             {
-                mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_OPEN_CUP_CONTEST_VIEW));
+                mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_OPEN_CUP_CONTEST_VIEW));
             }
         }
         else if (sc.ret == (int)CupContestError.USER_ALREAD_HAS_ROOM)
@@ -668,7 +668,7 @@ public class CupContestController : BaseSocketHandler , IController
         {
             if (null != mCupContestModel)
             {
-                mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_OPEN_CUP_CONTEST_MATCH_TIP_PANEL));
+                mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_OPEN_CUP_CONTEST_MATCH_TIP_PANEL));
             }
         }
         else
@@ -681,7 +681,7 @@ public class CupContestController : BaseSocketHandler , IController
         {
             if (null != mCupContestModel)
             {
-                mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_CUP_CANCLE_MATCH_SUCCESS));
+                mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_CUP_CANCLE_MATCH_SUCCESS));
             }
         }
         else
@@ -726,7 +726,7 @@ public class CupContestController : BaseSocketHandler , IController
         if (null != mCupContestModel && null != sc)
         {
             mCupContestModel.UpdateOnlines(sc);
-            mCupContestModel.DispatchEvent(new CustomEvent(MainCityEvent.EVENT_CUP_UPDATE_INVITE_PANEL_PERSON));
+            mCupContestModel.DispatchEvent(new CustomEvent(CupContestModel.EVENT_CUP_UPDATE_INVITE_PANEL_PERSON));
         }
     }
 

@@ -277,7 +277,7 @@ public class BattlePlayerUnit : MonoBehaviour, ILaunchCarrier
 						model.SendSyncPosition(fightObjectId, true, new Vector2(v.x, v.y));
 						old = v;
 					}
-					if(this.aliveState == BattleConst.BattleObjectAliveState.living && model != null){
+					if(this.aliveState == BattleConst.BattleObjectAliveState.alive && model != null){
 						Vector4 limit = model.GetCurrentSceneLimit();
 						if(v.y < limit.z){
 							crashed = true;
@@ -297,7 +297,7 @@ public class BattlePlayerUnit : MonoBehaviour, ILaunchCarrier
 	private float movingDeltaX = 0;
 	void SyncMove()
 	{
-		if (this.aliveState == BattleConst.BattleObjectAliveState.living && moving)
+		if (this.aliveState == BattleConst.BattleObjectAliveState.alive && moving)
 		{
 			movingDeltaTime -= Time.deltaTime;
 			if (movingDeltaTime <= 0)

@@ -89,7 +89,7 @@ public class CupContestResultDetailPanel : CupContestBaseInjectPopView
 
 	private void UpdateResult()
 	{
-		bool isWin = mCupContestModel.battleResultData.result == (int)CupContestBattleResult.WIN;
+		bool isWin = mCupContestModel.battleResultData.result == (int)BattleConst.BattleResultType.WIN;
 
 		if(isWin)
 		{
@@ -193,7 +193,7 @@ public class CupContestResultDetailPanel : CupContestBaseInjectPopView
 			}
 		}
 
-		bool isWin = mCupContestModel.battleResultData.result == (int)CupContestBattleResult.WIN;
+		bool isWin = mCupContestModel.battleResultData.result == (int)BattleConst.BattleResultType.WIN;
 		if(isWin)
 		{
 			Action<int> addAward = tid =>

@@ -1,0 +1,4 @@
+public enum GuideID
+{
+    CupConteset = 1,
+}
