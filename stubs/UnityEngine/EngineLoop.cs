@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static readonly List<Component> ticking = new List<Component>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -57,6 +58,7 @@ namespace UnityEngine
             Broadcast("Update");
             RunInvokes();
             RunCoroutines(false);
+            foreach (Component c in ticking.ToArray()) if (!c.destroyed) ((IEngineTick)c).Tick(Time.deltaTime);
             Broadcast("LateUpdate");
             RunCoroutines(true);
             RunDestroys();
@@ -74,13 +76,15 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) { objects.Add(go); }
-        internal static GameObject[] AllObjects() { return objects.ToArray(); }
+        // The scene's objects (not the prefabs that asset bundles hold).
+        internal static GameObject[] AllObjects() { return objects.FindAll(go => !go.IsAsset).ToArray(); }
 
         internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
         {
             foreach (GameObject go in objects.ToArray())
             {
                 if (go.destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
+                if (go.IsAsset && !includeInactive) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
                 foreach (Component c in go.components.ToArray()) if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
             }
@@ -103,6 +107,7 @@ namespace UnityEngine
             c.owner = go;
             go.components.Add(c);
             if (c is MonoBehaviour mb) behaviours.Add(mb);
+            if (c is IEngineTick) ticking.Add(c);
             return c;
         }
 
@@ -110,6 +115,7 @@ namespace UnityEngine
 
         internal static void Wake(Component c)
         {
+            if (c is AudioSource audio && audio.playOnAwake && audio.enabled) audio.Play();
             if (!(c is MonoBehaviour mb) || mb.destroyed) return;
             if (!mb.awoken)
             {
@@ -366,6 +372,7 @@ namespace UnityEngine
         static void Forget(Component c)
         {
             c.destroyed = true;
+            if (c is IEngineTick) ticking.Remove(c);
             if (c is MonoBehaviour mb)
             {
                 mb.StopAllCoroutines();
@@ -386,7 +393,8 @@ namespace UnityEngine
         static void FinishLevelLoad()
         {
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.transformComponent.parentTransform == null && !go.keepOnLoad) DestroyGameObject(go);
+                if (!go.destroyed && go.transformComponent.parentTransform == null && !go.keepOnLoad && !go.asset) DestroyGameObject(go);
+            AssetBundle.InstantiateScene(pendingLevel);
             Application.loadedLevelName = pendingLevel;
             Application.loadedLevel = pendingLevelIndex;
             pendingLevel = null;

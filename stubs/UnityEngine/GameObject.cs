@@ -14,6 +14,9 @@ namespace UnityEngine
         internal Transform transformComponent;
         internal bool activeSelfFlag = true;
         internal bool keepOnLoad;
+        // A prefab held by an asset bundle: never active, not part of the scene; Instantiate makes live copies.
+        internal bool asset;
+        internal bool IsAsset { get { return transformComponent != null && transformComponent.root.gameObject.asset; } }
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
@@ -42,6 +45,7 @@ namespace UnityEngine
             get
             {
                 if (destroyed) return false;
+                if (IsAsset) return false;
                 for (Transform t = transformComponent; t != null; t = t.parentTransform)
                     if (!t.gameObject.activeSelfFlag) return false;
                 return true;

@@ -19,6 +19,25 @@ namespace UnityEngine
         int instanceId = ++nextId;
         string objectName = "";
         internal bool destroyed;
+        // Objects that are neither GameObjects nor components (textures, materials, fonts...), for Resources.FindObjectsOfTypeAll.
+        static readonly List<WeakReference<Object>> plainObjects = new List<WeakReference<Object>>();
+
+        public Object()
+        {
+            if (!(this is GameObject) && !(this is Component)) lock (plainObjects) plainObjects.Add(new WeakReference<Object>(this));
+        }
+
+        internal static IEnumerable<Object> AllObjects(Type type)
+        {
+            foreach (Object o in EngineLoop.FindAll(type, true)) yield return o;
+            var alive = new List<Object>();
+            lock (plainObjects)
+            {
+                plainObjects.RemoveAll(w => !w.TryGetTarget(out Object o) || o.destroyed);
+                foreach (var w in plainObjects) if (w.TryGetTarget(out Object o) && type.IsInstanceOfType(o)) alive.Add(o);
+            }
+            foreach (Object o in alive) yield return o;
+        }
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
         public HideFlags hideFlags { get; set; }

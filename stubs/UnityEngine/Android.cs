@@ -1,0 +1,30 @@
+// Unity engine stand-in: AndroidJavaClass/AndroidJavaObject. This is not an Android device: calls do nothing and answer default values.
+using System;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public T Get<T>(string fieldName) { return default(T); }
+        public void Set<T>(string fieldName, T val) { }
+        public T GetStatic<T>(string fieldName) { return default(T); }
+        public void SetStatic<T>(string fieldName, T val) { }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    // Unity's networking namespace: the game imports it but calls nothing in it.
+    internal static class NetworkingNamespace { }
+}

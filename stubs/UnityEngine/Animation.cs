@@ -1,0 +1,219 @@
+// Unity engine stand-in: Animator, AnimatorStateInfo, RuntimeAnimatorController, AnimationClip, Animation, AnimationState.
+// No poses are computed: states, their time and transitions are kept as Unity keeps them (a state whose clip is unknown lasts 1 s).
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum AnimatorCullingMode { AlwaysAnimate = 0, BasedOnRenderers = 1, CullUpdateTransforms = 1, CullCompletely = 2 }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+        public float frameRate { get; set; } = 30f;
+        public WrapMode wrapMode { get; set; }
+        public bool legacy { get; set; }
+        public bool isLooping { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal int m_FullPath, m_Name;
+        internal float m_NormalizedTime, m_Length, m_Speed;
+        internal bool m_Loop;
+
+        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Name; }
+        public bool IsTag(string tag) { return false; }
+        public int fullPathHash { get { return m_FullPath; } }
+        public int nameHash { get { return m_FullPath; } }
+        public int shortNameHash { get { return m_Name; } }
+        public float normalizedTime { get { return m_NormalizedTime; } }
+        public float length { get { return m_Length; } }
+        public float speed { get { return m_Speed; } }
+        public bool loop { get { return m_Loop; } }
+        public int tagHash { get { return 0; } }
+    }
+
+    internal interface IEngineTick { void Tick(float deltaTime); }
+
+    public class Animator : Behaviour, IEngineTick
+    {
+        sealed class State { public int fullPath, shortName; public float time, length = 1f; public bool loop; }
+
+        [SerializeField] RuntimeAnimatorController m_Controller;
+        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        State current, next;
+        float transitionLeft;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
+        public float speed { get; set; } = 1f;
+        public bool applyRootMotion { get; set; }
+        public AnimatorCullingMode cullingMode { get; set; }
+        public bool isInitialized { get { return true; } }
+        public int layerCount { get { return 1; } }
+        public float GetLayerWeight(int layerIndex) { return 1f; }
+        public void SetLayerWeight(int layerIndex, float weight) { }
+
+        public static int StringToHash(string name) { return (int)Crc32.Compute(Encoding.UTF8.GetBytes(name ?? "")); }
+
+        State MakeState(string name)
+        {
+            string shortName = name.Substring(name.LastIndexOf('.') + 1);
+            var s = new State { fullPath = StringToHash(name), shortName = StringToHash(shortName) };
+            if (m_Controller != null)
+                foreach (AnimationClip clip in m_Controller.animationClips)
+                    if (clip != null && clip.name == shortName) { s.length = clip.length > 0f ? clip.length : 1f; s.loop = clip.isLooping; }
+            return s;
+        }
+
+        void Enter(State s, float transitionDuration, float normalizedTime)
+        {
+            if (!float.IsInfinity(normalizedTime) && !float.IsNaN(normalizedTime)) s.time = normalizedTime * s.length;
+            if (transitionDuration <= 0f || current == null) { current = s; next = null; transitionLeft = 0f; }
+            else { next = s; transitionLeft = transitionDuration * current.length; }
+        }
+
+        public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
+        public void Play(string stateName, int layer, float normalizedTime) { Enter(MakeState(stateName), 0f, normalizedTime); }
+        public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
+        public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { Enter(new State { fullPath = stateNameHash, shortName = stateNameHash }, 0f, normalizedTime); }
+        public void CrossFade(string stateName, float transitionDuration) { CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity); }
+        public void CrossFade(string stateName, float transitionDuration, int layer) { CrossFade(stateName, transitionDuration, layer, float.NegativeInfinity); }
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Enter(MakeState(stateName), transitionDuration, normalizedTime); }
+        public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime)
+        {
+            Enter(new State { fullPath = stateNameHash, shortName = stateNameHash }, transitionDuration, normalizedTime);
+        }
+
+        static AnimatorStateInfo Info(State s, float speed)
+        {
+            if (s == null) return new AnimatorStateInfo();
+            return new AnimatorStateInfo { m_FullPath = s.fullPath, m_Name = s.shortName, m_Length = s.length, m_Loop = s.loop, m_Speed = speed, m_NormalizedTime = s.time / s.length };
+        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(current, speed); }
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return Info(next, speed); }
+        public bool IsInTransition(int layerIndex) { return next != null; }
+
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public float GetFloat(int id) { return floats.TryGetValue(id, out float v) ? v : 0f; }
+        public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
+        public void SetFloat(int id, float value) { floats[id] = value; }
+        public int GetInteger(string name) { return ints.TryGetValue(StringToHash(name), out int v) ? v : 0; }
+        public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
+        public bool GetBool(string name) { return bools.TryGetValue(StringToHash(name), out bool v) && v; }
+        public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
+        public void SetTrigger(string name) { bools[StringToHash(name)] = true; }
+        public void ResetTrigger(string name) { bools.Remove(StringToHash(name)); }
+        public void Rebind() { current = next = null; transitionLeft = 0f; }
+
+        // Advances the states by deltaTime (Unity's manual update; the engine calls it each frame).
+        public void Update(float deltaTime)
+        {
+            float dt = deltaTime * speed;
+            if (current != null) current.time += dt;
+            if (next != null)
+            {
+                next.time += dt;
+                transitionLeft -= dt;
+                if (transitionLeft <= 0f) { current = next; next = null; }
+            }
+            if (current != null && current.loop && current.time > current.length) current.time %= current.length;
+        }
+
+        void IEngineTick.Tick(float deltaTime) { if (enabled && gameObject.activeInHierarchy) Update(deltaTime); }
+    }
+
+    public sealed class AnimationState
+    {
+        internal AnimationClip clip;
+        public string name { get; internal set; }
+        public float time { get; set; }
+        public float speed { get; set; } = 1f;
+        public float weight { get; set; } = 1f;
+        public bool enabled { get; set; }
+        public WrapMode wrapMode { get; set; }
+        public float length { get { return clip != null ? clip.length : 0f; } }
+        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+    }
+
+    public sealed class Animation : Behaviour, IEnumerable, IEngineTick
+    {
+        [SerializeField] AnimationClip m_Clip;
+        [SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+        public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
+        public WrapMode wrapMode { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public AnimatorCullingMode cullingType { get; set; }
+
+        public AnimationState this[string name] { get { return GetState(name); } }
+
+        AnimationState GetState(string name)
+        {
+            if (name == null) return null;
+            if (states.TryGetValue(name, out AnimationState s)) return s;
+            AnimationClip c = m_Clip != null && m_Clip.name == name ? m_Clip : m_Clips.Find(x => x != null && x.name == name);
+            if (c == null) return null;
+            s = new AnimationState { clip = c, name = name, wrapMode = c.wrapMode };
+            states[name] = s;
+            return s;
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            var c = (AnimationClip)clip.CloneAsset();
+            c.name = newName;
+            m_Clips.Add(c);
+            states.Remove(newName);
+        }
+        public int GetClipCount() { return m_Clips.Count; }
+
+        public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; } }
+        public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && s.enabled; }
+        public bool Play() { return m_Clip != null && Play(m_Clip.name); }
+        public bool Play(string animation)
+        {
+            AnimationState s = GetState(animation);
+            if (s == null) return false;
+            foreach (AnimationState o in states.Values) o.enabled = false;
+            s.enabled = true;
+            s.time = 0f;
+            return true;
+        }
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+        public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0f; } }
+        public void Stop(string name) { if (states.TryGetValue(name, out AnimationState s)) { s.enabled = false; s.time = 0f; } }
+        public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0f; }
+        public void Sample() { }
+
+        public IEnumerator GetEnumerator()
+        {
+            foreach (AnimationClip c in m_Clips) if (c != null) GetState(c.name);
+            return new List<AnimationState>(states.Values).GetEnumerator();
+        }
+
+        void IEngineTick.Tick(float deltaTime)
+        {
+            if (!enabled || !gameObject.activeInHierarchy) return;
+            foreach (AnimationState s in states.Values)
+            {
+                if (!s.enabled) continue;
+                s.time += deltaTime * s.speed;
+                WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+                if (s.time >= s.length && mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever) { s.enabled = false; s.time = 0f; }
+            }
+        }
+    }
+}
