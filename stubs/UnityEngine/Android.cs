@@ -23,8 +23,3 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.Networking
-{
-    // Unity's networking namespace: the game imports it but calls nothing in it.
-    internal static class NetworkingNamespace { }
-}

@@ -324,8 +324,22 @@ namespace UnityEngine
 
     public static class Resources
     {
+        // The engine's built-in resources, loaded from the start as in Unity.
+        static readonly Object[] builtin = { new Font("Arial") };
+
+        public static T GetBuiltinResource<T>(string path) where T : Object { return (T)GetBuiltinResource(typeof(T), path); }
+        public static Object GetBuiltinResource(Type type, string path)
+        {
+            string name = Path.GetFileNameWithoutExtension(path);
+            foreach (Object o in builtin) if (type.IsInstanceOfType(o) && o.name == name) return o;
+            return null;
+        }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Array.ConvertAll(FindObjectsOfTypeAll(typeof(T)), o => (T)o); }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return new List<Object>(Object.AllObjects(type)).ToArray(); }
+        public static Object[] FindObjectsOfTypeAll(Type type)
+        {
+            GC.KeepAlive(builtin);
+            return new List<Object>(Object.AllObjects(type)).ToArray();
+        }
         public static AsyncOperation UnloadUnusedAssets() { GC.Collect(); return new AsyncOperation(); }
         public static void UnloadAsset(Object assetToUnload) { }
     }

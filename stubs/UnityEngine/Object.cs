@@ -113,9 +113,9 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = EngineLoop.CloneHierarchy(source, map);
             clone.name = source.name + "(Clone)";
+            EngineLoop.CopyFields(map);
             if (parent != null) clone.transform.SetParentQuiet(parent, worldPositionStays);
             place?.Invoke(clone.transform);
-            EngineLoop.CopyFields(map);
             if (clone.activeInHierarchy) EngineLoop.Activate(clone);
             return map[original];
         }

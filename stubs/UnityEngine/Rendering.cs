@@ -118,6 +118,7 @@ namespace UnityEngine
             CopyPropertiesFromMaterial(source);
         }
         public Material(string contents) { shader = Shader.Find("Default"); }
+        internal Material() : this(Shader.Find("Default")) { }
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = -1;
@@ -268,7 +269,9 @@ namespace UnityEngine
         public int ascent { get { return fontSize; } }
         public int lineHeight { get { return fontSize; } }
         public CharacterInfo[] characterInfo { get; set; } = new CharacterInfo[0];
+#pragma warning disable CS0067
         public static event System.Action<Font> textureRebuilt;
+#pragma warning restore CS0067
 
         public bool HasCharacter(char c) { return true; }
         public void RequestCharactersInTexture(string characters) { }

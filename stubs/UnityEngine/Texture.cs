@@ -29,6 +29,7 @@ namespace UnityEngine
         static Texture2D white, black;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        internal Texture2D() : this(8, 8) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             m_Width = Math.Max(0, width);
@@ -40,6 +41,8 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
         public TextureFormat format { get; private set; }
+        public override int width { get { return m_Width; } set { Resize(value, m_Height); } }
+        public override int height { get { return m_Height; } set { Resize(m_Width, value); } }
         public int mipmapCount { get { return 1; } }
 
         public static Texture2D whiteTexture { get { if (white == null) { white = new Texture2D(4, 4); white.Fill(Color.white); } return white; } }
