@@ -1,6 +1,5 @@
-// Unity engine stand-in: Animator, AnimatorStateInfo, RuntimeAnimatorController, AnimationClip, Animation, AnimationState.
+// Unity engine stand-in: Animator, AnimatorStateInfo, RuntimeAnimatorController, AnimationClip.
 // No poses are computed: states, their time and transitions are kept as Unity keeps them (a state whose clip is unknown lasts 1 s).
-using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 
@@ -131,89 +130,5 @@ namespace UnityEngine
         }
 
         void IEngineTick.Tick(float deltaTime) { if (enabled && gameObject.activeInHierarchy) Update(deltaTime); }
-    }
-
-    public sealed class AnimationState
-    {
-        internal AnimationClip clip;
-        public string name { get; internal set; }
-        public float time { get; set; }
-        public float speed { get; set; } = 1f;
-        public float weight { get; set; } = 1f;
-        public bool enabled { get; set; }
-        public WrapMode wrapMode { get; set; }
-        public float length { get { return clip != null ? clip.length : 0f; } }
-        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-    }
-
-    public sealed class Animation : Behaviour, IEnumerable, IEngineTick
-    {
-        [SerializeField] AnimationClip m_Clip;
-        [SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
-        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-
-        public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
-        public WrapMode wrapMode { get; set; }
-        public bool playAutomatically { get; set; } = true;
-        public AnimatorCullingMode cullingType { get; set; }
-
-        public AnimationState this[string name] { get { return GetState(name); } }
-
-        AnimationState GetState(string name)
-        {
-            if (name == null) return null;
-            if (states.TryGetValue(name, out AnimationState s)) return s;
-            AnimationClip c = m_Clip != null && m_Clip.name == name ? m_Clip : m_Clips.Find(x => x != null && x.name == name);
-            if (c == null) return null;
-            s = new AnimationState { clip = c, name = name, wrapMode = c.wrapMode };
-            states[name] = s;
-            return s;
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            var c = (AnimationClip)clip.CloneAsset();
-            c.name = newName;
-            m_Clips.Add(c);
-            states.Remove(newName);
-        }
-        public int GetClipCount() { return m_Clips.Count; }
-
-        public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; } }
-        public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && s.enabled; }
-        public bool Play() { return m_Clip != null && Play(m_Clip.name); }
-        public bool Play(string animation)
-        {
-            AnimationState s = GetState(animation);
-            if (s == null) return false;
-            foreach (AnimationState o in states.Values) o.enabled = false;
-            s.enabled = true;
-            s.time = 0f;
-            return true;
-        }
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0f; } }
-        public void Stop(string name) { if (states.TryGetValue(name, out AnimationState s)) { s.enabled = false; s.time = 0f; } }
-        public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0f; }
-        public void Sample() { }
-
-        public IEnumerator GetEnumerator()
-        {
-            foreach (AnimationClip c in m_Clips) if (c != null) GetState(c.name);
-            return new List<AnimationState>(states.Values).GetEnumerator();
-        }
-
-        void IEngineTick.Tick(float deltaTime)
-        {
-            if (!enabled || !gameObject.activeInHierarchy) return;
-            foreach (AnimationState s in states.Values)
-            {
-                if (!s.enabled) continue;
-                s.time += deltaTime * s.speed;
-                WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
-                if (s.time >= s.length && mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever) { s.enabled = false; s.time = 0f; }
-            }
-        }
     }
 }

@@ -336,7 +336,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
     }
 
@@ -348,7 +347,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
         public static GameObject CreatePrimitive(PrimitiveType type)
