@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly List<Component> ticking = new List<Component>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly List<Invocation> invokes = new List<Invocation>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static readonly Dictionary<Type, List<FieldInfo>> serializedFields = new Dictionary<Type, List<FieldInfo>>();
         static float fixedAccumulator;
         static string pendingLevel;
@@ -193,7 +193,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
         {
-            string key = type.FullName + ":" + name + ":" + parameters;
+            var key = (type, name, parameters);
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
             {
