@@ -1,0 +1,332 @@
+// Stands in for NGUI's UICamera (event state and delivery), UIEventListener and EventDelegate.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// Sends the UI events (OnPress, OnClick, OnDrag, OnSelect ...) to objects, as NGUI does through SendMessage.
+/// A host clicks an object with UICamera.Click(go), or sends any event with UICamera.Notify(go, "OnClick", null).
+public class UICamera : MonoBehaviour
+{
+    public enum ControlScheme { Mouse, Touch, Controller }
+
+    public class MouseOrTouch
+    {
+        public Vector2 pos;
+        public Vector2 lastPos;
+        public Vector2 delta;
+        public GameObject current;
+        public GameObject pressed;
+        public bool dragStarted;
+    }
+
+    public static List<UICamera> list = new List<UICamera>();
+    public static ControlScheme currentScheme = ControlScheme.Mouse;
+    public static int currentTouchID = -1;
+    public static MouseOrTouch currentTouch;
+    public static RaycastHit lastHit;
+    public static GameObject hoveredObject;
+    static GameObject mSelected;
+
+    /// The selected object (an input being typed into); changing it sends OnSelect to both.
+    public static GameObject selectedObject
+    {
+        get { return mSelected; }
+        set
+        {
+            if (mSelected == value) return;
+            GameObject before = mSelected;
+            mSelected = value;
+            if (before != null) Notify(before, "OnSelect", false);
+            if (value != null) Notify(value, "OnSelect", true);
+        }
+    }
+
+    static readonly Dictionary<int, MouseOrTouch> mTouches = new Dictionary<int, MouseOrTouch>();
+
+    Camera mCam;
+
+    public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
+
+    /// The camera of the UI (the first UICamera), or the one sending the current event.
+    public static Camera currentCamera { get { return mainCamera; } }
+
+    public static Camera mainCamera { get { return list.Count > 0 ? list[0].cachedCamera : null; } }
+
+    void OnEnable() { if (!list.Contains(this)) list.Add(this); }
+    void OnDisable() { list.Remove(this); }
+
+    public static MouseOrTouch GetTouch(int id)
+    {
+        MouseOrTouch touch;
+        if (!mTouches.TryGetValue(id, out touch))
+        {
+            touch = new MouseOrTouch();
+            mTouches[id] = touch;
+        }
+        return touch;
+    }
+
+    public static bool IsPressed(GameObject go)
+    {
+        if (go == null) return false;
+        foreach (MouseOrTouch t in mTouches.Values) if (t.pressed == go) return true;
+        return false;
+    }
+
+    public static bool IsHighlighted(GameObject go)
+    {
+        return go != null && hoveredObject == go;
+    }
+
+    /// Raycasts from the UI camera through a screen position; the topmost hit (by panel, then widget depth) goes to lastHit.
+    public static bool Raycast(Vector3 inPos)
+    {
+        Camera cam = mainCamera;
+        if (cam == null) return false;
+        RaycastHit[] hits = Physics.RaycastAll(cam.ScreenPointToRay(inPos));
+        int bestDepth = int.MinValue;
+        bool found = false;
+        foreach (RaycastHit hit in hits)
+        {
+            GameObject go = hit.collider.gameObject;
+            UIWidget w = go.GetComponent<UIWidget>();
+            UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
+            int depth = (panel != null ? panel.depth * 1000 : 0) + (w != null ? w.depth : 0);
+            if (!found || depth > bestDepth)
+            {
+                lastHit = hit;
+                bestDepth = depth;
+                found = true;
+            }
+        }
+        return found;
+    }
+
+    /// Turns the mouse (Input) into UI events: press, drag, release and click on what is under it.
+    void Update()
+    {
+        if (list.Count == 0 || list[0] != this) return;
+        MouseOrTouch m = GetTouch(-1);
+        Vector2 pos = Input.mousePosition;
+        m.delta = pos - m.pos;
+        m.lastPos = m.pos;
+        m.pos = pos;
+        currentTouchID = -1;
+        currentTouch = m;
+        if (Input.GetMouseButtonDown(0))
+        {
+            GameObject go = Raycast(pos) ? lastHit.collider.gameObject : null;
+            m.pressed = m.current = hoveredObject = go;
+            m.dragStarted = false;
+            Notify(go, "OnPress", true);
+            selectedObject = go;
+        }
+        else if (m.pressed != null && Input.GetMouseButton(0) && m.delta != Vector2.zero)
+        {
+            if (!m.dragStarted)
+            {
+                m.dragStarted = true;
+                Notify(m.pressed, "OnDragStart", null);
+            }
+            Notify(m.pressed, "OnDrag", m.delta);
+        }
+        if (Input.GetMouseButtonUp(0) && m.pressed != null)
+        {
+            GameObject go = m.pressed;
+            m.pressed = null;
+            Notify(go, "OnPress", false);
+            if (m.dragStarted) Notify(go, "OnDragEnd", null);
+            else Notify(go, "OnClick", null);
+        }
+        currentTouch = null;
+    }
+
+    /// Sends an event to an active object (every component's method of that name gets it).
+    public static void Notify(GameObject go, string funcName, object obj)
+    {
+        if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// A full click on an object by the host: hover, press, release and click, as a tap on it would give.
+    public static void Click(GameObject go)
+    {
+        MouseOrTouch touch = GetTouch(-1);
+        currentTouchID = -1;
+        currentTouch = touch;
+        touch.current = go;
+        if (go != null) touch.pos = touch.lastPos = mainCamera != null ? (Vector2)mainCamera.WorldToScreenPoint(go.transform.position) : Vector2.zero;
+        hoveredObject = go;
+        touch.pressed = go;
+        Notify(go, "OnPress", true);
+        selectedObject = go;
+        touch.pressed = null;
+        Notify(go, "OnPress", false);
+        Notify(go, "OnClick", null);
+        currentTouch = null;
+    }
+}
+
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void FloatDelegate(GameObject go, float delta);
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
+    public delegate void ObjectDelegate(GameObject go, GameObject obj);
+
+    public object parameter;
+
+    public VoidDelegate onSubmit;
+    public VoidDelegate onClick;
+    public VoidDelegate onDoubleClick;
+    public BoolDelegate onHover;
+    public BoolDelegate onPress;
+    public BoolDelegate onSelect;
+    public FloatDelegate onScroll;
+    public VoidDelegate onDragStart;
+    public VectorDelegate onDrag;
+    public VoidDelegate onDragOver;
+    public VoidDelegate onDragOut;
+    public VoidDelegate onDragEnd;
+    public ObjectDelegate onDrop;
+
+    void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
+    void OnClick() { if (onClick != null) onClick(gameObject); }
+    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
+    void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
+    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+    void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
+    void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
+    void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
+    void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
+    void OnDragOver() { if (onDragOver != null) onDragOver(gameObject); }
+    void OnDragOut() { if (onDragOut != null) onDragOut(gameObject); }
+    void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
+    void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
+
+    public static UIEventListener Get(GameObject go)
+    {
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (listener == null) listener = go.AddComponent<UIEventListener>();
+        return listener;
+    }
+}
+
+/// A callback kept in a list (onClick, onChange, onFinished ...): a delegate, or a method name on a target.
+[System.Serializable]
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    public bool oneShot;
+
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
+    Callback mCachedCallback;
+
+    public EventDelegate() { }
+    public EventDelegate(Callback call) { mCachedCallback = call; }
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        mTarget = target;
+        mMethodName = methodName;
+    }
+
+    public bool isValid { get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
+
+    public bool Execute()
+    {
+        if (mCachedCallback == null && mTarget != null && !string.IsNullOrEmpty(mMethodName))
+        {
+            for (System.Type t = mTarget.GetType(); t != null && mCachedCallback == null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+                if (m != null) mCachedCallback = (Callback)m.CreateDelegate(typeof(Callback), mTarget);
+            }
+        }
+        if (mCachedCallback == null) return false;
+        mCachedCallback();
+        return true;
+    }
+
+    public override bool Equals(object obj)
+    {
+        EventDelegate del = obj as EventDelegate;
+        if (del == null) return obj is Callback cb && Equals(mCachedCallback, cb);
+        if (mCachedCallback != null) return Equals(mCachedCallback, del.mCachedCallback);
+        return mTarget == del.mTarget && mMethodName == del.mMethodName;
+    }
+
+    public override int GetHashCode() { return 0; }
+
+    /// Runs every delegate of the list; one-shot ones are taken off after running.
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        for (int i = 0; i < list.Count;)
+        {
+            EventDelegate del = list[i];
+            if (del != null)
+            {
+                del.Execute();
+                if (i >= list.Count) break;
+                if (list[i] != del) continue;
+                if (del.oneShot)
+                {
+                    list.RemoveAt(i);
+                    continue;
+                }
+            }
+            ++i;
+        }
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    {
+        if (list == null) return null;
+        foreach (EventDelegate d in list) if (d != null && d.Equals(callback)) return d;
+        EventDelegate ed = new EventDelegate(callback) { oneShot = oneShot };
+        list.Add(ed);
+        return ed;
+    }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev.oneShot); }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
+    {
+        if (list == null || ev == null) return;
+        foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
+        ev.oneShot = oneShot;
+        list.Add(ev);
+    }
+
+    public static void Set(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return;
+        list.Clear();
+        if (callback != null) list.Add(new EventDelegate(callback));
+    }
+
+    public static void Set(List<EventDelegate> list, EventDelegate del)
+    {
+        if (list == null) return;
+        list.Clear();
+        if (del != null) list.Add(del);
+    }
+
+    public static bool Remove(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return false;
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i] != null && list[i].Equals(callback))
+            {
+                list.RemoveAt(i);
+                return true;
+            }
+        }
+        return false;
+    }
+}
