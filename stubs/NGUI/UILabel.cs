@@ -60,13 +60,23 @@ public class UILabel : UIWidget
         NGUIText.alignment = alignment;
     }
 
+    bool mProcessing;
+
     void ProcessText()
     {
+        mProcessing = true;
         UpdateNGUIText();
         NGUIText.WrapText(mText, out mProcessedText);
         Vector2 size = NGUIText.CalculatePrintedSize(mProcessedText);
         if (mOverflow == Overflow.ResizeFreely) SetDimensions(Mathf.CeilToInt(size.x), Mathf.CeilToInt(size.y));
         else if (mOverflow == Overflow.ResizeHeight) SetDimensions(mWidth, Mathf.CeilToInt(size.y));
+        mProcessing = false;
+    }
+
+    /// A new width wraps the text again.
+    protected override void OnResize()
+    {
+        if (!mProcessing) ProcessText();
     }
 
     /// Index in text of the character printed at a world position, or -1.
@@ -79,31 +89,37 @@ public class UILabel : UIWidget
         if (line < 0 || local.x < corners[0].x) return -1;
         float x = corners[0].x;
         int currentLine = 0;
-        for (int i = 0, src = 0; i < mProcessedText.Length; i++)
+        for (int i = 0; i < mProcessedText.Length; i++)
         {
             char ch = mProcessedText[i];
-            while (src < mText.Length && mText[src] != ch) src++;
             if (ch == '\n')
             {
-                if (currentLine == line) return -1;
-                currentLine++;
+                if (currentLine++ == line) return -1;
                 x = corners[0].x;
-                src++;
                 continue;
             }
             int end = i;
             if (NGUIText.encoding && NGUIText.ParseSymbol(mProcessedText, ref end))
             {
-                src += end - i;
                 i = end - 1;
                 continue;
             }
-            float w = NGUIText.finalSpacingX + NGUIText.GetGlyphWidth(ch, 0);
-            if (currentLine == line && local.x < x + w) return src;
-            x += w;
-            src++;
+            x += NGUIText.finalSpacingX + NGUIText.GetGlyphWidth(ch, 0);
+            if (currentLine == line && local.x < x) return TextIndex(i);
         }
         return -1;
+    }
+
+    /// Index in text of a character of processedText (wrapping turned spaces into line breaks or added some).
+    int TextIndex(int processedIndex)
+    {
+        int j = 0;
+        for (int i = 0; i < processedIndex && j < mText.Length; i++)
+        {
+            char ch = mProcessedText[i];
+            if (ch == mText[j] || (ch == '\n' && mText[j] == ' ')) j++;
+        }
+        return j;
     }
 
     /// The url of the [url=...] block printed at a world position, or null.

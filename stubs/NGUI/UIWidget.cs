@@ -154,9 +154,12 @@ public class UIWidget : UIRect
         mWidth = w;
         mHeight = h;
         if (keepAspectRatio == AspectRatioSource.Free) aspectRatio = (float)w / h;
+        OnResize();
         if (autoResizeBoxCollider) NGUITools.UpdateWidgetCollider(gameObject);
         if (onChange != null) onChange();
     }
+
+    protected virtual void OnResize() { }
 
     public override void SetRect(float x, float y, float width, float height)
     {
