@@ -32,24 +32,33 @@ public abstract class UIRect : MonoBehaviour
 
     public abstract Vector3[] worldCorners { get; }
 
-    /// Anchors all four sides to the target with no offsets.
+    /// Anchors all four sides to the target; a rect not anchored before keeps where it is, as offsets from the target.
     public void SetAnchor(Transform t)
     {
+        bool wasAnchored = isAnchored;
         leftAnchor.target = rightAnchor.target = bottomAnchor.target = topAnchor.target = t;
-        leftAnchor.relative = 0f; rightAnchor.relative = 1f; bottomAnchor.relative = 0f; topAnchor.relative = 1f;
-        leftAnchor.absolute = rightAnchor.absolute = bottomAnchor.absolute = topAnchor.absolute = 0;
+        Transform p = cachedTransform.parent;
+        if (!wasAnchored && p != null && t != null)
+        {
+            Vector3[] c = worldCorners;
+            Vector3 lo = p.InverseTransformPoint(c[0]), hi = p.InverseTransformPoint(c[2]);
+            leftAnchor.absolute = Mathf.RoundToInt(lo.x - Side(leftAnchor, p, true));
+            rightAnchor.absolute = Mathf.RoundToInt(hi.x - Side(rightAnchor, p, true));
+            bottomAnchor.absolute = Mathf.RoundToInt(lo.y - Side(bottomAnchor, p, false));
+            topAnchor.absolute = Mathf.RoundToInt(hi.y - Side(topAnchor, p, false));
+        }
         UpdateAnchors();
     }
 
     public virtual void SetRect(float x, float y, float width, float height) { }
 
-    /// Follows the anchored sides: the rect spans the anchor targets' corners plus the absolute offsets.
+    /// Follows the anchored sides: each side sits at its point of the target's rect plus its absolute offset.
     protected void UpdateAnchors()
     {
         if (!isAnchored || cachedTransform.parent == null) return;
         Transform p = cachedTransform.parent;
-        float left = Side(leftAnchor, p, true), right = Side(rightAnchor, p, true);
-        float bottom = Side(bottomAnchor, p, false), top = Side(topAnchor, p, false);
+        float left = Side(leftAnchor, p, true) + leftAnchor.absolute, right = Side(rightAnchor, p, true) + rightAnchor.absolute;
+        float bottom = Side(bottomAnchor, p, false) + bottomAnchor.absolute, top = Side(topAnchor, p, false) + topAnchor.absolute;
         SetRect(left, bottom, right - left, top - bottom);
     }
 
@@ -59,7 +68,7 @@ public abstract class UIRect : MonoBehaviour
         UIRect r = a.target.GetComponent<UIRect>();
         Vector3[] c = r != null ? r.worldCorners : new Vector3[] { a.target.position, a.target.position, a.target.position, a.target.position };
         Vector3 lo = parent.InverseTransformPoint(c[0]), hi = parent.InverseTransformPoint(c[2]);
-        return horizontal ? Mathf.Lerp(lo.x, hi.x, a.relative) + a.absolute : Mathf.Lerp(lo.y, hi.y, a.relative) + a.absolute;
+        return horizontal ? Mathf.Lerp(lo.x, hi.x, a.relative) : Mathf.Lerp(lo.y, hi.y, a.relative);
     }
 
     public void Update()
