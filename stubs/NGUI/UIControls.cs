@@ -7,10 +7,8 @@ public abstract class UIWidgetContainer : MonoBehaviour { }
 public class UIButtonColor : UIWidgetContainer
 {
     public GameObject tweenTarget;
-    public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
     public Color disabledColor = Color.grey;
-    public float duration = 0.2f;
 
     Color mDefaultColor = Color.white;
     bool mInitDone;
@@ -43,7 +41,6 @@ public class UIButton : UIButtonColor
     public static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string hoverSprite;
     public string pressedSprite;
     public string disabledSprite;
 
@@ -330,7 +327,6 @@ public class UIProgressBar : UIWidgetContainer
 
     public UIWidget foregroundWidget;
     public UIWidget backgroundWidget;
-    public int numberOfSteps;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public OnDragFinished onDragFinished;
 
@@ -338,15 +334,14 @@ public class UIProgressBar : UIWidgetContainer
 
     public float value
     {
-        get { return numberOfSteps > 1 ? Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : mValue; }
+        get { return mValue; }
         set
         {
             float val = Mathf.Clamp01(value);
             if (mValue == val) return;
-            float before = this.value;
             mValue = val;
             ForceUpdate();
-            if (before != this.value && current == null)
+            if (current == null)
             {
                 current = this;
                 EventDelegate.Execute(onChange);

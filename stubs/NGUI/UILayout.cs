@@ -6,7 +6,7 @@ using UnityEngine;
 public class UIGrid : UIWidgetContainer
 {
     public enum Arrangement { Horizontal, Vertical, CellSnap }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Sorting { None, Alphabetic, Horizontal, Vertical }
 
     public delegate void OnReposition();
 
@@ -19,13 +19,9 @@ public class UIGrid : UIWidgetContainer
     public bool hideInactive = true;
     public bool repositionNow;
     public OnReposition onReposition;
-    public System.Comparison<Transform> onCustomSort;
-
-    bool mStarted;
 
     void Start()
     {
-        mStarted = true;
         Reposition();
     }
 
@@ -54,7 +50,6 @@ public class UIGrid : UIWidgetContainer
         if (sorting == Sorting.Alphabetic) list.Sort(SortByName);
         else if (sorting == Sorting.Horizontal) list.Sort(SortHorizontal);
         else if (sorting == Sorting.Vertical) list.Sort(SortVertical);
-        else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
         return list;
     }
 

@@ -69,8 +69,6 @@ public class UIPanel : UIRect
         }
     }
 
-    public bool isDirty { get { return mDirty; } }
-
     public override void SetRect(float x, float y, float width, float height)
     {
         baseClipRegion = new Vector4(x + width * 0.5f, y + height * 0.5f, width, height);
