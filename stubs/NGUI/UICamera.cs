@@ -147,14 +147,21 @@ public class UICamera : MonoBehaviour
         if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
     }
 
-    /// A full click on an object by the host: hover, press, release and click, as a tap on it would give.
+    /// A full click on an object by the host: hover, press, release and click, as a tap on it would give
+    /// (nothing when its collider is off, as a tap would not reach it).
     public static void Click(GameObject go)
     {
+        Collider col = go != null ? go.GetComponent<Collider>() : null;
+        if (col != null && !col.enabled) return;
         MouseOrTouch touch = GetTouch(-1);
         currentTouchID = -1;
         currentTouch = touch;
         touch.current = go;
-        if (go != null) touch.pos = touch.lastPos = mainCamera != null ? (Vector2)mainCamera.WorldToScreenPoint(go.transform.position) : Vector2.zero;
+        if (go != null && mainCamera != null)
+        {
+            touch.pos = touch.lastPos = mainCamera.WorldToScreenPoint(go.transform.position);
+            if (col != null) col.Raycast(mainCamera.ScreenPointToRay(touch.pos), out lastHit, float.PositiveInfinity);
+        }
         hoveredObject = go;
         touch.pressed = go;
         Notify(go, "OnPress", true);

@@ -163,7 +163,7 @@ public class UIToggle : UIWidgetContainer
         set
         {
             if (!mStarted) startsActive = value;
-            else if (group == 0 || value || optionCanBeNone || !mStarted) Set(value);
+            else if (group == 0 || value || optionCanBeNone) Set(value);
         }
     }
 
@@ -187,8 +187,7 @@ public class UIToggle : UIWidgetContainer
     {
         if (!mStarted)
         {
-            mIsActive = state;
-            startsActive = state;
+            mIsActive = startsActive = state;
             if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
             return;
         }
@@ -206,10 +205,9 @@ public class UIToggle : UIWidgetContainer
         if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
         if (current == null)
         {
-            UIToggle tog = current;
             current = this;
             EventDelegate.Execute(onChange);
-            current = tog;
+            current = null;
         }
     }
 }
@@ -237,8 +235,14 @@ public class UIInput : MonoBehaviour
 
     public string defaultText
     {
-        get { if (mDefaultText == null && label != null) mDefaultText = label.text; return mDefaultText; }
+        get { Init(); return mDefaultText; }
         set { mDefaultText = value; UpdateLabel(); }
+    }
+
+    /// The label's first text is the default text, shown while the input is empty.
+    void Init()
+    {
+        if (mDefaultText == null && label != null) mDefaultText = label.text;
     }
 
     public string value
@@ -249,7 +253,7 @@ public class UIInput : MonoBehaviour
             if (value == null) value = "";
             if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (mValue == value) return;
-            string unused = defaultText;
+            Init();
             mValue = value;
             mSelectionStart = mSelectionEnd = value.Length;
             UpdateLabel();
@@ -275,7 +279,7 @@ public class UIInput : MonoBehaviour
     {
         if (isSelected)
         {
-            string unused = defaultText;
+            Init();
             selection = this;
         }
         else if (selection == this)
