@@ -178,6 +178,11 @@ public class UIScrollView : MonoBehaviour
 
     public Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
 
+    void Awake()
+    {
+        if (panel != null && panel.clipping == UIPanel.Clipping.None) panel.clipping = UIPanel.Clipping.ConstrainButDontClip;
+    }
+
     void OnEnable() { list.Add(this); }
     void OnDisable() { list.Remove(this); }
 

@@ -21,7 +21,6 @@ public class UIPanel : UIRect
     [SerializeField] int mDepth;
     [SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
     [SerializeField] Vector2 mClipOffset = Vector2.zero;
-    bool mDirty;
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 
@@ -48,13 +47,15 @@ public class UIPanel : UIRect
         }
     }
 
-    /// The clip region moved by the clip offset (x, y centre; z, w size).
+    /// The clip region moved by the clip offset (x, y centre; z, w size); a panel that doesn't clip sees the whole UI.
     public Vector4 finalClipRegion
     {
         get
         {
-            if (clipping == Clipping.None && transform.parent == null) return new Vector4(0f, 0f, Screen.width, Screen.height);
-            return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w);
+            if (clipping != Clipping.None) return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w);
+            UIRoot root = NGUITools.FindInParents<UIRoot>(gameObject);
+            float h = root != null ? root.activeHeight : Screen.height;
+            return new Vector4(0f, 0f, h * Screen.width / Screen.height, h);
         }
     }
 
@@ -82,15 +83,10 @@ public class UIPanel : UIRect
         return a.GetInstanceID() < b.GetInstanceID() ? -1 : 1;
     }
 
-    public void SetDirty()
-    {
-        if (!forceStatic) mDirty = true;
-    }
+    /// Nothing is drawn by the stand-in, so there are no draw calls to rebuild.
+    public void SetDirty() { }
 
-    public void RebuildAllDrawCalls()
-    {
-        mDirty = false;
-    }
+    public void RebuildAllDrawCalls() { }
 
     protected virtual void OnEnable()
     {
@@ -137,16 +133,10 @@ public class UIRoot : MonoBehaviour
     }
 }
 
+/// NGUI's draw call: the stand-in draws nothing, so there are none to release.
 public class UIDrawCall : MonoBehaviour
 {
-    static readonly List<UIDrawCall> mInactiveList = new List<UIDrawCall>();
-
-    /// Destroys the draw calls no panel uses any more.
-    public static void ReleaseInactive()
-    {
-        foreach (UIDrawCall dc in mInactiveList) if (dc != null) Object.DestroyImmediate(dc.gameObject);
-        mInactiveList.Clear();
-    }
+    public static void ReleaseInactive() { }
 }
 
 /// Keeps its object at a side or centre of a container widget (or of the screen).

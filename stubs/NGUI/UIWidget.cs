@@ -74,10 +74,7 @@ public abstract class UIRect : MonoBehaviour
     public void Update()
     {
         UpdateAnchors();
-        OnUpdate();
     }
-
-    protected virtual void OnUpdate() { }
 }
 
 public class UIWidget : UIRect
@@ -91,7 +88,6 @@ public class UIWidget : UIRect
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
     public float aspectRatio = 1f;
     public bool autoResizeBoxCollider;
-    public UIPanel panel;
 
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Pivot mPivot = Pivot.Center;
@@ -135,7 +131,7 @@ public class UIWidget : UIRect
 
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
-    public virtual Vector3[] localCorners
+    public Vector3[] localCorners
     {
         get
         {
@@ -183,11 +179,6 @@ public class UIWidget : UIRect
         Vector3 pos = cachedTransform.localPosition;
         cachedTransform.localPosition = new Vector3(Mathf.Round(pos.x), Mathf.Round(pos.y), pos.z);
     }
-
-    protected virtual void OnEnable()
-    {
-        if (panel == null) panel = NGUITools.FindInParents<UIPanel>(gameObject);
-    }
 }
 
 public abstract class UIBasicSprite : UIWidget
@@ -197,7 +188,6 @@ public abstract class UIBasicSprite : UIWidget
 
     public Type type = Type.Simple;
     public Flip flip = Flip.Nothing;
-    public bool invert;
 
     [SerializeField] float mFillAmount = 1f;
 
