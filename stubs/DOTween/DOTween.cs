@@ -23,7 +23,6 @@ namespace DG.Tweening
         internal int loops = 1;
         internal TweenCallback onComplete;
         internal TweenCallback onKill;
-        internal bool isPlaying = true;
         internal bool isNested;
         internal bool killed;
         internal float elapsed;
@@ -264,7 +263,7 @@ namespace DG.Tweening
         {
             foreach (Tween t in active.ToArray())
             {
-                if (!t.killed && t.isPlaying && !t.isNested) t.Update(dt);
+                if (!t.killed && !t.isNested) t.Update(dt);
             }
         }
     }
@@ -317,9 +316,9 @@ namespace DG.Tweening
             t.DoKill();
         }
 
+        /// Tweens play from their creation (DOTween's autoplay), so there is nothing more to start.
         public static T Play<T>(this T t) where T : Tween
         {
-            if (t != null) t.isPlaying = true;
             return t;
         }
     }
