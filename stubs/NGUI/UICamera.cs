@@ -47,7 +47,7 @@ public class UICamera : MonoBehaviour
 
     public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
 
-    /// The camera of the UI (the first UICamera), or the one sending the current event.
+    /// The camera that sends the UI events: the first UICamera's.
     public static Camera currentCamera { get { return mainCamera; } }
 
     public static Camera mainCamera { get { return list.Count > 0 ? list[0].cachedCamera : null; } }
