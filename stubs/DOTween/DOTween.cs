@@ -14,7 +14,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+    public enum Ease { Unset, Linear, InSine, OutQuad, OutCubic }
 
     public abstract class Tween
     {
@@ -23,7 +23,6 @@ namespace DG.Tweening
         internal int loops = 1;
         internal TweenCallback onComplete;
         internal TweenCallback onKill;
-        internal bool isPlaying = true;
         internal bool isNested;
         internal bool killed;
         internal float elapsed;
@@ -264,7 +263,7 @@ namespace DG.Tweening
         {
             foreach (Tween t in active.ToArray())
             {
-                if (!t.killed && t.isPlaying && !t.isNested) t.Update(dt);
+                if (!t.killed && !t.isNested) t.Update(dt);
             }
         }
     }
@@ -285,13 +284,7 @@ namespace DG.Tweening
             {
                 case Ease.Linear: return t;
                 case Ease.InSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1f);
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-                case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
                 default: return t * (2f - t);
             }
         }
@@ -323,9 +316,9 @@ namespace DG.Tweening
             t.DoKill();
         }
 
+        /// Tweens play from their creation (DOTween's autoplay), so there is nothing more to start.
         public static T Play<T>(this T t) where T : Tween
         {
-            if (t != null) t.isPlaying = true;
             return t;
         }
     }
