@@ -1,0 +1,115 @@
+// Unity player stand-in: builds the first scene, runs frames (EngineLoop.Frame) and takes typed commands on stdin.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+static class Player
+{
+    const float FrameTime = 1f / 30f;
+
+    // Player [data folder] [saved-data folder]
+    static int Main(string[] args)
+    {
+        EngineLoop.SetDataRoot(args.Length > 0 ? args[0] : FindData());
+        EngineLoop.SetPersistentDataPath(args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "GamePlayer"));
+        BuildScene();
+        Console.WriteLine("commands: frames N | click PATH | type PATH TEXT | ui | quit");
+        string line;
+        while (!EngineLoop.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            switch (words[0])
+            {
+                case "frames": Frames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
+                case "click": Click(Find(words, 2)); break;
+                case "type": Type(Find(words, 3), words[2]); break;
+                case "ui": PrintUI(GameObject.Find("UI Root").transform, "UI Root"); break;
+                case "quit": EngineLoop.Quit(); break;
+                default: Console.WriteLine("unknown command: " + words[0]); break;
+            }
+        }
+        return 0;
+    }
+
+    // The first scene: the UI root with its cameras, and the GameObject that carries the start component.
+    static void BuildScene()
+    {
+        GameObject root = new GameObject("UI Root");
+        root.AddComponent<UIRoot>();
+        GameObject camera = new GameObject("Camera");
+        camera.transform.parent = root.transform;
+        camera.AddComponent<Camera>();
+        camera.AddComponent<UICamera>();
+        GameObject guideCamera = new GameObject("guideUiCamera");
+        guideCamera.transform.parent = root.transform;
+        guideCamera.AddComponent<Camera>().enabled = false;
+
+        // Unity finds the scene's scripts by name; a script that isn't built is reported missing.
+        System.Type start = System.Type.GetType("GameStart, Game");
+        if (start == null) Console.WriteLine("The referenced script (GameStart) is missing: it isn't built yet.");
+        else new GameObject("GameStart").AddComponent(start);
+    }
+
+    // Runs n frames at the player's 30 frames a second.
+    static void Frames(int n)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        for (int i = 0; i < n && !EngineLoop.HasQuit; i++)
+        {
+            EngineLoop.Frame(FrameTime);
+            int wait = (int)((i + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
+            if (wait > 0) Thread.Sleep(wait);
+        }
+    }
+
+    static GameObject Find(string[] words, int count)
+    {
+        if (words.Length < count) return null;
+        GameObject go = GameObject.Find(words[1]);
+        if (go == null) Console.WriteLine("no active object: " + words[1]);
+        return go;
+    }
+
+    // A click as NGUI's camera sends it: press, release, click.
+    static void Click(GameObject go)
+    {
+        if (go == null) return;
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Frames(1);
+    }
+
+    static void Type(GameObject go, string text)
+    {
+        UIInput input = go == null ? null : go.GetComponent<UIInput>();
+        if (input == null) { Console.WriteLine("no input there"); return; }
+        input.value = text;
+        Frames(1);
+    }
+
+    // Prints the active objects under the UI root that show text or take input.
+    static void PrintUI(Transform t, string path)
+    {
+        UILabel label = t.GetComponent<UILabel>();
+        UIInput input = t.GetComponent<UIInput>();
+        if (input != null) Console.WriteLine(path + " [input] \"" + input.value + "\"");
+        else if (t.GetComponent<Collider>() != null) Console.WriteLine(path + " [click]" + (label != null ? " \"" + label.text + "\"" : ""));
+        else if (label != null) Console.WriteLine(path + " \"" + label.text + "\"");
+        foreach (Transform child in t)
+            if (child.gameObject.activeInHierarchy) PrintUI(child, path + "/" + child.name);
+    }
+
+    static string FindData()
+    {
+        for (DirectoryInfo dir = new DirectoryInfo(Directory.GetCurrentDirectory()); dir != null; dir = dir.Parent)
+        {
+            string data = Path.Combine(dir.FullName, "src", "StreamingAssets");
+            if (Directory.Exists(data)) return data;
+        }
+        return "StreamingAssets";
+    }
+}
