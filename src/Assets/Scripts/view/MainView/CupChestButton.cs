@@ -1,3 +1,4 @@
+using Interface.Base;
 using UnityEngine;
 using pb;
 
