@@ -23,7 +23,11 @@ namespace Protocol { }
 namespace SProtocol.DataDefine { }
 namespace Net.Http { }
 namespace Module.Log { }
-namespace Framework.Common.Debug { }
+namespace Framework.Common.Debug
+{
+    // 仅被using别名引用(using Debug = Framework.Common.Debug.Debug)
+    public class Debug { }
+}
 namespace Framework.Common.Utils { }
 namespace Framework.Net { }
 namespace Framework.Event { }
