@@ -73,13 +73,11 @@ static class Player
         return go;
     }
 
-    // A click as NGUI's camera sends it: press, release, click.
+    // A tap on the object, as NGUI's camera delivers it (press, release, click).
     static void Click(GameObject go)
     {
         if (go == null) return;
-        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        UICamera.Click(go);
         Frames(1);
     }
 
