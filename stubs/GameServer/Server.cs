@@ -34,6 +34,11 @@ namespace GameServer
     public class Account
     {
         public int Id;
+        public string Name;
+        public DateTime LastLogin;
+        public long LastUserId;
+        public int PlatformId;
+        public int ServerId;
         public bool Gm;
         public List<Role> Roles = new List<Role>();   // newest first: the client enters Roles[0] after creating one
     }
@@ -91,10 +96,16 @@ namespace GameServer
             Account account;
             if (!accounts.TryGetValue(key, out account))
             {
-                account = new Account { Id = accounts.Count + 1, Gm = GmAccounts.Contains(name) };
+                account = new Account { Id = accounts.Count + 1, Name = name, PlatformId = platformId, ServerId = serverId, Gm = GmAccounts.Contains(name) };
                 accounts[key] = account;
             }
             return account;
+        }
+
+        public IEnumerable<Account> Accounts(string name)
+        {
+            foreach (Account account in accounts.Values)
+                if (account.Name == name) yield return account;
         }
 
         public Role FindRole(long userId)
@@ -311,6 +322,8 @@ namespace GameServer
             inGame = selected;
             server.Online.Add(inGame.Info.user_id);
             inGame.Info.login_count++;
+            account.LastLogin = DateTime.Now;
+            account.LastUserId = inGame.Info.user_id;
             inGame.Info.first_day = inGame.Created.Date == DateTime.Today;
             Send(10003, new sc_10003 { role_info = inGame.Info });
 

@@ -61,7 +61,25 @@ namespace GameServer
                 lock (server.Sync) server.IssuedSigns[suid] = sign;
                 return string.Join("|@#", "1", suid, user, request.QueryString["ext"] ?? "", sign, time, Md5(sign + secret));
             }
+            if (path == "/preference")
+                return Preference(request.QueryString["suid"] ?? "");
             return null;
+        }
+
+        // <Roles>platform|server|count</Roles> per server, then the server and role entered last
+        string Preference(string suid)
+        {
+            StringBuilder xml = new StringBuilder("<Preference>");
+            Account last = null;
+            lock (server.Sync)
+                foreach (Account account in server.Accounts(suid))
+                {
+                    xml.Append("<Roles>" + account.PlatformId + "|" + account.ServerId + "|" + account.Roles.Count + "</Roles>");
+                    if (account.LastUserId != 0 && (last == null || account.LastLogin > last.LastLogin)) last = account;
+                }
+            if (last != null)
+                xml.Append("<ServerNo>" + last.ServerId + "</ServerNo><UserId>" + last.LastUserId + "</UserId>");
+            return xml.Append("</Preference>").ToString();
         }
 
         static string Md5(string text)
