@@ -147,6 +147,7 @@ namespace GameServer
         {
             account.Roles.Remove(role);
             roles.Remove(role.Info.user_id);
+            if (account.LastUserId == role.Info.user_id) account.LastUserId = 0;
         }
 
         public string RandomName(int sex)
