@@ -47,7 +47,7 @@ namespace GameServer
     {
         public const int MaxRoles = 6;
         public const int MaxNameLength = 12;
-        const int ZipAbove = 512;
+        public const int ZipAbove = 512;   // bodies longer than this go out zlib-compressed
         static readonly string[] Surnames = { "赵", "钱", "孙", "李", "周", "吴", "郑", "王", "欧阳", "司马" };
         static readonly string[][] Given = {
             new[] { "婉清", "雪儿", "灵芸", "若曦", "紫萱", "梦瑶" },   // 0 female
@@ -231,7 +231,7 @@ namespace GameServer
             Serializer.Serialize(ms, message);
             byte[] body = ms.ToArray();
             byte zip = 0;
-            if (body.Length > 512)
+            if (body.Length > Server.ZipAbove)
             {
                 var packed = new MemoryStream();
                 using (var z = new ZLibStream(packed, CompressionLevel.Optimal)) z.Write(body, 0, body.Length);
