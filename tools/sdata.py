@@ -11,8 +11,9 @@ for path in glob.glob(root + '/src/**/*.cs', recursive=True):
     if m:
         reads[m.group(1)] = re.findall(r'(\w+) = reader\.Read(Int32|String)\(\)', src[m.end():])
 
-def string(s):
-    b, n, out = s.encode('utf-8'), len(s.encode('utf-8')), b''
+def string(s):  # BinaryWriter.Write(string): 7-bit encoded length, then UTF-8
+    b = s.encode('utf-8')
+    n, out = len(b), b''
     while n >= 0x80:
         out, n = out + bytes([n & 0x7F | 0x80]), n >> 7
     return out + bytes([n]) + b
