@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using pb = com.road.yishi.proto.item;
 using Interface.Base;
 
 public class GmController : BaseSocketHandler, IController, IModelInjection

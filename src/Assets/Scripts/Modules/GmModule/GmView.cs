@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ProtoBuf;
-using pb = com.road.yishi.proto.item;
 using com.road.yishi.proto.player;
 using Interface.Base;
 
