@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ProtoBuf;
-using com.road.yishi.proto.player;
 using Interface.Base;
 
 public class GmView : PopContainer
