@@ -1,4 +1,5 @@
 using UnityEngine;
+using Interface.Base;
 using System.Collections.Generic;
 
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Interface.Base;
 using pb;
 
 public class SmithyStageUpSuccessPanel : PopContainer
