@@ -326,7 +326,7 @@ public class MainRoleView : PopContainer
             case PlayerInfoType.Level:
                 OnUpdatePlayerLevel();
                 break;
-            case PlayerInfoType.Experience:
+            case PlayerInfoType.Exp:
                 OnUpdateExperience();
                 break;
         }

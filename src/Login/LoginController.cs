@@ -691,7 +691,7 @@ public class LoginController : ISocketHandler, IController, IModelInjection, IDi
                     }
                     else
                     {
-                        LoadingView.ShowLoadingView(visible: false);
+                        LoadingView.ShowLoadingView(isShow: false);
                         if (sc.show_info != "") {
                             AlertContainer.ShowAlert(sc.show_info ?? "");
                         }
@@ -715,7 +715,7 @@ public class LoginController : ISocketHandler, IController, IModelInjection, IDi
 
             #region 10002 角色创建
             case (int)ProtoConst.sc_10002:
-                LoadingView.ShowLoadingView(visible: false);
+                LoadingView.ShowLoadingView(isShow: false);
                 pb.sc_10002 sc1 = (pb.sc_10002)(proto);
                 DebugUtil.Log("|LOGIN_TAG| receive sc10002:" + sc1.ret + ", Role num:" + mLoginModel.Roles.Count);
                 if (sc1.ret != 1)
@@ -793,7 +793,7 @@ public class LoginController : ISocketHandler, IController, IModelInjection, IDi
             case (int)ProtoConst.sc_10058:
                 pb.sc_10058 sc58 = proto as pb.sc_10058;
                 DebugUtil.Log("|LOGIN_TAG| receive sc10058:" + sc58.result);
-                LoadingView.ShowLoadingView(visible: false);
+                LoadingView.ShowLoadingView(isShow: false);
                 switch (sc58.result)
                 {
                     case 1:

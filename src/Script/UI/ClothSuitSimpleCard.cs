@@ -9,9 +9,9 @@ public class ClothSuitSimplePageCard : ClothBaseInjectView
 
     void Awake()
     {
-        mIcon = this.gameObject.FindChild<UISprite>("icon");
-        mBg = this.gameObject.FindChild<UISprite>("background");
-        mHasFlag = this.gameObject.FindChild<UISprite>("hasFlag");
+        mIcon = GameUITools.FindChild<UISprite>(this.gameObject, "icon");
+        mBg = GameUITools.FindChild<UISprite>(this.gameObject, "background");
+        mHasFlag = GameUITools.FindChild<UISprite>(this.gameObject, "hasFlag");
         UIEventListener.Get(mIcon.gameObject).onClick = OnClickIcon;
     }
 

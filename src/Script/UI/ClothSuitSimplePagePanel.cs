@@ -76,7 +76,7 @@ public class ClothSuitSimplePagePanel : ClothBaseInjectView
         UIWidget holderScript = mPrefabPage.AddMissingComponent<UIWidget>();
         for (int i = 1; i <= CARD_NUM_PER_PAGE; i++)
         {
-            UIWidget card = mPrefabPage.AddNewChild<UIWidget>(widget);
+            UIWidget card = GameUITools.AddNewChild<UIWidget>(mPrefabPage, widget);
             card.transform.localScale = widget.transform.localScale;
             card.name = "card" + i;
             UnityEngine.Vector3 loc = new UnityEngine.Vector3(-holderScript.width / 2 + (i - 1) % CARD_NUM_PER_ROW * (holderScript.width / CARD_NUM_PER_ROW), holderScript.height / 2 - (i - 1) / CARD_NUM_PER_ROW * holderScript.height / CARD_NUM_PER_COL);
@@ -156,7 +156,7 @@ public class ClothSuitSimplePagePanel : ClothBaseInjectView
     {
         for (int i = mPages.Count + 1; i <= totPageNum; i++)
         {
-            GameObject Page = mGridCenterScript.gameObject.AddNewChild(mPrefabPage);
+            GameObject Page = GameUITools.AddNewChild(mGridCenterScript.gameObject, mPrefabPage);
             Page.name = "pageHolder" + i;
             mPages.Add(Page);
 
@@ -243,7 +243,7 @@ public class ClothSuitSimplePagePanel : ClothBaseInjectView
     }
     private void SetGray(UISprite sp, bool isGray)
     {
-        sp.gameObject.SetDark(isGray);
+        GameUITools.SetDark(sp.gameObject, isGray);
     }
     private void UpdatePageContent(int i)
     {
@@ -269,7 +269,7 @@ public class ClothSuitSimplePagePanel : ClothBaseInjectView
         GameObject go;
         for (; i <= totPageNum; i++)
         {
-            go = mPoints.AddNewChild(mPointPrefab);
+            go = GameUITools.AddNewChild(mPoints, mPointPrefab);
             mPointList.Add(go.AddMissingComponent<UISprite>());
         }
         const int width = 36;

@@ -297,7 +297,7 @@ public class ChatController : IController, IModelInjection, IManagerInjection, I
         {
             VoiceHelper.CleanTemp();
             if (mSceneModel != null)
-                if (mSceneModel.mapType != MapType.BattleMap && !mChatModel.firstCreateRole && !mLoginModel.loginReconnect)
+                if (mSceneModel.mapType != MapType.Arena && !mChatModel.firstCreateRole && !mLoginModel.loginReconnect)
                     OpenPrePanelIFMainPanelClose(null);
 
             mLoginModel.loginReconnect = false;
@@ -706,7 +706,7 @@ public class ChatController : IController, IModelInjection, IManagerInjection, I
     }
     private bool IsOkToPlayVoice()
     {
-        return (mSceneModel == null || mSceneModel.mapType != MapType.BattleMap) // 非战斗地图
+        return (mSceneModel == null || mSceneModel.mapType != MapType.Arena) // 非战斗地图
                 && (mSceneModel == null || mSceneModel.state != SceneState.Loading); // 切换场景中
     }
     private void RequestPlayVoice(IEvent e)

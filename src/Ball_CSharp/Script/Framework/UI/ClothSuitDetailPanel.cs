@@ -160,7 +160,7 @@ public class ClothSuitDetailPanel : PopContainer
             GameObject cards = Find("cards");
             for (int i = 1; i <= CARD_NUM; i++)
             {
-                GameObject it = cards.AddNewChild(mCardPrefab);
+                GameObject it = GameUITools.AddNewChild(cards, mCardPrefab);
                 it.SetActive(true);
                 if (it != null)
                 {

@@ -15,7 +15,8 @@ public class ItemButtonConfig
         strength = 4,
         stageUp = 8,
         gift = 16,
-        dress = 32
+        dress = 32,
+        check = 64
     }
 
     public ButtonType btnType;

@@ -131,7 +131,7 @@ public class RegisterView : MonoBehaviour
 
     private void ShowMsg(String msg)
     {
-        PopupConfirmView.instance.ShowMsg(msg, "", null, null, false, PopupConfirmView.PopBtnType.onlyFirstButton,
+        PopupConfirmView.instance.ShowMsg(msg, "", null, null, false, 9,
             false, false, "确定", "取消", true, null);
     }
 

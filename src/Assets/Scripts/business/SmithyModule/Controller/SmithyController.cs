@@ -75,7 +75,7 @@ public class SmithyController : BaseSocketHandler, IController, IModelInjection,
             ViewUtils.LoadView("SmithyView", "SmithyViewAtlas", go =>
             {
                 OpenViewResult(go, evt);
-            }, showBG: false);
+            }, isShowCover: false);
         }
         else
             OpenViewResult(null, evt);

@@ -83,7 +83,7 @@ public class ViewChestPanel : PopContainer
     public void ShowWithCenterPosition(bool isPanelCenter = false)
     {
         this.isPanelCenter = isPanelCenter;
-        Show(b: true);
+        Show(isShowing: true);
     }
 
     protected override void ToShow()

@@ -104,7 +104,7 @@ public class AnnounceLoginView : PopContainer
 
     private void ShowContents()
     {
-        foreach (var temp in model.announceTemp.Values)
+        foreach (AnnouncementTemplate temp in model.announceTemp.Values)
         {
             if (temp.type == (int)AnnounceType.VESION)
             {

@@ -206,7 +206,7 @@ class MainAnnoucementPanel : PopContainer
     {
         if (model != null)
         {
-            foreach (var temp in model.announceTemp.Values)
+            foreach (AnnouncementTemplate temp in model.announceTemp.Values)
             {
                 if (temp.type == (int)AnnounceType.ON_ONLINE)
                 {
@@ -242,7 +242,7 @@ class MainAnnoucementPanel : PopContainer
             int hour, minutes, sec;
             TimeUtils.GetTodayTime(systemModel.serverTime, out hour, out minutes, out sec);
 
-            foreach (var temp in model.announceTemp.Values)
+            foreach (AnnouncementTemplate temp in model.announceTemp.Values)
             {
                 if (temp.type == (int)AnnounceType.FIXEDTIME)
                 {

@@ -396,7 +396,7 @@ public class SmithyView:PopContainer
     private void OnButtonEquip(GameObject go = null)
     {
         if(mSmithyModel != null && mItemsPanel.CurSelectItemData != null && mItemsPanel.CurSelectItemData.netData != null)
-            mSmithyModel.DispatchEvent(new CustomEvent(SmithyModel.EVENT_SMITHY_REQUIR_EQUIP, new object[] { mItemsPanel.CurSelectItemData.netData.item_id }));
+            mSmithyModel.DispatchEvent(new CustomEvent(SmithyModel.EVENT_SMITHY_REQUIRE_EQUIP, new object[] { mItemsPanel.CurSelectItemData.netData.item_id }));
     }
 
     /// <summary>

@@ -151,7 +151,7 @@ namespace GameData
             }
             ChooseAreaCallback();
             var msg = new cs_15007();
-            msg.channel = (int)com.weldanix.corgi.protocol.Global.CHAT_CHANNEL.CHAT_CHANNEL_AREA;
+            msg.channel = ChatConst.CHANNEL_AREA;
             msg.sub_channel = comp.ChanelId;
 
             Manager.Instance.socketManager.Send(15007, msg);
@@ -244,7 +244,7 @@ namespace GameData
 
                     // tempItem赋值
                     tempItem.ChanelId = int.Parse(area);
-                    ChatChannelAreaTemplate areaTemp = TemplateManager.inst.GetTemplate<ChatChannelAreaTemplate>(((int)com.weldanix.corgi.protocol.Global.CHAT_CHANNEL.CHAT_CHANNEL_AREA) + "_" + area);
+                    ChatChannelAreaTemplate areaTemp = TemplateManager.inst.GetTemplate<ChatChannelAreaTemplate>((ChatConst.CHANNEL_AREA) + "_" + area);
                     int state = dic.ContainsKey(areaTemp.channel_category_id) ? dic[areaTemp.channel_category_id] : 1;
                     tempItem.UpdateArea(areaTemp.channel_local, state);
                 }

@@ -43,7 +43,7 @@ public class AnnouncementController : BaseSocketHandler, IController, Interface.
         if (model == null || model.announceTemp == null)
             return;
 
-        foreach (var item in model.announceTemp.Values)
+        foreach (AnnouncementTemplate item in model.announceTemp.Values)
         {
             if (item.type == (int)AnnounceType.LEVEL_CHANGE)
             {
