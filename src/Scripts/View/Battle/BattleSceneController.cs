@@ -801,7 +801,7 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
             bpuDict[onlyObjId].aliveState = BattleConst.BattleObjectAliveState.dead;
             bpuDict[onlyObjId].UpdateAliveState();
             bpuDict[onlyObjId].GoDie();
-            if (model.battleSystem == (int)BattleConst.BattleSystem.guide)
+            if (model.battleSystem == (int)SYSTEM_ID.NEW_COMER)
                 guideModel.DispatchEvent(new CustomEvent("EVENT_CHECK_BATTLE_MONSTER_DIE", bpuDict[onlyObjId].selfFo.unique_id));
         }
     }
@@ -2119,7 +2119,7 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
             FightConfigTemplate ft = TemplateManager.inst.GetTemplate<FightConfigTemplate>(sc.system);
             if (ft != null && mCupContestModel != null && ft.battle_result_type == 1)
             {
-                if (sc.system == (int)BattleConst.BattleSystem.guide)
+                if (sc.system == (int)SYSTEM_ID.NEW_COMER)
                 {
                     guideModel.battleEndCallBack = LeaveBattleMap;
                     guideModel.battleResultData = sc;
@@ -2139,7 +2139,7 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
 
 
         };
-        if (model.battleSystem == (int)BattleConst.BattleSystem.guide)
+        if (model.battleSystem == (int)SYSTEM_ID.NEW_COMER)
         {
             guideModel.AllowBattleUpdateSkills = true;
             guideModel.NotAllowMove = false;
