@@ -476,7 +476,7 @@ public class ChatController : IController, IModelInjection, IManagerInjection, I
                         request.channel = 5;
                         request.sub_channel = this.mChatModel.AreaSubChanelId;
 
-                        Interface.Base.Manager.Instance.socketManager.Send(15008, request);
+                        Manager.Instance.socketManager.Send(15008, request);
                         this.mChatModel.ShowChangeChanelMsg = false;
                     }
                     else
@@ -542,7 +542,7 @@ public class ChatController : IController, IModelInjection, IManagerInjection, I
                             }
                             if (mBattleModel.isInBattle && (data.channel == 3 || data.channel == 4))
                             {
-                                mChatModel.DispatchEvent(new Interface.Base.CustomEvent("EVENT_REQUEST_BATTLE_PLAYER_POSITION", data));
+                                mChatModel.DispatchEvent(new CustomEvent("EVENT_REQUEST_BATTLE_PLAYER_POSITION", data));
                             }
                         }
                     }
