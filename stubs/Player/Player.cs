@@ -19,13 +19,14 @@ static class Player
         string line;
         while (!EngineLoop.HasQuit && (line = Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
+            string rest = words.Length > 1 ? words[1] : "";
             switch (words[0])
             {
-                case "frames": Frames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
-                case "click": Click(Find(words, 2)); break;
-                case "type": Type(Find(words, 3), words[2]); break;
+                case "frames": Frames(rest == "" ? 1 : int.Parse(rest)); break;
+                case "click": Click(Find(ref rest)); break;
+                case "type": Type(Find(ref rest), rest); break;
                 case "ui": PrintUI(GameObject.Find("UI Root").transform, "UI Root"); break;
                 case "quit": EngineLoop.Quit(); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
@@ -65,12 +66,18 @@ static class Player
         }
     }
 
-    static GameObject Find(string[] words, int count)
+    // The longest start of the text (cut at a space) that names an active object; the rest is left in text.
+    static GameObject Find(ref string text)
     {
-        if (words.Length < count) return null;
-        GameObject go = GameObject.Find(words[1]);
-        if (go == null) Console.WriteLine("no active object: " + words[1]);
-        return go;
+        for (int end = text.Length; end > 0; end = text.LastIndexOf(' ', end - 1))
+        {
+            GameObject go = GameObject.Find(text.Substring(0, end));
+            if (go == null) continue;
+            text = text.Substring(end).TrimStart();
+            return go;
+        }
+        Console.WriteLine("no active object: " + text);
+        return null;
     }
 
     // A tap on the object, as NGUI's camera delivers it (press, release, click).
