@@ -8,6 +8,7 @@ using UnityEngine;
 static class Player
 {
     const float FrameTime = 1f / 30f;
+    const int UILayer = 5;
 
     // Player [data folder] [saved-data folder]
     static int Main(string[] args)
@@ -35,16 +36,19 @@ static class Player
         return 0;
     }
 
-    // The first scene: the UI root with its cameras, and the GameObject that carries the start component.
+    // The first scene: NGUI's UI root (layer UI) with its cameras, and the GameObject that carries the start component.
     static void BuildScene()
     {
         GameObject root = new GameObject("UI Root");
+        root.layer = UILayer;
         root.AddComponent<UIRoot>();
         GameObject camera = new GameObject("Camera");
+        camera.layer = UILayer;
         camera.transform.parent = root.transform;
-        camera.AddComponent<Camera>();
+        camera.AddComponent<Camera>().orthographic = true;
         camera.AddComponent<UICamera>();
         GameObject guideCamera = new GameObject("guideUiCamera");
+        guideCamera.layer = UILayer;
         guideCamera.transform.parent = root.transform;
         guideCamera.AddComponent<Camera>().enabled = false;
 
