@@ -24,7 +24,7 @@ public class SoundInfo : EventDispatcher
     private float _easeTo;
     private float _externAdjustVolumn = 1f;
     private Action _easeCallBack;
-    public SoundInfo(int id, bool loop, SoundState state = SoundState.Play)
+    public SoundInfo(int id, bool loop = false, SoundState state = SoundState.Play)
     {
         _id = id;
         _loop = loop;

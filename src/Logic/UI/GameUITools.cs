@@ -548,7 +548,7 @@ public class GameUITools
 
     //前置一个物体（会保证层级尽量在统一层级内，避免跨层级切换）
 
-    public static void ToTop(GameObject tag, GameObject go, bool isSetWidget){
+    public static void ToTop(GameObject tag, GameObject go, bool isSetWidget = false){
 
         if (_top == go) return;
 
@@ -1028,7 +1028,7 @@ public class GameUITools
 
 
 
-    public static UITexture CreatRect(int w, int h, Color color, float alpah)
+    public static UITexture CreatRect(int w, int h, Color color, float alpah = 1f)
 
     {
 

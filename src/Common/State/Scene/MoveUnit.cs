@@ -92,7 +92,7 @@ public class MoveUnit
         {
             if (mPath != value)
             {
-                if (mPath != null && mPath.PathEquals(value) && mPath.state == PathInfoState.Start && UE.Time.realtimeSinceStartup - mPathTimeStamp < RepetitionInterval)
+                if (mPath != null && mPath.PathEquals(value) && mPath.state == PathInfoState.Walking && UE.Time.realtimeSinceStartup - mPathTimeStamp < RepetitionInterval)
                 {//repetition!
 
                     if (value != null)

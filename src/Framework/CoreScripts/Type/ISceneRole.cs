@@ -45,4 +45,5 @@ public interface ISceneRole : IUnit, IEventDispatcher
     PhyxUnit phyxUnit { get; }
 
     void SyncPosition(Vector3 position);
+    void Dispose();
 }

@@ -260,7 +260,7 @@ public class CameraHelper : MonoBehaviour
         process.onUpdateFocusBefore = updateBeforeCallBack;
     }
 
-    public void CullingMask(string key, int mask)
+    public void CullingMask(string key, int mask = 0)
     {
         if (cullingMaskInfos.Any(info => info.key == key))
         {

@@ -26,12 +26,12 @@ public class GmController : BaseSocketHandler, IController, IModelInjection
         mSceneModel = modelsI[0] as SceneModel;
         mLoginModel = modelsI[1] as LoginModel;
 
-        mSceneModel.AddEventListener(SceneModel.SceneStateChange, OnSceneStateChange);
+        mSceneModel.AddEventListener(SceneModelEvent.SceneStateChange, OnSceneStateChange);
     }
 
     public override void Dispose()
     {
-        mSceneModel.RemoveEventListener(SceneModel.SceneStateChange, OnSceneStateChange);
+        mSceneModel.RemoveEventListener(SceneModelEvent.SceneStateChange, OnSceneStateChange);
         mGmModel.RemoveEventListener(GmModel.EVENT_CLOSE_GM_VIEW, OnCloseView);
         mGmModel.RemoveEventListener(GmModel.EVENT_SEND_GM_COMMAND, SendGmCommand);
         base.Dispose();

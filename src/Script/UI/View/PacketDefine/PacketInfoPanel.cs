@@ -30,6 +30,34 @@ public class PacketInfoPanel : PopContainer
         m_btnSend.gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// 打开面板，pb为{消息(或列表), 协议号, 时间}
+    /// </summary>
+    public void Open(List<object> pb, Action<object> callback)
+    {
+        data = pb;
+        m_callback = callback;
+        m_objectList.Clear();
+        m_IsShowList = data[0] is System.Collections.IList;
+        if (m_IsShowList)
+        {
+            // 列表每一项一行
+            PropertyInfo itemProperty = data[0].GetType().GetProperty("Item");
+            m_propertyList.Clear();
+            foreach (object item in (System.Collections.IList)data[0])
+            {
+                m_objectList.Add(item);
+                m_propertyList.Add(itemProperty);
+            }
+            m_IsPropertyItemClass = false;
+        }
+        else
+        {
+            GetProperties(data[0].GetType());
+        }
+        Show(true);
+    }
+
     public void Awake()
     {
         m_btnClose = Find<UIButton>("btnClose");

@@ -56,7 +56,7 @@ public class SoundController : IController, IModelInjection ,IDisposable, IManag
 		}
 		if (mBattleModel != null)
 		{
-			mBattleModel.RemoveEventListener(BattleModel.EVENT_BATTLE_IS_IN_BATTLE, UpdateSceneBG);
+			mBattleModel.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_IS_IN_BATTLE, UpdateSceneBG);
 		}
 	}
 	
@@ -75,7 +75,7 @@ public class SoundController : IController, IModelInjection ,IDisposable, IManag
 		}
 		if (mBattleModel != null)
 		{
-			mBattleModel.AddEventListener(BattleModel.EVENT_BATTLE_IS_IN_BATTLE, UpdateSceneBG);
+			mBattleModel.AddEventListener(BattleModelEvent.EVENT_BATTLE_IS_IN_BATTLE, UpdateSceneBG);
 		}
 		
 		TryListenUISound();
