@@ -34,6 +34,11 @@ namespace GameServer
     public class Account
     {
         public int Id;
+        public string Name;
+        public DateTime LastLogin;
+        public long LastUserId;
+        public int PlatformId;
+        public int ServerId;
         public bool Gm;
         public List<Role> Roles = new List<Role>();   // newest first: the client enters Roles[0] after creating one
     }
@@ -42,7 +47,7 @@ namespace GameServer
     {
         public const int MaxRoles = 6;
         public const int MaxNameLength = 12;
-        const int ZipAbove = 512;
+        public const int ZipAbove = 512;   // bodies longer than this go out zlib-compressed
         static readonly string[] Surnames = { "赵", "钱", "孙", "李", "周", "吴", "郑", "王", "欧阳", "司马" };
         static readonly string[][] Given = {
             new[] { "婉清", "雪儿", "灵芸", "若曦", "紫萱", "梦瑶" },   // 0 female
@@ -91,10 +96,16 @@ namespace GameServer
             Account account;
             if (!accounts.TryGetValue(key, out account))
             {
-                account = new Account { Id = accounts.Count + 1, Gm = GmAccounts.Contains(name) };
+                account = new Account { Id = accounts.Count + 1, Name = name, PlatformId = platformId, ServerId = serverId, Gm = GmAccounts.Contains(name) };
                 accounts[key] = account;
             }
             return account;
+        }
+
+        public IEnumerable<Account> Accounts(string name)
+        {
+            foreach (Account account in accounts.Values)
+                if (account.Name == name) yield return account;
         }
 
         public Role FindRole(long userId)
@@ -136,6 +147,7 @@ namespace GameServer
         {
             account.Roles.Remove(role);
             roles.Remove(role.Info.user_id);
+            if (account.LastUserId == role.Info.user_id) account.LastUserId = 0;
         }
 
         public string RandomName(int sex)
@@ -219,7 +231,7 @@ namespace GameServer
             Serializer.Serialize(ms, message);
             byte[] body = ms.ToArray();
             byte zip = 0;
-            if (body.Length > 512)
+            if (body.Length > Server.ZipAbove)
             {
                 var packed = new MemoryStream();
                 using (var z = new ZLibStream(packed, CompressionLevel.Optimal)) z.Write(body, 0, body.Length);
@@ -311,6 +323,8 @@ namespace GameServer
             inGame = selected;
             server.Online.Add(inGame.Info.user_id);
             inGame.Info.login_count++;
+            account.LastLogin = DateTime.Now;
+            account.LastUserId = inGame.Info.user_id;
             inGame.Info.first_day = inGame.Created.Date == DateTime.Today;
             Send(10003, new sc_10003 { role_info = inGame.Info });
 

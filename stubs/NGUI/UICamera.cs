@@ -47,7 +47,7 @@ public class UICamera : MonoBehaviour
 
     public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
 
-    /// The camera of the UI (the first UICamera), or the one sending the current event.
+    /// The camera that sends the UI events: the first UICamera's.
     public static Camera currentCamera { get { return mainCamera; } }
 
     public static Camera mainCamera { get { return list.Count > 0 ? list[0].cachedCamera : null; } }
@@ -147,14 +147,21 @@ public class UICamera : MonoBehaviour
         if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
     }
 
-    /// A full click on an object by the host: hover, press, release and click, as a tap on it would give.
+    /// A full click on an object by the host: hover, press, release and click, as a tap on it would give
+    /// (nothing when its collider is off, as a tap would not reach it).
     public static void Click(GameObject go)
     {
+        Collider col = go != null ? go.GetComponent<Collider>() : null;
+        if (col != null && !col.enabled) return;
         MouseOrTouch touch = GetTouch(-1);
         currentTouchID = -1;
         currentTouch = touch;
         touch.current = go;
-        if (go != null) touch.pos = touch.lastPos = mainCamera != null ? (Vector2)mainCamera.WorldToScreenPoint(go.transform.position) : Vector2.zero;
+        if (go != null && mainCamera != null)
+        {
+            touch.pos = touch.lastPos = mainCamera.WorldToScreenPoint(go.transform.position);
+            if (col != null) col.Raycast(mainCamera.ScreenPointToRay(touch.pos), out lastHit, float.PositiveInfinity);
+        }
         hoveredObject = go;
         touch.pressed = go;
         Notify(go, "OnPress", true);
@@ -170,39 +177,23 @@ public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void FloatDelegate(GameObject go, float delta);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
-    public delegate void ObjectDelegate(GameObject go, GameObject obj);
 
-    public object parameter;
-
-    public VoidDelegate onSubmit;
     public VoidDelegate onClick;
     public VoidDelegate onDoubleClick;
-    public BoolDelegate onHover;
     public BoolDelegate onPress;
     public BoolDelegate onSelect;
-    public FloatDelegate onScroll;
-    public VoidDelegate onDragStart;
     public VectorDelegate onDrag;
     public VoidDelegate onDragOver;
     public VoidDelegate onDragOut;
-    public VoidDelegate onDragEnd;
-    public ObjectDelegate onDrop;
 
-    void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
     void OnClick() { if (onClick != null) onClick(gameObject); }
     void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
-    void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
     void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
     void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-    void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
-    void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
     void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
     void OnDragOver() { if (onDragOver != null) onDragOver(gameObject); }
     void OnDragOut() { if (onDragOut != null) onDragOut(gameObject); }
-    void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
-    void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
 
     public static UIEventListener Get(GameObject go)
     {
@@ -231,8 +222,6 @@ public class EventDelegate
         mTarget = target;
         mMethodName = methodName;
     }
-
-    public bool isValid { get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
     public bool Execute()
     {
@@ -292,41 +281,10 @@ public class EventDelegate
         return ed;
     }
 
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev.oneShot); }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-    {
-        if (list == null || ev == null) return;
-        foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
-        ev.oneShot = oneShot;
-        list.Add(ev);
-    }
-
     public static void Set(List<EventDelegate> list, Callback callback)
     {
         if (list == null) return;
         list.Clear();
         if (callback != null) list.Add(new EventDelegate(callback));
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        if (del != null) list.Add(del);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (list[i] != null && list[i].Equals(callback))
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
     }
 }

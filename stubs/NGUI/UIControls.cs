@@ -7,10 +7,8 @@ public abstract class UIWidgetContainer : MonoBehaviour { }
 public class UIButtonColor : UIWidgetContainer
 {
     public GameObject tweenTarget;
-    public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
     public Color disabledColor = Color.grey;
-    public float duration = 0.2f;
 
     Color mDefaultColor = Color.white;
     bool mInitDone;
@@ -43,7 +41,6 @@ public class UIButton : UIButtonColor
     public static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string hoverSprite;
     public string pressedSprite;
     public string disabledSprite;
 
@@ -166,7 +163,7 @@ public class UIToggle : UIWidgetContainer
         set
         {
             if (!mStarted) startsActive = value;
-            else if (group == 0 || value || optionCanBeNone || !mStarted) Set(value);
+            else if (group == 0 || value || optionCanBeNone) Set(value);
         }
     }
 
@@ -190,8 +187,7 @@ public class UIToggle : UIWidgetContainer
     {
         if (!mStarted)
         {
-            mIsActive = state;
-            startsActive = state;
+            mIsActive = startsActive = state;
             if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
             return;
         }
@@ -209,10 +205,9 @@ public class UIToggle : UIWidgetContainer
         if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
         if (current == null)
         {
-            UIToggle tog = current;
             current = this;
             EventDelegate.Execute(onChange);
-            current = tog;
+            current = null;
         }
     }
 }
@@ -240,8 +235,14 @@ public class UIInput : MonoBehaviour
 
     public string defaultText
     {
-        get { if (mDefaultText == null && label != null) mDefaultText = label.text; return mDefaultText; }
+        get { Init(); return mDefaultText; }
         set { mDefaultText = value; UpdateLabel(); }
+    }
+
+    /// The label's first text is the default text, shown while the input is empty.
+    void Init()
+    {
+        if (mDefaultText == null && label != null) mDefaultText = label.text;
     }
 
     public string value
@@ -252,7 +253,7 @@ public class UIInput : MonoBehaviour
             if (value == null) value = "";
             if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (mValue == value) return;
-            string unused = defaultText;
+            Init();
             mValue = value;
             mSelectionStart = mSelectionEnd = value.Length;
             UpdateLabel();
@@ -278,7 +279,7 @@ public class UIInput : MonoBehaviour
     {
         if (isSelected)
         {
-            string unused = defaultText;
+            Init();
             selection = this;
         }
         else if (selection == this)
@@ -330,7 +331,6 @@ public class UIProgressBar : UIWidgetContainer
 
     public UIWidget foregroundWidget;
     public UIWidget backgroundWidget;
-    public int numberOfSteps;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public OnDragFinished onDragFinished;
 
@@ -338,15 +338,14 @@ public class UIProgressBar : UIWidgetContainer
 
     public float value
     {
-        get { return numberOfSteps > 1 ? Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : mValue; }
+        get { return mValue; }
         set
         {
             float val = Mathf.Clamp01(value);
             if (mValue == val) return;
-            float before = this.value;
             mValue = val;
             ForceUpdate();
-            if (before != this.value && current == null)
+            if (current == null)
             {
                 current = this;
                 EventDelegate.Execute(onChange);

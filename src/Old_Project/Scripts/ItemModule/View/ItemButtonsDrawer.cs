@@ -1,5 +1,6 @@
 using Interface.Base;
 using UnityEngine;
+using Interface.Base;
 using System.Collections.Generic;
 
 
@@ -15,7 +16,8 @@ public class ItemButtonConfig
         strength = 4,
         stageUp = 8,
         gift = 16,
-        dress = 32
+        dress = 32,
+        check = 64
     }
 
     public ButtonType btnType;

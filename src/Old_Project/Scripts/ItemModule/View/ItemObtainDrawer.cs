@@ -1,5 +1,6 @@
 using Interface.Base;
 using UnityEngine;
+using Interface.Base;
 using System.Collections.Generic;
 
 /// <summary>
