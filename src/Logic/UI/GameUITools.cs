@@ -1028,7 +1028,7 @@ public class GameUITools
 
 
 
-    public static UITexture CreatRect(int w, int h, Color color, float alpah)
+    public static UITexture CreatRect(int w, int h, Color color, float alpah = 1f)
 
     {
 
