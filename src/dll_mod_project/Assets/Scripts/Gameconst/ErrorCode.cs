@@ -1,0 +1,5 @@
+// 服务器返回的结果码
+public enum ErrorCode
+{
+    SUCCESS = 0,
+}
