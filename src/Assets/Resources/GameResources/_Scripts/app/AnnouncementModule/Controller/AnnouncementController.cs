@@ -5,7 +5,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Framework.Event;
 using Interface.Base;
-using Debug = UnityEngine.Debug;
+using Debug = Framework.Common.Debug.Debug;
 
 public class AnnouncementController : BaseSocketHandler, IController, Interface.Base.IModelInjection
 {
