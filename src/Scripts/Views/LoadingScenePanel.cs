@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Interface.Base;
+using Utils;
 
 public class LoadingScenePanel:PopContainer {
 	private LoginModel mLoginModel;

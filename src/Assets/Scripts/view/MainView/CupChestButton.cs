@@ -1,4 +1,6 @@
+using Interface.Base;
 using UnityEngine;
+using Interface.Base;
 using pb;
 
 public class CupChestButton : PopContainer

@@ -5,7 +5,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Framework.Event;
 using Interface.Base;
-using Debug = Framework.Common.Debug.Debug;
+using Debug = UnityEngine.Debug;
 
 public class AnnouncementController : BaseSocketHandler, IController, Interface.Base.IModelInjection
 {
@@ -43,7 +43,7 @@ public class AnnouncementController : BaseSocketHandler, IController, Interface.
         if (model == null || model.announceTemp == null)
             return;
 
-        foreach (var item in model.announceTemp.Values)
+        foreach (AnnouncementTemplate item in model.announceTemp.Values)
         {
             if (item.type == (int)AnnounceType.LEVEL_CHANGE)
             {
