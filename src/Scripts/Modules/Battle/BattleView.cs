@@ -799,7 +799,7 @@ public class BattleView : PopContainer
 			{
 				times++;
                 PlayerPrefs.SetInt(SelfPlayer.inst.id + "CupGuideTimes", times);
-				mGuideModel.DispatchEvent(new CustomEvent(GuideConst.EVENT_OPEN_WIND_GUIDE_VIEW, windFlag.gameObject));
+				mGuideModel.DispatchEvent(new CustomEvent(GuideModel.EVENT_OPEN_WIND_GUIDE_VIEW, windFlag.gameObject));
 			}
 		}
 	}
@@ -839,7 +839,7 @@ public class BattleView : PopContainer
 					downTeam[kvp.Key].UpdateAct(0);
 				}
 
-				mGuideModel.DispatchEvent(new CustomEvent(GuideConst.EVENT_CHECK_BATTLE_REFRESH_MONSTER, kvp.Value.unique_id));
+				mGuideModel.DispatchEvent(new CustomEvent(GuideModel.EVENT_CHECK_BATTLE_REFRESH_MONSTER, kvp.Value.unique_id));
 				UpdateMotionsPosition(kvp.Key);
 			}
 
@@ -1168,7 +1168,7 @@ public class BattleView : PopContainer
                 mainRateTP.SetOnFinished(delegate
                     {
                         mGuideModel.GuideRoundBeginLimit = false;
-                        mGuideModel.DispatchEvent(new CustomEvent(GuideConst.EVENT_BATTLE_UI_READY, null));
+                        mGuideModel.DispatchEvent(new CustomEvent(GuideModel.EVENT_BATTLE_UI_READY, null));
                     });   
             }
 		}
@@ -1254,8 +1254,8 @@ public class BattleView : PopContainer
 
 		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_KILL_INFO_WARNING, OnShowKillInfos);
 
-		model.AddEventListener(ChatConst.EVENT_GUIDE_TALK_HIDE_RIGHT_BOTTOM, OnHideRightBottom);
-		model.AddEventListener(ChatConst.EVENT_GUIDE_TALK_SHOW_RIGHT_BOTTOM, OnShowRightBottom);
+		model.AddEventListener(BattleModelEvent.EVENT_GUIDE_TALK_HIDE_RIGHT_BOTTOM, OnHideRightBottom);
+		model.AddEventListener(BattleModelEvent.EVENT_GUIDE_TALK_SHOW_RIGHT_BOTTOM, OnShowRightBottom);
 
         model.AddEventListener(BattleModelEvent.EVNET_BATTLE_SYSTEM_CHANGE, OnChangeBattleSystem);
 		model.AddEventListener(BattleModelEvent.EVENT_BATTLE_SELF_PLAYER_DIE, OnSelfPlayerDie);
@@ -1284,8 +1284,8 @@ public class BattleView : PopContainer
 		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_UPDATE_BATTLE_TYPE_AND_TURN, OnUpdateTypeAndTurn);
 
 		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_KILL_INFO_WARNING, OnShowKillInfos);
-		model.RemoveEventListener(ChatConst.EVENT_GUIDE_TALK_HIDE_RIGHT_BOTTOM, OnHideRightBottom);
-		model.RemoveEventListener(ChatConst.EVENT_GUIDE_TALK_SHOW_RIGHT_BOTTOM, OnShowRightBottom);
+		model.RemoveEventListener(BattleModelEvent.EVENT_GUIDE_TALK_HIDE_RIGHT_BOTTOM, OnHideRightBottom);
+		model.RemoveEventListener(BattleModelEvent.EVENT_GUIDE_TALK_SHOW_RIGHT_BOTTOM, OnShowRightBottom);
 
         model.RemoveEventListener(BattleModelEvent.EVNET_BATTLE_SYSTEM_CHANGE, OnChangeBattleSystem);
 		model.RemoveEventListener(BattleModelEvent.EVENT_BATTLE_SELF_PLAYER_DIE, OnSelfPlayerDie);
@@ -1547,7 +1547,7 @@ public class BattleView : PopContainer
     {
         if (this != null && isShowing && gameObject.activeInHierarchy && mChatModel != null && model.battleSystem != 3)
         {
-            mChatModel.DispatchEvent(new CustomEvent(ChatConst.EVENT_OPEN_PREPANEL_IF_MAINPANEL_CLOSE, (null)));
+            mChatModel.DispatchEvent(new CustomEvent(ChatModel.EVENT_OPEN_PREPANEL_IF_MAINPANEL_CLOSE, (null)));
         }
     }
 }

@@ -1711,7 +1711,7 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
             }
             
             return nvv3;
-        },syncTimer:0);
+        },keepTime:0);
     }
     
 
