@@ -143,37 +143,7 @@ public enum EChangeIntroResult
     OVERLENGTH = 3,
 }
 
-public enum ECommonNoticeType
-{
-    COMMON_NOTICE_TYPE_RESOUCE = 1,
-}
-
-public enum ErrorCode
-{
-    SUCCESS = 0,
-}
-
 public enum SYSTEM_ID
 {
     NEW_COMER = 3,
-}
-
-public enum CupContestError
-{
-    SUCCESS = 0,
-    USER_NO_ROOM = 1,
-    USER_ALREAD_HAS_ROOM = 2,
-    SELF_IS_ROOM_LEADER = 7,
-    PLAYER_NOT_EXIST = 8,
-    MAX_NUMBER = 10,
-    CONTEST_EXTED = 11,
-    ONE_KEY_CD = 18,
-}
-
-public enum TEAM_STATUS
-{
-    IDLE = 1,
-    IN_ROOM = 2,
-    ENTER_COMBAT = 3,
-    MATCH = 4,
 }
