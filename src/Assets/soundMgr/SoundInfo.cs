@@ -2,6 +2,10 @@ using Interface.Base;
 using UnityEngine;
 using System;
 
+// A second copy of SoundState stays out of the build: the callers take Framework/CoreScripts/Type/SoundState.cs (README, Pending).
+#if SECOND_COPIES
+public enum SoundState { Play, Pause, Stop }
+#endif
 
 public class SoundInfo : EventDispatcher
 {

@@ -1,3 +1,39 @@
+// Second copies of RoleEvent, RoleType and RoleLifeState stay out of the build: the callers take the ones under Framework/ (README, Pending).
+#if SECOND_COPIES
+public class RoleEvent : CustomEvent
+{
+    public const string NameChange = "NameChange";
+    public const string CupInfoChange = "CupInfoChange";
+    public const string LifeStateChange = "LifeStateChange";
+    public const string HpChange = "HpChange";
+    public const string IconChange = "IconChange";
+    public const string ModelIdChange = "ModelIdChange";
+    public const string IsFightingChange = "IsFightingChange";
+    public const string GuideProcessChange = "GuideProcessChange";
+    public RoleEvent(string type, object data = null)
+        : base(type, data)
+    { }
+}
+
+public enum RoleType
+{
+    Player_Self,
+    Player_Other,
+    Player_SelfTeam,
+    Player_OtherTeam,
+    Item,
+    Pet,
+    Unkown
+}
+
+public enum RoleLifeState
+{
+    Live,
+    Dead,
+    NonLive
+}
+#endif
+
 public class Role : BaseAttribute
 {
     private long mId;
