@@ -10,8 +10,6 @@ namespace ClipperLib
         public long Y;
 
         public IntPoint(long x, long y) { X = x; Y = y; }
-        public IntPoint(double x, double y) { X = (long)x; Y = (long)y; }
-        public IntPoint(IntPoint pt) { X = pt.X; Y = pt.Y; }
 
         public static bool operator ==(IntPoint a, IntPoint b) { return a.X == b.X && a.Y == b.Y; }
         public static bool operator !=(IntPoint a, IntPoint b) { return !(a == b); }
