@@ -26,8 +26,6 @@ public class HUDText : MonoBehaviour
     readonly List<Entry> mList = new List<Entry>();
     float totalEndTime = 3f;
 
-    public bool isVisible { get { return mList.Count != 0; } }
-
     /// The studio's: the life of an entry is the longest of the four curves.
     public void CaculateCurve()
     {

@@ -98,15 +98,6 @@ public static class NGUITools
         return null;
     }
 
-    public static T FindInParents<T>(Transform trans) where T : Component
-    {
-        return trans != null ? FindInParents<T>(trans.gameObject) : null;
-    }
-
-    public static bool GetActive(GameObject go) { return go && go.activeInHierarchy; }
-
-    public static void SetActive(GameObject go, bool state) { SetActive(go, state, true); }
-
     public static void SetActive(GameObject go, bool state, bool compatibilityMode)
     {
         if (go == null) return;

@@ -12,7 +12,6 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public Vector2 pos;
-        public Vector2 lastPos;
         public Vector2 delta;
         public GameObject current;
         public GameObject pressed;
@@ -22,7 +21,6 @@ public class UICamera : MonoBehaviour
     public static List<UICamera> list = new List<UICamera>();
     public static ControlScheme currentScheme = ControlScheme.Mouse;
     public static int currentTouchID = -1;
-    public static MouseOrTouch currentTouch;
     public static RaycastHit lastHit;
     public static GameObject hoveredObject;
     static GameObject mSelected;
@@ -109,10 +107,8 @@ public class UICamera : MonoBehaviour
         MouseOrTouch m = GetTouch(-1);
         Vector2 pos = Input.mousePosition;
         m.delta = pos - m.pos;
-        m.lastPos = m.pos;
         m.pos = pos;
         currentTouchID = -1;
-        currentTouch = m;
         if (Input.GetMouseButtonDown(0))
         {
             GameObject go = Raycast(pos) ? lastHit.collider.gameObject : null;
@@ -138,7 +134,6 @@ public class UICamera : MonoBehaviour
             if (m.dragStarted) Notify(go, "OnDragEnd", null);
             else Notify(go, "OnClick", null);
         }
-        currentTouch = null;
     }
 
     /// Sends an event to an active object (every component's method of that name gets it).
@@ -155,11 +150,10 @@ public class UICamera : MonoBehaviour
         if (col != null && !col.enabled) return;
         MouseOrTouch touch = GetTouch(-1);
         currentTouchID = -1;
-        currentTouch = touch;
         touch.current = go;
         if (go != null && mainCamera != null)
         {
-            touch.pos = touch.lastPos = mainCamera.WorldToScreenPoint(go.transform.position);
+            touch.pos = mainCamera.WorldToScreenPoint(go.transform.position);
             if (col != null) col.Raycast(mainCamera.ScreenPointToRay(touch.pos), out lastHit, float.PositiveInfinity);
         }
         hoveredObject = go;
@@ -169,7 +163,6 @@ public class UICamera : MonoBehaviour
         touch.pressed = null;
         Notify(go, "OnPress", false);
         Notify(go, "OnClick", null);
-        currentTouch = null;
     }
 }
 
@@ -188,12 +181,9 @@ public class UIEventListener : MonoBehaviour
     public VoidDelegate onDragOut;
 
     void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
     void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
     void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
     void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
-    void OnDragOver() { if (onDragOver != null) onDragOver(gameObject); }
-    void OnDragOut() { if (onDragOut != null) onDragOut(gameObject); }
 
     public static UIEventListener Get(GameObject go)
     {

@@ -134,13 +134,6 @@ public class UIButtonScale : MonoBehaviour
         TweenScale.Begin(tweenTarget.gameObject, duration, isPressed ? Vector3.Scale(mScale, pressed)
             : (UICamera.IsHighlighted(gameObject) ? Vector3.Scale(mScale, hover) : mScale)).method = UITweener.Method.EaseInOut;
     }
-
-    void OnHover(bool isOver)
-    {
-        if (!enabled) return;
-        if (!mStarted) Start();
-        TweenScale.Begin(tweenTarget.gameObject, duration, isOver ? Vector3.Scale(mScale, hover) : mScale).method = UITweener.Method.EaseInOut;
-    }
 }
 
 public class UIToggle : UIWidgetContainer
@@ -287,21 +280,6 @@ public class UIInput : MonoBehaviour
             selection = null;
         }
         UpdateLabel();
-    }
-
-    /// Return pressed: submits (Submit, Next and Send all do; NewLine adds a line).
-    public void ProcessReturn()
-    {
-        if (onReturnKey == OnReturnKey.NewLine) value = mValue + "\n";
-        else Submit();
-    }
-
-    public void Submit()
-    {
-        if (current != null) return;
-        current = this;
-        EventDelegate.Execute(onSubmit);
-        current = null;
     }
 
     void ExecuteOnChange()

@@ -262,8 +262,6 @@ public class UICenterOnChild : MonoBehaviour
 
     GameObject mCenteredObject;
 
-    public GameObject centeredObject { get { return mCenteredObject; } }
-
     public void CenterOn(Transform target)
     {
         UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);

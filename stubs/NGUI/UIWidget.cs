@@ -257,7 +257,6 @@ public class UIAtlas : MonoBehaviour
 public class UIFont : MonoBehaviour
 {
     public UIAtlas atlas;
-    public int defaultSize = 20;
     public List<BMSymbol> symbols = new List<BMSymbol>();
 }
 
