@@ -10,9 +10,7 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
         public bool isLooping { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
     }
 
@@ -24,19 +22,13 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int m_FullPath, m_Name;
-        internal float m_NormalizedTime, m_Length, m_Speed;
+        internal float m_NormalizedTime;
         internal bool m_Loop;
 
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Name; }
-        public bool IsTag(string tag) { return false; }
-        public int fullPathHash { get { return m_FullPath; } }
         public int nameHash { get { return m_FullPath; } }
-        public int shortNameHash { get { return m_Name; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return m_Length; } }
-        public float speed { get { return m_Speed; } }
         public bool loop { get { return m_Loop; } }
-        public int tagHash { get { return 0; } }
     }
 
     internal interface IEngineTick { void Tick(float deltaTime); }
@@ -47,8 +39,6 @@ namespace UnityEngine
 
         [SerializeField] RuntimeAnimatorController m_Controller;
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        readonly Dictionary<int, int> ints = new Dictionary<int, int>();
-        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         State current, next;
         float transitionLeft;
 
@@ -56,10 +46,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
-        public bool isInitialized { get { return true; } }
-        public int layerCount { get { return 1; } }
-        public float GetLayerWeight(int layerIndex) { return 1f; }
-        public void SetLayerWeight(int layerIndex, float weight) { }
 
         public static int StringToHash(string name) { return (int)Crc32.Compute(Encoding.UTF8.GetBytes(name ?? "")); }
 
@@ -80,40 +66,24 @@ namespace UnityEngine
             else { next = s; transitionLeft = transitionDuration * current.length; }
         }
 
-        public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime) { Enter(MakeState(stateName), 0f, normalizedTime); }
-        public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
         public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
         public void Play(int stateNameHash, int layer, float normalizedTime) { Enter(new State { fullPath = stateNameHash, shortName = stateNameHash }, 0f, normalizedTime); }
         public void CrossFade(string stateName, float transitionDuration) { CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity); }
         public void CrossFade(string stateName, float transitionDuration, int layer) { CrossFade(stateName, transitionDuration, layer, float.NegativeInfinity); }
         public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Enter(MakeState(stateName), transitionDuration, normalizedTime); }
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime)
-        {
-            Enter(new State { fullPath = stateNameHash, shortName = stateNameHash }, transitionDuration, normalizedTime);
-        }
 
-        static AnimatorStateInfo Info(State s, float speed)
+        static AnimatorStateInfo Info(State s)
         {
             if (s == null) return new AnimatorStateInfo();
-            return new AnimatorStateInfo { m_FullPath = s.fullPath, m_Name = s.shortName, m_Length = s.length, m_Loop = s.loop, m_Speed = speed, m_NormalizedTime = s.time / s.length };
+            return new AnimatorStateInfo { m_FullPath = s.fullPath, m_Name = s.shortName, m_Loop = s.loop, m_NormalizedTime = s.time / s.length };
         }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(current, speed); }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return Info(next, speed); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(current); }
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return Info(next); }
         public bool IsInTransition(int layerIndex) { return next != null; }
 
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { return floats.TryGetValue(id, out float v) ? v : 0f; }
-        public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { floats[id] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(StringToHash(name), out int v) ? v : 0; }
-        public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(StringToHash(name), out bool v) && v; }
-        public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
-        public void SetTrigger(string name) { bools[StringToHash(name)] = true; }
-        public void ResetTrigger(string name) { bools.Remove(StringToHash(name)); }
-        public void Rebind() { current = next = null; transitionLeft = 0f; }
 
         // Advances the states by deltaTime (Unity's manual update; the engine calls it each frame).
         public void Update(float deltaTime)

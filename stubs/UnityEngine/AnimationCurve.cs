@@ -51,9 +51,6 @@ namespace UnityEngine
             m_Keys.Insert(i, key);
             return i;
         }
-        public int MoveKey(int index, Keyframe key) { m_Keys.RemoveAt(index); return AddKey(key); }
-        public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
-        public void SmoothTangents(int index, float weight) { }
 
         public float Evaluate(float time)
         {
@@ -82,16 +79,6 @@ namespace UnityEngine
             if (mode == WrapMode.Loop) return start + Mathf.Repeat(time - start, span);
             if (mode == WrapMode.PingPong) return start + Mathf.PingPong(time - start, span);
             return time;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }
 }

@@ -27,12 +27,6 @@ namespace UnityEngine
     public class AssetBundleRequest : AsyncOperation
     {
         public Object asset { get; internal set; }
-        public Object[] allAssets { get; internal set; }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; internal set; }
     }
 
     public sealed class AssetBundle : Object
@@ -44,30 +38,8 @@ namespace UnityEngine
         string sceneName;
 
         public Object mainAsset { get { return assets.Count > 0 ? assets[0] : null; } }
-        public bool isStreamedSceneAssetBundle { get { return sceneName != null; } }
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            string full = WWW.LocalPath(path);
-            return File.Exists(full) ? FromListing(File.ReadAllText(full, Encoding.UTF8), path) : Placeholder(path);
-        }
-        public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
-        public static AssetBundle LoadFromMemory(byte[] binary) { return FromListing(Encoding.UTF8.GetString(binary), ""); }
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
-        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return CreateFromMemory(binary); }
-
-        public bool Contains(string name) { return Find(name, typeof(Object)) != null; }
-        public Object Load(string name) { return Find(name, typeof(Object)); }
-        public Object Load(string name, Type type) { return Find(name, type); }
-        public T Load<T>(string name) where T : Object { return (T)Find(name, typeof(T)); }
-        public Object LoadAsset(string name) { return Find(name, typeof(Object)); }
-        public Object LoadAsset(string name, Type type) { return Find(name, type); }
-        public T LoadAsset<T>(string name) where T : Object { return (T)Find(name, typeof(T)); }
         public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Find(name, type) }; }
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAsync(name, typeof(T)); }
         public Object[] LoadAll() { return LoadAll(typeof(Object)); }
         public Object[] LoadAll(Type type)
         {
@@ -75,11 +47,6 @@ namespace UnityEngine
             foreach (Object a in assets) { Object o = As(a, type); if (o != null) list.Add(o); }
             return list.ToArray();
         }
-        public Object[] LoadAllAssets() { return LoadAll(typeof(Object)); }
-        public Object[] LoadAllAssets(Type type) { return LoadAll(type); }
-        public T[] LoadAllAssets<T>() where T : Object { return Array.ConvertAll(LoadAll(typeof(T)), o => (T)o); }
-        public AssetBundleRequest LoadAllAssetsAsync() { return new AssetBundleRequest { allAssets = LoadAll(), asset = mainAsset }; }
-        public string[] GetAllAssetNames() { return Array.ConvertAll(assets.ToArray(), a => a.name); }
 
         Object Find(string name, Type type)
         {
@@ -327,13 +294,6 @@ namespace UnityEngine
         // The engine's built-in resources, loaded from the start as in Unity.
         static readonly Object[] builtin = { new Font("Arial") };
 
-        public static T GetBuiltinResource<T>(string path) where T : Object { return (T)GetBuiltinResource(typeof(T), path); }
-        public static Object GetBuiltinResource(Type type, string path)
-        {
-            string name = Path.GetFileNameWithoutExtension(path);
-            foreach (Object o in builtin) if (type.IsInstanceOfType(o) && o.name == name) return o;
-            return null;
-        }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Array.ConvertAll(FindObjectsOfTypeAll(typeof(T)), o => (T)o); }
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
@@ -341,6 +301,5 @@ namespace UnityEngine
             return new List<Object>(Object.AllObjects(type)).ToArray();
         }
         public static AsyncOperation UnloadUnusedAssets() { GC.Collect(); return new AsyncOperation(); }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -1,20 +1,10 @@
 // Unity engine stand-in: AudioSource, AudioClip, AudioListener. No sound is made; playing state, time and clip length are kept.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
-
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
         public int samples { get; internal set; }
-        public int channels { get; internal set; } = 1;
-        public int frequency { get; internal set; } = 44100;
-        public bool isReadyToPlay { get { return true; } }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-        }
 
         // Length from a WAV header; other formats (not decoded here) give a clip of length 0.
         internal static AudioClip FromBytes(string name, byte[] d)
@@ -29,7 +19,6 @@ namespace UnityEngine
                     int size = d[i + 4] | (d[i + 5] << 8) | (d[i + 6] << 16) | (d[i + 7] << 24);
                     if (d[i] == 'd' && d[i + 1] == 'a' && d[i + 2] == 't' && d[i + 3] == 'a' && channels > 0 && bits > 0 && rate > 0)
                     {
-                        clip.channels = channels; clip.frequency = rate;
                         clip.samples = size / (channels * bits / 8);
                         clip.length = (float)clip.samples / rate;
                         break;
@@ -50,7 +39,6 @@ namespace UnityEngine
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
@@ -59,12 +47,6 @@ namespace UnityEngine
         public float pan { get { return panStereo; } set { panStereo = value; } }
         public float panLevel { get { return spatialBlend; } set { spatialBlend = value; } }
         public float spatialBlend { get; set; } = 1f;
-        public int priority { get; set; } = 128;
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; }
-        public bool ignoreListenerVolume { get; set; }
-        public bool ignoreListenerPause { get; set; }
         public float time { get; set; }
 
         public bool isPlaying { get { return playing && !paused; } }
@@ -74,16 +56,8 @@ namespace UnityEngine
             if (m_Clip == null) return;
             playing = true; paused = false; time = 0f;
         }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { playing = false; paused = false; time = 0f; }
         public void Pause() { if (playing) paused = true; }
-        public void UnPause() { paused = false; }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 
         void IEngineTick.Tick(float deltaTime)
         {
@@ -98,7 +72,5 @@ namespace UnityEngine
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         [SerializeField] bool m_Orthographic;
         [SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
         [SerializeField] int m_CullingMask = -1;
-        [SerializeField] int m_EventMask = -1;
         [SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
         [SerializeField] Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         [SerializeField] RenderTexture m_TargetTexture;
@@ -26,14 +25,10 @@ namespace UnityEngine
         public bool isOrthoGraphic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
-        public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
         public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
         public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
         public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
-        public bool useOcclusionCulling { get; set; } = true;
-        public bool hdr { get; set; }
 
-        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
         public Rect pixelRect
         {
             get
@@ -56,7 +51,6 @@ namespace UnityEngine
             get { if (m_Aspect > 0f) return m_Aspect; Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
             set { m_Aspect = value; }
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         public static Camera main
         {
@@ -67,36 +61,9 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera current { get { return null; } }
-        public static Camera[] allCameras
-        {
-            get
-            {
-                var list = new List<Camera>();
-                foreach (Object o in EngineLoop.FindAll(typeof(Camera), false)) if (((Camera)o).enabled) list.Add((Camera)o);
-                list.Sort((a, b) => a.depth.CompareTo(b.depth));
-                return list.ToArray();
-            }
-        }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         // Nothing is drawn in this stand-in.
         public void Render() { }
-
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
-        }
-        public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (!m_Orthographic) return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClip, m_FarClip);
-                float h = m_OrthographicSize, w = h * aspect;
-                return Matrix4x4.Ortho(-w, w, -h, h, m_NearClip, m_FarClip);
-            }
-        }
 
         // Camera space here: x right, y up, z forward (distance in front of the camera).
         Vector3 ToCamera(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
@@ -166,17 +133,6 @@ namespace UnityEngine
             for (int i = 0; i < planes.Length; i++)
                 if (planes[i].GetDistanceToPoint(inside) < 0f) planes[i] = new Plane(-planes[i].normal, -planes[i].distance);
             return planes;
-        }
-
-        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
-        {
-            foreach (Plane p in planes)
-            {
-                Vector3 e = bounds.extents, nrm = p.normal;
-                float r = e.x * Mathf.Abs(nrm.x) + e.y * Mathf.Abs(nrm.y) + e.z * Mathf.Abs(nrm.z);
-                if (p.GetDistanceToPoint(bounds.center) + r < 0f) return false;
-            }
-            return true;
         }
     }
 }

@@ -294,11 +294,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.target == (object)mb && (method == null || i.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Exists(i => i.target == (object)mb && (method == null || i.method == method));
-        }
-
         static void RunInvokes()
         {
             foreach (Invocation i in invokes.ToArray())
@@ -395,11 +390,9 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
                 if (!go.destroyed && go.transformComponent.parentTransform == null && !go.keepOnLoad && !go.asset) DestroyGameObject(go);
             AssetBundle.InstantiateScene(pendingLevel);
-            Application.loadedLevelName = pendingLevel;
             Application.loadedLevel = pendingLevelIndex;
             pendingLevel = null;
             Application.isLoadingLevel = false;
-            Time.timeSinceLevelLoadStart = Time.time;
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (mb.destroyed) continue;

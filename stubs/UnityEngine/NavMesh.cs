@@ -8,8 +8,6 @@ namespace UnityEngine
         internal Vector3[] m_Corners = new Vector3[0];
         public Vector3[] corners { get { return (Vector3[])m_Corners.Clone(); } }
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public int GetCornersNonAlloc(Vector3[] results) { int n = System.Math.Min(results.Length, m_Corners.Length); System.Array.Copy(m_Corners, results, n); return n; }
-        public void ClearCorners() { m_Corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
     }
 
     public struct NavMeshHit
@@ -23,8 +21,6 @@ namespace UnityEngine
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
             path.m_Corners = new[] { sourcePosition, targetPosition };

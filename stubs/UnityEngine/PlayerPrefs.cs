@@ -7,11 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
-
     public static class PlayerPrefs
     {
         // One entry a line: type letter (i, f, s), tab, key, tab, value; tabs, newlines and backslashes escaped.
@@ -77,8 +72,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) dirty = true; }
-        public static void DeleteAll() { Values.Clear(); dirty = true; }
 
         public static void Save()
         {

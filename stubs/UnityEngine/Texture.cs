@@ -8,25 +8,17 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, PVRTC_RGB4 = 32 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7, DefaultHDR = 9 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         internal int m_Width, m_Height;
         public virtual int width { get { return m_Width; } set { m_Width = value; } }
         public virtual int height { get { return m_Height; } set { m_Height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize { get { return new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f); } }
     }
 
     public sealed class Texture2D : Texture
     {
         Color32[] pixels;
-        static Texture2D white, black;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         internal Texture2D() : this(8, 8) { }
@@ -38,59 +30,29 @@ namespace UnityEngine
             pixels = new Color32[m_Width * m_Height];
             for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color32(205, 205, 205, 255);
         }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
         public TextureFormat format { get; private set; }
         public override int width { get { return m_Width; } set { Resize(value, m_Height); } }
         public override int height { get { return m_Height; } set { Resize(m_Width, value); } }
-        public int mipmapCount { get { return 1; } }
-
-        public static Texture2D whiteTexture { get { if (white == null) { white = new Texture2D(4, 4); white.Fill(Color.white); } return white; } }
-        public static Texture2D blackTexture { get { if (black == null) { black = new Texture2D(4, 4); black.Fill(Color.black); } return black; } }
 
         void Fill(Color32 c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, m_Width - 1); y = Mathf.Clamp(y, 0, m_Height - 1);
-            return pixels[y * m_Width + x];
-        }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * m_Width), (int)(v * m_Height)); }
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) pixels[y * m_Width + x] = color;
         }
-        public Color[] GetPixels() { var r = new Color[pixels.Length]; for (int i = 0; i < r.Length; i++) r[i] = pixels[i]; return r; }
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var r = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return r;
-        }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public bool Resize(int width, int height)
         {
             m_Width = width; m_Height = height; pixels = new Color32[width * height];
             return true;
         }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
         // Nothing is rendered here, so the screen reads back as the clear colour (black).
         public void ReadPixels(Rect source, int destX, int destY)
         {
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.black);
         }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
 
         // Reads the size from a PNG or JPEG header; pixels are not decoded (the texture stays blank).
         public bool LoadImage(byte[] data)
@@ -156,7 +118,6 @@ namespace UnityEngine
             Chunk(png, "IEND", new byte[0]);
             return png.ToArray();
         }
-        public byte[] EncodeToJPG() { return EncodeToPNG(); }
 
         static byte[] BigEndian(int v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
 
@@ -180,7 +141,6 @@ namespace UnityEngine
 
     public sealed class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             m_Width = width; m_Height = height; this.depth = depth; this.format = format;
@@ -188,17 +148,10 @@ namespace UnityEngine
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public static RenderTexture active { get; set; }
-        bool created;
 
-        public bool Create() { created = true; return true; }
-        public void Release() { created = false; }
-        public bool IsCreated() { return created; }
-        public void DiscardContents() { }
+        public bool Create() { return true; }
+        public void Release() { }
 
-        public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0, RenderTextureFormat.Default); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
         {
             var t = new RenderTexture(width, height, depthBuffer, format) { name = "TempBuffer" };

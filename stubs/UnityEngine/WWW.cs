@@ -18,7 +18,6 @@ namespace UnityEngine
         byte[] m_Bytes;
         string m_Error;
         AssetBundle bundle;
-        Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public WWW(string url)
         {
@@ -53,11 +52,6 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await client.GetAsync(url).ConfigureAwait(false))
                 {
                     m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    var h = new Dictionary<string, string>();
-                    foreach (var pair in response.Headers) h[pair.Key.ToUpperInvariant()] = string.Join(",", pair.Value);
-                    foreach (var pair in response.Content.Headers) h[pair.Key.ToUpperInvariant()] = string.Join(",", pair.Value);
-                    h["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
-                    headers = h;
                     if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
@@ -76,8 +70,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !isDone; } }
         public bool isDone { get { return task == null || task.IsCompleted; } }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return 1f; } }
-        public int bytesDownloaded { get { return isDone ? bytes.Length : 0; } }
         public string url { get { return m_Url; } }
         public string error { get { Wait(); return m_Error; } }
         public byte[] bytes { get { Wait(); return m_Bytes ?? new byte[0]; } }
@@ -90,7 +82,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b, start, b.Length - start);
             }
         }
-        public Dictionary<string, string> responseHeaders { get { Wait(); return headers; } }
 
         string FileName { get { string u = m_Url.Split('?')[0]; return Path.GetFileNameWithoutExtension(u.TrimEnd('/')); } }
 
@@ -104,11 +95,7 @@ namespace UnityEngine
                 return t;
             }
         }
-        public Texture2D textureNonReadable { get { return texture; } }
-        public void LoadImageIntoTexture(Texture2D tex) { if (error == null) tex.LoadImage(bytes); }
         public AudioClip audioClip { get { return AudioClip.FromBytes(FileName, error == null ? bytes : null); } }
-        public AudioClip GetAudioClip(bool threeD) { return audioClip; }
-        public AudioClip GetAudioClip(bool threeD, bool stream) { return audioClip; }
         // The bundle listing (AssetBundle.cs); a missing bundle gives a placeholder bundle.
         public AssetBundle assetBundle
         {
@@ -122,8 +109,5 @@ namespace UnityEngine
         public void Dispose() { }
 
         public static string EscapeURL(string s) { return HttpUtility.UrlEncode(s, Encoding.UTF8); }
-        public static string EscapeURL(string s, Encoding e) { return HttpUtility.UrlEncode(s, e); }
-        public static string UnEscapeURL(string s) { return HttpUtility.UrlDecode(s, Encoding.UTF8); }
-        public static string UnEscapeURL(string s, Encoding e) { return HttpUtility.UrlDecode(s, e); }
     }
 }
