@@ -5,7 +5,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 
-static class Player
+public static class Player
 {
     const float FrameTime = 1f / 30f;
     const int UILayer = 5;
@@ -36,9 +36,10 @@ static class Player
         return 0;
     }
 
-    // The first scene: NGUI's UI root (layer UI) with its cameras, and the GameObject that carries the start component.
-    static void BuildScene()
+    // The first scene: Unity's "Main Camera", NGUI's UI root (layer UI) with its cameras, and the GameObject that carries the start component.
+    public static void BuildScene()
     {
+        new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
         GameObject root = new GameObject("UI Root");
         root.layer = UILayer;
         root.AddComponent<UIRoot>();
@@ -112,7 +113,7 @@ static class Player
             if (child.gameObject.activeInHierarchy) PrintUI(child, path + "/" + child.name);
     }
 
-    static string FindData()
+    public static string FindData()
     {
         for (DirectoryInfo dir = new DirectoryInfo(Directory.GetCurrentDirectory()); dir != null; dir = dir.Parent)
         {

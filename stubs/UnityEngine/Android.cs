@@ -1,4 +1,4 @@
-// Unity engine stand-in: AndroidJavaClass/AndroidJavaObject. This is not an Android device: calls do nothing and answer default values.
+// Unity engine stand-in: AndroidJavaClass/AndroidJavaObject. This is not an Android device: calls do nothing and answer default values (an object field, an object whose calls do nothing).
 using System;
 
 namespace UnityEngine
@@ -12,7 +12,7 @@ namespace UnityEngine
         public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
         public T Get<T>(string fieldName) { return default(T); }
         public void Set<T>(string fieldName, T val) { }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T); }
         public void SetStatic<T>(string fieldName, T val) { }
         public void Dispose() { }
     }

@@ -7,7 +7,7 @@ namespace UnityEngine
     public partial class Component : Object
     {
         [ThreadStatic] internal static GameObject constructing;
-        internal GameObject owner;
+        internal GameObject owner { get; set; }
 
         public Component() { owner = constructing; }
 
@@ -55,7 +55,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] internal bool m_Enabled = true;
+        internal bool m_Enabled { get; set; } = true;
 
         public bool enabled
         {

@@ -8,8 +8,10 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started, enableCalled;
-        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal bool awoken { get; set; }
+        internal bool started { get; set; }
+        internal bool enableCalled { get; set; }
+        internal List<Coroutine> coroutines { get; } = new List<Coroutine>();
 
         public bool useGUILayout { get; set; } = true;
 

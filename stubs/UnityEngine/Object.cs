@@ -18,7 +18,8 @@ namespace UnityEngine
         static int nextId;
         int instanceId = ++nextId;
         string objectName = "";
-        internal bool destroyed;
+        // The engine's own state is kept in properties: reflection over a script's fields (RecycleUtil.ClearFields) must not reach it, as in Unity.
+        internal bool destroyed { get; set; }
         // Objects that are neither GameObjects nor components (textures, materials, fonts...), for Resources.FindObjectsOfTypeAll.
         static readonly List<WeakReference<Object>> plainObjects = new List<WeakReference<Object>>();
 
