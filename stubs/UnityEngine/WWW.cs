@@ -109,11 +109,17 @@ namespace UnityEngine
         public AudioClip audioClip { get { return AudioClip.FromBytes(FileName, error == null ? bytes : null); } }
         public AudioClip GetAudioClip(bool threeD) { return audioClip; }
         public AudioClip GetAudioClip(bool threeD, bool stream) { return audioClip; }
-        // The bundle listing (AssetBundle.cs); a missing bundle gives a placeholder bundle.
+        // The bundle listing (AssetBundle.cs); a missing bundle gives a placeholder bundle. Binary data (a listing is text) is
+        // no bundle: null, with Unity's error.
         public AssetBundle assetBundle
         {
             get
             {
+                if (bundle == null && error == null && Array.IndexOf(bytes, (byte)0) >= 0)
+                {
+                    Debug.LogError("The AssetBundle '" + m_Url + "' can't be loaded: it is not an asset bundle.");
+                    return null;
+                }
                 if (bundle == null) bundle = error == null ? AssetBundle.FromListing(text, m_Url) : AssetBundle.Placeholder(m_Url);
                 return bundle;
             }
