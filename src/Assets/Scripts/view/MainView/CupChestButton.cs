@@ -1,6 +1,5 @@
 using Interface.Base;
 using UnityEngine;
-using Interface.Base;
 using pb;
 
 public class CupChestButton : PopContainer

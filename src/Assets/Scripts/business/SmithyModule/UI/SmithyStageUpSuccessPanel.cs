@@ -1,7 +1,6 @@
 using Interface.Base;
 using System.Collections.Generic;
 using UnityEngine;
-using Interface.Base;
 using pb;
 
 public class SmithyStageUpSuccessPanel : PopContainer
