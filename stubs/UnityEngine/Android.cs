@@ -1,4 +1,4 @@
-// Unity engine stand-in: AndroidJavaClass/AndroidJavaObject. This is not an Android device: calls do nothing and answer default values.
+// Unity engine stand-in: AndroidJavaClass/AndroidJavaObject. This is not an Android device: calls do nothing and answer default values (an object field, an object whose calls do nothing).
 using System;
 
 namespace UnityEngine
@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T); }
         public void Dispose() { }
     }
 
