@@ -19,9 +19,9 @@ namespace ClipperLib
 
     public enum PolyType { ptSubject, ptClip }
 
-    public enum ClipType { ctIntersection, ctUnion, ctDifference, ctXor }
+    public enum ClipType { ctDifference = 2 }
 
-    public enum PolyFillType { pftEvenOdd, pftNonZero, pftPositive, pftNegative }
+    public enum PolyFillType { pftEvenOdd }
 
     public class Clipper
     {
