@@ -7,7 +7,7 @@ using UnityEngine;
 /// A host clicks an object with UICamera.Click(go), or sends any event with UICamera.Notify(go, "OnClick", null).
 public class UICamera : MonoBehaviour
 {
-    public enum ControlScheme { Mouse, Touch, Controller }
+    public enum ControlScheme { Mouse, Controller = 2 }
 
     public class MouseOrTouch
     {

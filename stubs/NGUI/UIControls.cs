@@ -207,8 +207,8 @@ public class UIToggle : UIWidgetContainer
 
 public class UIInput : MonoBehaviour
 {
-    public enum InputType { Standard, AutoCorrect, Password }
-    public enum OnReturnKey { Default, Submit, NewLine, Next, Send }
+    public enum InputType { Standard, Password = 2 }
+    public enum OnReturnKey { Default, Next = 3, Send }
 
     public static UIInput current;
     public static UIInput selection;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline, Outline8 }
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Effect { None, Outline = 2 }
+    public enum Overflow { ShrinkContent, ResizeFreely = 2, ResizeHeight }
 
     public Font trueTypeFont;
     public UIFont bitmapFont;
@@ -139,7 +139,7 @@ public class UILabel : UIWidget
 /// NGUI's text helper: the settings of the label being measured, and the measuring.
 public static class NGUIText
 {
-    public enum Alignment { Automatic, Left, Center, Right, Justified }
+    public enum Alignment { Automatic, Left, Center }
 
     public static UIFont bitmapFont;
     public static int fontSize = 16;

@@ -103,7 +103,7 @@ public class UIGrid : UIWidgetContainer
 /// Lays its children out by their widget bounds, top to bottom (columns to a row when columns > 0).
 public class UITable : UIWidgetContainer
 {
-    public enum Direction { Down, Up }
+    public enum Direction { Down }
 
     public int columns;
     public Direction direction = Direction.Down;
@@ -160,7 +160,7 @@ public class UITable : UIWidgetContainer
 /// Moves its content (this object) under its panel's clip region, moving the clip offset the other way.
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
+    public enum Movement { Horizontal, Vertical }
 
     public static List<UIScrollView> list = new List<UIScrollView>();
 

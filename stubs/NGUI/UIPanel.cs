@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIPanel : UIRect
 {
-    public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
+    public enum Clipping { None, ConstrainButDontClip = 3 }
 
     public delegate void OnClippingMoved(UIPanel panel);
 
@@ -102,7 +102,7 @@ public class UIPanel : UIRect
 
 public class UIRoot : MonoBehaviour
 {
-    public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
+    public enum Scaling { Flexible, Constrained }
 
     public static List<UIRoot> list = new List<UIRoot>();
 

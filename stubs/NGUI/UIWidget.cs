@@ -183,8 +183,8 @@ public class UIWidget : UIRect
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Type { Simple, Filled = 3 }
+    public enum Flip { Nothing, Horizontally, Vertically }
 
     public Type type = Type.Simple;
     public Flip flip = Flip.Nothing;
