@@ -73,7 +73,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         [SerializeField] bool m_IsTrigger;
-        [SerializeField] Vector2 m_Offset;
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
         // Closed outline in world space (a circle answers through its own test).
@@ -83,7 +82,7 @@ namespace UnityEngine
         internal Vector2[] ToWorld(Vector2[] local)
         {
             var w = new Vector2[local.Length];
-            for (int i = 0; i < local.Length; i++) w[i] = transform.TransformPoint(local[i] + m_Offset);
+            for (int i = 0; i < local.Length; i++) w[i] = transform.TransformPoint(local[i]);
             return w;
         }
 
