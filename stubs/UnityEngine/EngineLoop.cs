@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     // What a host calls: SetDataRoot/SetPersistentDataPath once, then Frame(deltaTime) once per frame
     // (Time, Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end-of-frame waits, Destroy, LoadLevel).
-    // Input comes from Input.SetMousePosition/SetMouseButton/SetKey/SetTouches; Screen.SetResolution sets the screen.
     public static class EngineLoop
     {
         static readonly List<GameObject> objects = new List<GameObject>();
