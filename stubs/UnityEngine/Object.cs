@@ -9,8 +9,7 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+        HideAndDontSave = 61
     }
 
     public class Object
@@ -74,7 +73,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             obj.DestroyNow();
         }
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
         // Destroys this object now (the end-of-frame step of Destroy).
         internal virtual void DestroyNow() { destroyed = true; }
@@ -90,16 +88,9 @@ namespace UnityEngine
         {
             return CloneOf(original, null, false, t => { t.position = position; t.rotation = rotation; });
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return CloneOf(original, parent, true, t => { t.position = position; t.rotation = rotation; });
-        }
-        public static Object Instantiate(Object original, Transform parent) { return CloneOf(original, parent, false, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return CloneOf(original, parent, instantiateInWorldSpace, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)CloneOf(original, null, false, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)CloneOf(original, parent, false, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)CloneOf(original, parent, worldPositionStays, null); }
+
+        public static T FindObjectOfType<T>() where T : Object { foreach (Object o in EngineLoop.FindAll(typeof(T), false)) return (T)o; return null; }
 
         static Object CloneOf(Object original, Transform parent, bool worldPositionStays, Action<Transform> place)
         {
@@ -129,14 +120,5 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type) { foreach (Object o in EngineLoop.FindAll(type, false)) return o; return null; }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (Object o in EngineLoop.FindAll(typeof(T), false)) list.Add((T)o);
-            return list.ToArray();
-        }
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(EngineLoop.FindAll(type, false)).ToArray(); }
     }
 }
