@@ -18,7 +18,7 @@ public static class Player
         BuildScene();
         Console.WriteLine("commands: frames N | click PATH | type PATH TEXT | ui | quit");
         string line;
-        while (!EngineLoop.HasQuit && (line = Console.ReadLine()) != null)
+        while (!EngineLoop.HasQuit && Prompt() && (line = Console.ReadLine()) != null)
         {
             string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
@@ -34,6 +34,14 @@ public static class Player
             }
         }
         return 0;
+    }
+
+    // "> " says the last command is done and the next is read.
+    static bool Prompt()
+    {
+        Console.Write("> ");
+        Console.Out.Flush();
+        return true;
     }
 
     // The first scene: Unity's "Main Camera", NGUI's UI root (layer UI) with its cameras, and the GameObject that carries the start component.
