@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// Sends the UI events (OnPress, OnClick, OnDrag, OnSelect ...) to objects, as NGUI does through SendMessage.
-/// A host clicks an object with UICamera.Click(go), or sends any event with UICamera.Notify(go, "OnClick", null).
+/// A host puts fingers on the screen through Input.SetTouches (and names the control a finger lands on with touchTarget).
 public class UICamera : MonoBehaviour
 {
     public enum ControlScheme { Mouse, Controller = 2 }
@@ -16,6 +16,8 @@ public class UICamera : MonoBehaviour
         public GameObject current;
         public GameObject pressed;
         public bool dragStarted;
+        internal GameObject clickObject;   // the last click, for the double-click rule
+        internal float clickTime;
     }
 
     public static List<UICamera> list = new List<UICamera>();
@@ -100,69 +102,61 @@ public class UICamera : MonoBehaviour
         return found;
     }
 
-    /// Turns the mouse (Input) into UI events: press, drag, release and click on what is under it.
+    /// Turns the fingers (Input touches) into UI events, as NGUI does on a phone: press on what the finger lands on,
+    /// drag while it moves, release, then click (and double-click, the second click within 0.35 s) if it never dragged.
     void Update()
     {
         if (list.Count == 0 || list[0] != this) return;
-        MouseOrTouch m = GetTouch(-1);
-        Vector2 pos = Input.mousePosition;
-        m.delta = pos - m.pos;
-        m.pos = pos;
-        currentTouchID = -1;
-        if (Input.GetMouseButtonDown(0))
+        for (int i = 0; i < Input.touchCount; i++)
         {
-            GameObject go = Raycast(pos) ? lastHit.collider.gameObject : null;
-            m.pressed = m.current = hoveredObject = go;
-            m.dragStarted = false;
-            Notify(go, "OnPress", true);
-            selectedObject = go;
-        }
-        else if (m.pressed != null && Input.GetMouseButton(0) && m.delta != Vector2.zero)
-        {
-            if (!m.dragStarted)
+            Touch input = Input.GetTouch(i);
+            MouseOrTouch t = GetTouch(i);
+            currentTouchID = i;
+            t.delta = input.phase == TouchPhase.Began ? Vector2.zero : input.position - t.pos;
+            t.pos = input.position;
+            if (input.phase == TouchPhase.Began)
             {
-                m.dragStarted = true;
-                Notify(m.pressed, "OnDragStart", null);
+                GameObject go = touchTarget != null ? touchTarget : Raycast(t.pos) ? lastHit.collider.gameObject : null;
+                touchTarget = null;
+                t.pressed = t.current = hoveredObject = go;
+                t.dragStarted = false;
+                Notify(go, "OnPress", true);
+                selectedObject = go;
             }
-            Notify(m.pressed, "OnDrag", m.delta);
-        }
-        if (Input.GetMouseButtonUp(0) && m.pressed != null)
-        {
-            GameObject go = m.pressed;
-            m.pressed = null;
-            Notify(go, "OnPress", false);
-            if (m.dragStarted) Notify(go, "OnDragEnd", null);
-            else Notify(go, "OnClick", null);
+            else if (t.pressed != null && t.delta != Vector2.zero)
+            {
+                if (!t.dragStarted)
+                {
+                    t.dragStarted = true;
+                    Notify(t.pressed, "OnDragStart", null);
+                }
+                Notify(t.pressed, "OnDrag", t.delta);
+            }
+            if ((input.phase == TouchPhase.Ended || input.phase == TouchPhase.Canceled) && t.pressed != null)
+            {
+                GameObject go = t.pressed;
+                t.pressed = t.current = null;
+                Notify(go, "OnPress", false);
+                if (t.dragStarted) Notify(go, "OnDragEnd", null);
+                else
+                {
+                    Notify(go, "OnClick", null);
+                    if (t.clickObject == go && t.clickTime + 0.35f > Time.time) Notify(go, "OnDoubleClick", null);
+                    t.clickObject = go;
+                    t.clickTime = Time.time;
+                }
+            }
         }
     }
+
+    /// The control a host's finger lands on next (UICamera.touchTarget = go before the touch begins): the listings carry
+    /// no layout, so the host names the control instead of the raycast finding it under the finger.
+    public static GameObject touchTarget;
 
     /// Sends an event to an active object (every component's method of that name gets it).
     public static void Notify(GameObject go, string funcName, object obj)
     {
         if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-    }
-
-    /// A full click on an object by the host: hover, press, release and click, as a tap on it would give
-    /// (nothing when its collider is off, as a tap would not reach it).
-    public static void Click(GameObject go)
-    {
-        Collider col = go != null ? go.GetComponent<Collider>() : null;
-        if (col != null && !col.enabled) return;
-        MouseOrTouch touch = GetTouch(-1);
-        currentTouchID = -1;
-        touch.current = go;
-        if (go != null && mainCamera != null)
-        {
-            touch.pos = mainCamera.WorldToScreenPoint(go.transform.position);
-            if (col != null) col.Raycast(mainCamera.ScreenPointToRay(touch.pos), out lastHit, float.PositiveInfinity);
-        }
-        hoveredObject = go;
-        touch.pressed = go;
-        Notify(go, "OnPress", true);
-        selectedObject = go;
-        touch.pressed = null;
-        Notify(go, "OnPress", false);
-        Notify(go, "OnClick", null);
     }
 }
 
@@ -181,6 +175,7 @@ public class UIEventListener : MonoBehaviour
     public VoidDelegate onDragOut;
 
     void OnClick() { if (onClick != null) onClick(gameObject); }
+    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
     void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
     void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
     void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }

@@ -16,7 +16,7 @@ public static class Player
         EngineLoop.SetDataRoot(args.Length > 0 ? args[0] : FindData());
         EngineLoop.SetPersistentDataPath(args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "GamePlayer"));
         BuildScene();
-        Console.WriteLine("commands: frames N | click PATH | type PATH TEXT | ui | quit");
+        Console.WriteLine("commands: frames N | click PATH | touch TARGET [DX DY [FRAMES]] | key NAME | type PATH TEXT | ui | quit");
         string line;
         while (!EngineLoop.HasQuit && Prompt() && (line = Console.ReadLine()) != null)
         {
@@ -26,7 +26,9 @@ public static class Player
             switch (words[0])
             {
                 case "frames": Frames(rest == "" ? 1 : int.Parse(rest)); break;
-                case "click": Click(Find(ref rest)); break;
+                case "click": Touch(Find(ref rest), "0 0 1"); break;
+                case "touch": Touch(Target(ref rest), rest); break;
+                case "key": Key(rest); break;
                 case "type": Type(Find(ref rest), rest); break;
                 case "ui": PrintUI(GameObject.Find("UI Root").transform, "UI Root"); break;
                 case "quit": EngineLoop.Quit(); break;
@@ -67,12 +69,13 @@ public static class Player
         else new GameObject("GameStart").AddComponent(start);
     }
 
-    // Runs n frames at the player's 30 frames a second.
-    static void Frames(int n)
+    // Runs n frames at the player's 30 frames a second (before each, the host's input for frame i).
+    static void Frames(int n, Action<int> input = null)
     {
         Stopwatch clock = Stopwatch.StartNew();
         for (int i = 0; i < n && !EngineLoop.HasQuit; i++)
         {
+            if (input != null) input(i);
             EngineLoop.Frame(FrameTime);
             int wait = (int)((i + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
             if (wait > 0) Thread.Sleep(wait);
@@ -93,12 +96,51 @@ public static class Player
         return null;
     }
 
-    // A tap on the object, as NGUI's camera delivers it (press, release, click).
-    static void Click(GameObject go)
+    // What a finger goes down on: a control under UI Root, a scene object (at its screen point through the main camera), or "X,Y".
+    static object Target(ref string text)
     {
-        if (go == null) return;
-        UICamera.Click(go);
-        Frames(1);
+        string[] words = text.Split(' ', 2);
+        string[] xy = words[0].Split(',');
+        float x, y;
+        if (xy.Length == 2 && float.TryParse(xy[0], out x) && float.TryParse(xy[1], out y))
+        {
+            text = words.Length > 1 ? words[1] : "";
+            return new Vector2(x, y);
+        }
+        return Find(ref text);
+    }
+
+    // A finger on the target, moved by DX,DY pixels over FRAMES frames, then lifted: a tap (click), a hold or a drag.
+    static void Touch(object target, string rest)
+    {
+        GameObject go = target as GameObject;
+        if (target == null) return;
+        string[] args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        Vector2 move = args.Length >= 2 ? new Vector2(float.Parse(args[0]), float.Parse(args[1])) : Vector2.zero;
+        int frames = args.Length >= 3 ? int.Parse(args[2]) : 10;
+        Vector2 start = target is Vector2 point ? point : ScreenPoint(go);
+        if (go != null && go.GetComponentInParent<UIRoot>() != null) UICamera.touchTarget = go;
+        Frames(frames + 1, i =>
+        {
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i == frames ? TouchPhase.Ended : move == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+            Input.SetTouches(new Touch { position = start + move * ((float)i / frames), phase = phase });
+        });
+        Input.SetTouches();
+    }
+
+    // Where the object is on the screen: controls through the UI camera, the scene's objects through the main camera.
+    static Vector2 ScreenPoint(GameObject go)
+    {
+        Camera camera = go.GetComponentInParent<UIRoot>() != null ? UICamera.mainCamera : Camera.main;
+        return camera == null ? Vector2.zero : (Vector2)camera.WorldToScreenPoint(go.transform.position);
+    }
+
+    // A key pressed for a frame, then released.
+    static void Key(string name)
+    {
+        KeyCode key;
+        if (!Enum.TryParse(name, true, out key)) { Console.WriteLine("unknown key: " + name); return; }
+        Frames(2, i => Input.SetKey(key, i == 0));
     }
 
     static void Type(GameObject go, string text)

@@ -1,10 +1,11 @@
-// Unity engine stand-in: UnityEngine.Input, Touch, TouchPhase, KeyCode. No device here, and no host feeds it: nothing is ever pressed.
+// Unity engine stand-in: UnityEngine.Input, Touch, TouchPhase, KeyCode. No device here: a host sets the fingers and keys
+// (SetTouches, SetKey) before a frame, and the game reads them during it.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Ended = 3, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
@@ -31,7 +32,17 @@ namespace UnityEngine
             keys.Clear();
             keys.UnionWith(hostKeys);
             frameTouches = hostTouches;
+            // Unity simulates the mouse from the first finger: its position, and the left button held until the finger lifts.
+            if (frameTouches.Length > 0)
+            {
+                mousePosition = frameTouches[0].position;
+                if (frameTouches[0].phase != TouchPhase.Ended && frameTouches[0].phase != TouchPhase.Canceled) keys.Add(KeyCode.Mouse0);
+            }
         }
+
+        // ---- what a host sets, as a device would, for the next frames ----
+        public static void SetTouches(params Touch[] touches) { hostTouches = touches; }
+        public static void SetKey(KeyCode key, bool down) { if (down) hostKeys.Add(key); else hostKeys.Remove(key); }
 
         // ---- what the game reads ----
         public static Vector3 mousePosition { get; private set; }
