@@ -166,7 +166,7 @@ public class AnnouncementController : BaseSocketHandler, IController, Interface.
             view.Dispose();
             view = null;
         }
-        manager.resourceManager.DestroyUIView("AnnounceView", "");
+        manager.resourceManager.DestroyUIView("AnnouceView", "");
     }
     
     
