@@ -91,16 +91,11 @@ namespace GameServer
             sc_10500 opened = new sc_10500();
             opened.opened_list.AddRange(inGame.OpenedSystems);
             Send(10500, opened);
-            sc_10010 values = new sc_10010();
-            foreach (KeyValuePair<PlayerInfoType, long> v in inGame.Values)
-                values.info_list.Add(new user_info { type = (int)v.Key, value = v.Value });
-            Send(10010, values);
+            SendValues();
             sc_10011 avatar = new sc_10011();
             avatar.info_list.AddRange(inGame.Avatar);
             Send(10011, avatar);
-            sc_12001 bag = new sc_12001 { update_flag = 0 };
-            bag.item_list.AddRange(inGame.Items);
-            Send(12001, bag);
+            SendItems(0, inGame.Items);
             sc_14010 mails = new sc_14010();
             mails.mail_list.AddRange(inGame.Mails);
             Send(14010, mails);

@@ -1,4 +1,4 @@
-// Stands in for the game server: starts the TCP game port and the HTTP side on 127.0.0.1.
+// Stands in for the game server: starts the TCP game port and the HTTP side on 127.0.0.1, then takes console commands.
 using System;
 using System.Threading;
 
@@ -16,6 +16,16 @@ namespace GameServer
             server.Start(port);
             new Web(server).Start(httpPort);
             Console.WriteLine("game server on 127.0.0.1:" + server.Port + ", http on 127.0.0.1:" + httpPort);
+            // Typed on the console: notice ID [TEXT...] pushes announcement ID to every role in game.
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                int id;
+                if (words.Length < 2 || words[0] != "notice" || !int.TryParse(words[1], out id)) continue;
+                lock (server.Sync)
+                    foreach (Session session in server.Online.Values) session.Announce(id, words[2..]);
+            }
             Thread.Sleep(Timeout.Infinite);
         }
     }

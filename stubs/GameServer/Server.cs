@@ -11,7 +11,7 @@ using pb;
 
 namespace GameServer
 {
-    public class Role
+    public partial class Role
     {
         public role Info = new role();
         public int Career;
@@ -138,6 +138,7 @@ namespace GameServer
             role.Attribute.hp = 1000;
             role.Attribute.atk = 100;
             role.Attribute.def = 50;
+            role.PutOnDefaultDress();
             account.Roles.Insert(0, role);
             roles[role.Info.user_id] = role;
             return role;

@@ -1,0 +1,56 @@
+// Stands in for the game server: the role's items and values (currencies, level, exp), shared by the modules: an item
+// made from its template with an id unique on the server, and the pushes the client keeps them by (sc_12001, sc_10010).
+using System.Collections.Generic;
+using System.Threading;
+using pb;
+
+namespace GameServer
+{
+    public partial class Role
+    {
+        static long lastItemId;
+
+        // A new item of the ItemTemplate id in the role's bag.
+        public item_info AddItem(int templateId, int amount)
+        {
+            item_info item = new item_info { item_id = Interlocked.Increment(ref lastItemId), template_id = templateId, amount = amount };
+            Items.Add(item);
+            return item;
+        }
+
+        // The default dress of the role's career (CareerTemplate.dress, one cloth item a part, 0 for none; the client keys
+        // the career by sex), in the bag and put on; each part's ClothTemplate row (item_sex) names its AvatarTemplate.
+        public void PutOnDefaultDress()
+        {
+            foreach (int templateId in Tables.Row("CareerTemplate", Info.sex).Ints("dress"))
+            {
+                if (templateId == 0) continue;
+                item_info item = AddItem(templateId, 1);
+                item.is_equip = true;
+                item.cloth_info = new cloth_info();
+                int avatarId = Tables.Row("ClothTemplate", templateId + "_" + Info.sex).Int("avatar_id");
+                Avatar.Add(new model_info_send { type = Tables.Row("AvatarTemplate", avatarId).Int("part"), avator_id = avatarId });
+            }
+        }
+    }
+
+    public partial class Session
+    {
+        // The bag: update_flag 0 is the whole bag, 1 the items that changed (the client merges them by item_id; amount 0 removes one).
+        void SendItems(int updateFlag, IEnumerable<item_info> items)
+        {
+            sc_12001 sc = new sc_12001 { update_flag = updateFlag };
+            sc.item_list.AddRange(items);
+            Send(12001, sc);
+        }
+
+        // The role's values as it holds them now.
+        void SendValues()
+        {
+            sc_10010 sc = new sc_10010();
+            foreach (KeyValuePair<PlayerInfoType, long> v in inGame.Values)
+                sc.info_list.Add(new user_info { type = (int)v.Key, value = v.Value });
+            Send(10010, sc);
+        }
+    }
+}
