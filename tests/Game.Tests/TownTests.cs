@@ -1,0 +1,29 @@
+extern alias server;
+using Xunit;
+
+[Collection("Player")]
+public class TownTests
+{
+    // An account that already has a role starts as the player does and lands in the castle: MainView shows the role's
+    // name and level from the server, the welcome marquee (AnnouncementTemplate 4) runs and the loading cover is gone;
+    // an announcement the server pushes (sc_15310) runs in the marquee next.
+    [Fact]
+    public void RoleEntersTheCastle()
+    {
+        using (PlayerRun run = new PlayerRun("towner"))
+        {
+            server::GameServer.Role role = run.Server.CreateRole(run.Server.GetAccount(1, 1, "towner"), 1, "城堡骑士", 1, 1);
+            role.Info.level = 7;
+            role.Values[server::PlayerInfoType.Level] = 7;
+            run.Start();
+
+            string ui = run.Until("MainView/headPortraitPanel/playerName \"城堡骑士\"");
+            Assert.Contains("MainView/headPortraitPanel/level \"7\"", ui);
+            ui = run.Until("AnnouceView/announceSceneView/gonggao/Label \"欢迎回到炮弹大陆！\"");
+            Assert.DoesNotContain("coverPanel", ui);
+
+            lock (run.Server.Sync) run.Server.Online[role.Info.user_id].Announce(3);
+            run.Until("gonggao/Label \"每晚20:00杯赛开启，敬请参与！\"");
+        }
+    }
+}
