@@ -128,10 +128,17 @@ public static class Player
         Input.SetTouches();
     }
 
-    // Where the object is on the screen: controls through the UI camera, the scene's objects through the main camera.
+    // Where the object is on the screen: controls through the UI camera, a scene object through the camera in front
+    // (the highest depth) of those that draw its layer.
     static Vector2 ScreenPoint(GameObject go)
     {
-        Camera camera = go.GetComponentInParent<UIRoot>() != null ? UICamera.mainCamera : Camera.main;
+        Camera camera = UICamera.mainCamera;
+        if (go.GetComponentInParent<UIRoot>() == null)
+        {
+            camera = Camera.main;
+            foreach (Camera c in Resources.FindObjectsOfTypeAll<Camera>())
+                if (c.isActiveAndEnabled && (c.cullingMask & 1 << go.layer) != 0 && (camera == null || c.depth > camera.depth)) camera = c;
+        }
         return camera == null ? Vector2.zero : (Vector2)camera.WorldToScreenPoint(go.transform.position);
     }
 
