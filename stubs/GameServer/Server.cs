@@ -17,6 +17,7 @@ namespace GameServer
         public int Career;
         public DateTime Created = DateTime.Now;
         public string Introduction = "";
+        public int NameChanges;
         public attribute Attribute = new attribute();
         public game_data GameData = new game_data();
         public Dictionary<PlayerInfoType, long> Values = new Dictionary<PlayerInfoType, long>();
