@@ -177,6 +177,7 @@ public class MainViewController : IController, IModelInjection, IManagerInjectio
         if (treasureView == null)
         {
             treasureView = obj.AddComponent<TreasureView>();
+            treasureView.quickInjectModel(model);
         }
         treasureView.Show(true, treasureEvt);
         ViewInfo info = treasureEvt.eventData as ViewInfo;
@@ -192,6 +193,7 @@ public class MainViewController : IController, IModelInjection, IManagerInjectio
         if (treasureView == null)
         {
             treasureView = obj.AddComponent<TreasureView>();
+            treasureView.quickInjectModel(model);
         }
         OnOpenViewChestPanelResult();
     }

@@ -91,7 +91,7 @@ public class ModelName
 public class ModelID
 {
     public const int System = (int)EnumModel.Id.system;
-    public const int Main = (int)EnumModel.Id.main;
+    public const int Main = (int)EnumModel.Id.mainView;   // its only callers (SystemOpenController) take a MainViewModel
     public const int SystemOpen = (int)EnumModel.Id.systemopen;
     public const int Scene = (int)EnumModel.Id.scene;
     public const int SceneModel = (int)EnumModel.Id.scene;
