@@ -1,5 +1,6 @@
 // Stands in for the game server: the role's items and values (currencies, level, exp), shared by the modules: an item
-// made from its template with an id unique on the server, and the pushes the client keeps them by (sc_12001, sc_10010).
+// made from its template with an id unique on the server, an award into the bag or values, and the pushes the client
+// keeps them by (sc_12001, sc_10010; each followed by the red dots they decide).
 using System.Collections.Generic;
 using System.Threading;
 using pb;
@@ -15,6 +16,24 @@ namespace GameServer
         {
             item_info item = new item_info { item_id = Interlocked.Increment(ref lastItemId), template_id = templateId, amount = amount };
             Items.Add(item);
+            return item;
+        }
+
+        // An award of an ItemTemplate id: a currency (category 1, its id is its PlayerInfoType) adds to the role's values,
+        // anything else goes into the bag, onto the role's stack of it if it stacks; returns the bag item (null for a value).
+        public item_info Award(int templateId, int amount)
+        {
+            Dictionary<string, string> row = Tables.Row("ItemTemplate", templateId);
+            if (row.Int("category_id") == 1)
+            {
+                long value;
+                Values.TryGetValue((PlayerInfoType)templateId, out value);
+                Values[(PlayerInfoType)templateId] = value + amount;
+                return null;
+            }
+            item_info item = Items.Find(i => i.template_id == templateId);
+            if (item == null || row.Int("max_count") <= 1) return AddItem(templateId, amount);
+            item.amount += amount;
             return item;
         }
 
@@ -42,6 +61,7 @@ namespace GameServer
             sc_12001 sc = new sc_12001 { update_flag = updateFlag };
             sc.item_list.AddRange(items);
             Send(12001, sc);
+            SendRedDots();
         }
 
         // The role's values as it holds them now.
@@ -51,6 +71,7 @@ namespace GameServer
             foreach (KeyValuePair<PlayerInfoType, long> v in inGame.Values)
                 sc.info_list.Add(new user_info { type = (int)v.Key, value = v.Value });
             Send(10010, sc);
+            SendRedDots();
         }
     }
 }

@@ -108,7 +108,7 @@ namespace GameServer
         // Each module's file answers its own messages (HandleLogin, ...) and says whether it took the message.
         void Handle(int cmd, Stream body)
         {
-            if (!HandleLogin(cmd, body) && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body))
+            if (!HandleLogin(cmd, body) && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body) && !HandleChests(cmd, body))
                 Console.WriteLine("unhandled cs_" + cmd);
         }
     }
