@@ -16,7 +16,7 @@ public static class Player
         EngineLoop.SetDataRoot(args.Length > 0 ? args[0] : FindData());
         EngineLoop.SetPersistentDataPath(args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "GamePlayer"));
         BuildScene();
-        Console.WriteLine("commands: frames N | click PATH | touch TARGET [DX DY [FRAMES]] | key NAME | type PATH TEXT | ui | quit");
+        Console.WriteLine("commands: frames N | click PATH | touch TARGET [DX DY [FRAMES]] | key NAME | type PATH TEXT | ui [PATH] | quit");
         string line;
         while (!EngineLoop.HasQuit && Prompt() && (line = Console.ReadLine()) != null)
         {
@@ -30,7 +30,7 @@ public static class Player
                 case "touch": Touch(Target(ref rest), rest); break;
                 case "key": Key(rest); break;
                 case "type": Type(Find(ref rest), rest); break;
-                case "ui": PrintUI(GameObject.Find("UI Root").transform, "UI Root"); break;
+                case "ui": PrintUI(rest == "" ? "UI Root" : rest, rest != ""); break;
                 case "quit": EngineLoop.Quit(); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
@@ -158,16 +158,25 @@ public static class Player
         Frames(1);
     }
 
-    // Prints the active objects under the UI root that show text or take input.
-    static void PrintUI(Transform t, string path)
+    // Prints the active objects under the UI root that show text or take input; under a given path, every active object
+    // (an image too, such as a red dot).
+    static void PrintUI(string path, bool all)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null || !go.activeInHierarchy) Console.WriteLine("no active object: " + path);
+        else PrintUI(go.transform, path, all);
+    }
+
+    static void PrintUI(Transform t, string path, bool all)
     {
         UILabel label = t.GetComponent<UILabel>();
         UIInput input = t.GetComponent<UIInput>();
         if (input != null) Console.WriteLine(path + " [input] \"" + input.value + "\"");
         else if (t.GetComponent<Collider>() != null) Console.WriteLine(path + " [click]" + (label != null ? " \"" + label.text + "\"" : ""));
         else if (label != null) Console.WriteLine(path + " \"" + label.text + "\"");
+        else if (all) Console.WriteLine(path);
         foreach (Transform child in t)
-            if (child.gameObject.activeInHierarchy) PrintUI(child, path + "/" + child.name);
+            if (child.gameObject.activeInHierarchy) PrintUI(child, path + "/" + child.name, all);
     }
 
     public static string FindData()
