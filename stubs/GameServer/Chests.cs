@@ -111,7 +111,8 @@ namespace GameServer
                 }
                 if (box.box_type == 1)
                 {
-                    if (box.open_times-- == Role.FreeOpens) box.next_open_time = now + CoolTime(box);
+                    if (box.open_times == Role.FreeOpens) box.next_open_time = now + CoolTime(box);   // the next open starts coming
+                    box.open_times--;
                 }
                 else if (box.box_type == 2)
                 {
