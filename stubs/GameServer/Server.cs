@@ -152,6 +152,22 @@ namespace GameServer
             if (account.LastUserId == role.Info.user_id) account.LastUserId = 0;
         }
 
+        // Closes the connections of the account's roles in game (the stdin command `drop ACCOUNT`); returns how many.
+        public int Drop(string accountName)
+        {
+            int dropped = 0;
+            lock (Sync)
+                foreach (Account account in Accounts(accountName))
+                    foreach (Role role in account.Roles)
+                    {
+                        Session session;
+                        if (!Online.TryGetValue(role.Info.user_id, out session)) continue;
+                        session.Drop();
+                        dropped++;
+                    }
+            return dropped;
+        }
+
         public string RandomName(int sex)
         {
             string[] given = Given[sex == 0 ? 0 : 1];

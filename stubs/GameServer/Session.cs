@@ -105,10 +105,17 @@ namespace GameServer
                 server.Online.Remove(inGame.Info.user_id);
         }
 
+        // The server closes the connection: Run sees it end, the role leaves the game and the client finds itself cut off.
+        public void Drop()
+        {
+            client.Client.Shutdown(SocketShutdown.Both);
+        }
+
         // Each module's file answers its own messages (HandleLogin, ...) and says whether it took the message.
+        // Without a role in game (a client logging in again sends what it queued meanwhile) only the login module answers.
         void Handle(int cmd, Stream body)
         {
-            if (!HandleLogin(cmd, body) && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body) && !HandleChests(cmd, body))
+            if (!HandleLogin(cmd, body) && inGame != null && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body) && !HandleChests(cmd, body))
                 Console.WriteLine("unhandled cs_" + cmd);
         }
     }

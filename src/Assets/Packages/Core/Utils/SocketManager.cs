@@ -252,8 +252,10 @@ namespace Utils
                     {
                         state.MS.Write(state.Buffer, 0, read);
                         state.Manager.handleReceive(state);
+                        client.BeginReceive(state.Buffer, 0, StateObject.BufferSize, SocketFlags.None, new AsyncCallback(ReceiveCallback), state);
                     }
-                    client.BeginReceive(state.Buffer, 0, StateObject.BufferSize, SocketFlags.None, new AsyncCallback(ReceiveCallback), state);
+                    else
+                        Close();    // 服务器断开了连接
                 }
             }
             catch (SocketException e)
@@ -407,6 +409,11 @@ namespace Utils
 
         public void Update(int count, float deltaTime)
         {
+            if (connectCallbackMainThread != null)
+            {
+                connectCallbackMainThread();
+                connectCallbackMainThread = null;
+            }
             if (!CheckConnecting(count, deltaTime))
             {
                 for (int i = 0; i < MAX_HANDLE_PER_FRAME && IsActive; ++i)
@@ -414,11 +421,6 @@ namespace Utils
                     UpdateHandleQueue();
                     UpdateSendQueue();
                 }
-            }
-            if (connectCallbackMainThread != null)
-            {
-                connectCallbackMainThread();
-                connectCallbackMainThread = null;
             }
             HandleErrorCode();
         }

@@ -96,7 +96,8 @@ public class ReconnectController : IController, IModelInjection, IManagerInjecti
 
 	private void CancelReconnet() {
 		TimerUtils.ins.DelTask(timerHandle);
-		ConnectView.instance.Show(false);
+		if (ConnectView.instance != null)
+			ConnectView.instance.Show(false);
 	}
 
 	void OnAutoConnectStateChange (IEvent e)
