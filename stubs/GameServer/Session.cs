@@ -115,7 +115,8 @@ namespace GameServer
         // Without a role in game (a client logging in again sends what it queued meanwhile) only the login module answers.
         void Handle(int cmd, Stream body)
         {
-            if (!HandleLogin(cmd, body) && inGame != null && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body) && !HandleChests(cmd, body))
+            if (!HandleLogin(cmd, body) && inGame != null && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body) && !HandleChests(cmd, body)
+                && !HandleSkill(cmd, body))
                 Console.WriteLine("unhandled cs_" + cmd);
         }
     }

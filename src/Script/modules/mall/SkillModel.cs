@@ -583,6 +583,7 @@ public class SkillModel : EventDispatcher, IModel
 
     private void Init()
     {
-
+        SkillInfoList = null;
+        PropInfoList = null;
     }
 }
