@@ -45,16 +45,14 @@ namespace GameServer
             return true;
         }
 
-        // A skill of the type (SkillTemplate: 1 career, 2 prop) open at the role's level whose SkillUpgradeTemplate row
-        // leads on and whose items and gold the role holds. The role's skills are the first of each upgrade line.
+        // A skill of the type (SkillTemplate: 1 career, 2 prop) the role has open whose SkillUpgradeTemplate row leads on
+        // and whose items and gold the role holds.
         bool CanUpgradeSkill(int type)
         {
-            HashSet<string> upgraded = new HashSet<string>();
-            foreach (Dictionary<string, string> row in Tables.Rows("SkillUpgradeTemplate").Values) upgraded.Add(row["next_skill_id"]);
-            foreach (Dictionary<string, string> skill in Tables.Rows("SkillTemplate").Values)
+            foreach (skill_props_info skill in inGame.Skills)
             {
-                if (skill.Int("type") != type || skill.Int("open_level") > inGame.Values[PlayerInfoType.Level] || upgraded.Contains(skill["KEY"])) continue;
-                Dictionary<string, string> upgrade = Tables.Row("SkillUpgradeTemplate", skill["KEY"]);
+                if (Tables.Row("SkillTemplate", skill.skill_id).Int("type") != type || !inGame.Skill(skill.skill_id).is_open) continue;
+                Dictionary<string, string> upgrade = Tables.Row("SkillUpgradeTemplate", skill.skill_id);
                 if (upgrade != null && upgrade.Int("next_skill_id") != 0 && Holds(upgrade.Ints("need_item"))
                     && Holding((int)PlayerInfoType.Gold) >= upgrade.Int("cost")) return true;
             }

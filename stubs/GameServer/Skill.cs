@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using ProtoBuf;
 using pb;
 
@@ -81,9 +80,7 @@ namespace GameServer
             if (skill == null || !skill.is_open) sc.ret = 1;
             else if (upgrade.Int("next_skill_id") == 0) sc.ret = 7;
             else if (inGame.Values[PlayerInfoType.Gold] < upgrade.Int("cost")) sc.ret = 8;
-            else
-                for (int i = 0; i + 1 < need.Length; i += 2)
-                    if (inGame.Items.FindAll(it => it.template_id == need[i]).Sum(it => it.amount) < need[i + 1]) sc.ret = 6;
+            else if (!Holds(need)) sc.ret = 6;
             if (sc.ret == 0)
             {
                 List<item_info> paid = new List<item_info>();
