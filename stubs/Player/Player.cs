@@ -87,12 +87,32 @@ public static class Player
     {
         for (int end = text.Length; end > 0; end = text.LastIndexOf(' ', end - 1))
         {
-            GameObject go = GameObject.Find(text.Substring(0, end));
+            GameObject go = FindActive(text.Substring(0, end));
             if (go == null) continue;
             text = text.Substring(end).TrimStart();
             return go;
         }
         Console.WriteLine("no active object: " + text);
+        return null;
+    }
+
+    // The first active object at the path: a path may name several siblings of one name (the copies of a prefab).
+    static GameObject FindActive(string path)
+    {
+        string[] parts = path.Split('/');
+        GameObject go = GameObject.Find(parts[0]);
+        return go == null || parts.Length == 1 ? go : FindActive(go.transform, parts, 1);
+    }
+
+    static GameObject FindActive(Transform t, string[] parts, int i)
+    {
+        if (i == parts.Length) return t.gameObject;
+        foreach (Transform child in t)
+        {
+            if (child.name != parts[i] || !child.gameObject.activeInHierarchy) continue;
+            GameObject go = FindActive(child, parts, i + 1);
+            if (go != null) return go;
+        }
         return null;
     }
 
