@@ -109,11 +109,11 @@ class ItemButtonsDrawer : ItemDrawer
         return false;
     }
 
-    private void callBackBtn(ItemData itemData, ItemButtonConfig config)
+    private void callBackBtn(ItemData itemData, ItemButtonConfig config, ItemDetailPanel panel)
     {
 
         if (mItemModel != null)
-            mItemModel.DispatchEvent(new CustomEvent("EVENT_TOUCH_ON_ITEM", new object[] { itemData, config }));
+            mItemModel.DispatchEvent(new CustomEvent("EVENT_TOUCH_ON_ITEM", new object[] { itemData, config, panel }));
     }
 
     public override void InjectOtherModels(List<IModel> modelsI)
@@ -135,10 +135,11 @@ class ItemButtonsDrawer : ItemDrawer
         btnHolder.SetActive(false);
 
         // 关闭按钮
+        var panel = NGUITools.FindInParents<ItemDetailPanel>(root);
         var btn_close = GetObject<UIButton>("btnClose");
         UIEventListener.Get(btn_close.gameObject).onClick = (go) =>
         {
-            ItemDetailPanel.instance.Show(false);
+            panel.Show(false);
         };
 
         // 设置更多按钮回调
@@ -169,7 +170,7 @@ class ItemButtonsDrawer : ItemDrawer
                 var index = i;
                 UIEventListener.Get(btn.gameObject).onClick = (go) =>
                 {
-                    callBackBtn(itemData, configs[index]);
+                    callBackBtn(itemData, configs[index], panel);
                 };
                 buttonsArray.Add(btn);
             }

@@ -82,7 +82,7 @@ public class BagModel : EventDispatcher, Interface.Base.IModel
 
     public List<ItemData> clothItemList
     {
-        get { return mClothWardrobe.cloths; }
+        get { return mClothItemList; }
     }
 
     public List<SuitData> suitItemList

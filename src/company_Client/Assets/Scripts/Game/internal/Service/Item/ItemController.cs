@@ -86,6 +86,7 @@ public class ItemController : BaseSocketHandler, IController, IModelInjection
 
         ItemData data = (ItemData)arr[0];
         ItemButtonConfig btnCfg = (ItemButtonConfig)arr[1];
+        ItemDetailPanel panel = (ItemDetailPanel)arr[2];
 
         if (data == null || btnCfg == null) return;
 
@@ -114,7 +115,7 @@ public class ItemController : BaseSocketHandler, IController, IModelInjection
                         }
                         arrPars = objPars.ToArray();
 
-                        if(SystemOpenModel.OpenSystemDirectly((SystemOpenID)int.Parse(pars[0]), arrPars)) ItemDetailPanel.instance.Show(false);
+                        if(SystemOpenModel.OpenSystemDirectly((SystemOpenID)int.Parse(pars[0]), arrPars)) panel.Show(false);
                     }
                 }
                 else
@@ -138,7 +139,7 @@ public class ItemController : BaseSocketHandler, IController, IModelInjection
                 {
                     mSmithyModel.DispatchEvent(new CustomEvent("EVENT_OPEN_SMITHY_VIEW", new object[] { SmithyView.SmithyPanelType.strength }));
                 }
-                if (ItemDetailPanel.instance != null) ItemDetailPanel.instance.Show(false);
+                if (panel != null) panel.Show(false);
                 break;
             case ItemButtonConfig.ButtonType.stageUp:
                 if (!SystemOpenModel.IsSystemOpenedWithTip(SystemOpenModule.SystemOpenID.SmithyStageUp))
@@ -147,7 +148,7 @@ public class ItemController : BaseSocketHandler, IController, IModelInjection
                 {
                     mSmithyModel.DispatchEvent(new CustomEvent("EVENT_OPEN_SMITHY_VIEW", new object[] { SmithyView.SmithyPanelType.stageUp }));
                 }
-                if (ItemDetailPanel.instance != null) ItemDetailPanel.instance.Show(false);
+                if (panel != null) panel.Show(false);
                 break;
             case ItemButtonConfig.ButtonType.dress:
                 if (!SystemOpenModel.IsSystemOpenedWithTip(SystemOpenModule.SystemOpenID.Cloth))
