@@ -1,6 +1,7 @@
 // Stands in for the game server: the role's items and values (currencies, level, exp), shared by the modules: an item
 // made from its template with an id unique on the server, an award into the bag or values, and the pushes the client
 // keeps them by (sc_12001, sc_10010; each followed by the red dots they decide).
+using System;
 using System.Collections.Generic;
 using System.Threading;
 using pb;
@@ -11,20 +12,31 @@ namespace GameServer
     {
         static long lastItemId;
 
-        // A new item of the ItemTemplate id in the role's bag.
+        // A new item of the ItemTemplate id in the role's bag; equipment carries its EquipTemplate.basic_attr
+        // ([{name,0,value},...]: the AttrType name and the value).
         public item_info AddItem(int templateId, int amount)
         {
             item_info item = new item_info { item_id = Interlocked.Increment(ref lastItemId), template_id = templateId, amount = amount };
+            Dictionary<string, string> equip = Tables.Row("EquipTemplate", templateId);
+            if (equip != null)
+            {
+                item.equip_info = new equip_info();
+                foreach (string attr in equip["basic_attr"].Trim('[', ']').Split("},{", StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string[] f = attr.Trim('{', '}').Split(',');
+                    item.equip_info.base_attr.Add(new equip_attr { attr = (int)Enum.Parse<AttrType>(f[0]), attr_val = int.Parse(f[2]) });
+                }
+            }
             Items.Add(item);
             return item;
         }
 
-        // An award of an ItemTemplate id: a currency (category 1, its id is its PlayerInfoType) adds to the role's values,
-        // anything else goes into the bag, onto the role's stack of it if it stacks; returns the bag item (null for a value).
+        // An award of an ItemTemplate id: a currency (category 1, sub-type 0; its id is its PlayerInfoType) adds to the role's
+        // values, anything else goes into the bag, onto the role's stack of it if it stacks; returns the bag item (null for a value).
         public item_info Award(int templateId, int amount)
         {
             Dictionary<string, string> row = Tables.Row("ItemTemplate", templateId);
-            if (row.Int("category_id") == 1)
+            if (row.Int("category_id") == 1 && row.Int("sub_category_id") == 0)
             {
                 long value;
                 Values.TryGetValue((PlayerInfoType)templateId, out value);
@@ -55,10 +67,11 @@ namespace GameServer
 
     public partial class Session
     {
-        // The bag: update_flag 0 is the whole bag, 1 the items that changed (the client merges them by item_id; amount 0 removes one).
-        void SendItems(int updateFlag, IEnumerable<item_info> items)
+        // The bag: update_flag 0 is the whole bag, 1 the items that changed (the client merges them by item_id; amount 0 removes one);
+        // notice_type 1 shows what was gained as a floating tip and in chat, 2 in chat only.
+        void SendItems(int updateFlag, IEnumerable<item_info> items, int noticeType = 0)
         {
-            sc_12001 sc = new sc_12001 { update_flag = updateFlag };
+            sc_12001 sc = new sc_12001 { update_flag = updateFlag, notice_type = noticeType };
             sc.item_list.AddRange(items);
             Send(12001, sc);
             SendRedDots();

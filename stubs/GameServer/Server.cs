@@ -140,6 +140,9 @@ namespace GameServer
             role.Attribute.atk = 100;
             role.Attribute.def = 50;
             role.PutOnDefaultDress();
+            // The starting equipment, in the bag: the equipment (category 2) the EquipTemplate rows describe.
+            foreach (string templateId in Tables.Rows("EquipTemplate").Keys)
+                if (Tables.Row("ItemTemplate", templateId).Int("category_id") == 2) role.AddItem(int.Parse(templateId), 1);
             account.Roles.Insert(0, role);
             roles[role.Info.user_id] = role;
             return role;
