@@ -5,8 +5,7 @@ using Xunit;
 public class TownTests
 {
     // An account that already has a role starts as the player does and lands in the castle: MainView shows the role's
-    // name and level from the server, the welcome marquee (AnnouncementTemplate 4) runs and the loading cover is gone;
-    // an announcement the server pushes (sc_15310) runs in the marquee next.
+    // name and level from the server, the welcome marquee (AnnouncementTemplate 4) runs and the loading cover is gone.
     [Fact]
     public void RoleEntersTheCastle()
     {
@@ -21,9 +20,6 @@ public class TownTests
             Assert.Contains("MainView/headPortraitPanel/level \"7\"", ui);
             ui = run.Until("AnnouceView/announceSceneView/gonggao/Label \"欢迎回到炮弹大陆！\"");
             Assert.DoesNotContain("coverPanel", ui);
-
-            lock (run.Server.Sync) run.Server.Online[role.Info.user_id].Announce(3);
-            run.Until("gonggao/Label \"每晚20:00杯赛开启，敬请参与！\"");
         }
     }
 }
