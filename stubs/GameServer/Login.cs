@@ -96,9 +96,7 @@ namespace GameServer
             avatar.info_list.AddRange(inGame.Avatar);
             Send(10011, avatar);
             SendItems(0, inGame.Items);
-            sc_14010 mails = new sc_14010();
-            mails.mail_list.AddRange(inGame.Mails);
-            Send(14010, mails);
+            SendMails();
         }
 
         void SystemInfo()

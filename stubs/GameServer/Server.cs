@@ -143,6 +143,7 @@ namespace GameServer
             // The starting equipment, in the bag: the equipment (category 2) the EquipTemplate rows describe.
             foreach (string templateId in Tables.Rows("EquipTemplate").Keys)
                 if (Tables.Row("ItemTemplate", templateId).Int("category_id") == 2) role.AddItem(int.Parse(templateId), 1);
+            role.AddWelcomeMail();
             account.Roles.Insert(0, role);
             roles[role.Info.user_id] = role;
             return role;
