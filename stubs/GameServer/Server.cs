@@ -58,6 +58,7 @@ namespace GameServer
         public readonly HashSet<string> GmAccounts = new HashSet<string>();
         public readonly Dictionary<string, string> IssuedSigns = new Dictionary<string, string>();
         public readonly Dictionary<long, Session> Online = new Dictionary<long, Session>();   // the role in game on each connection
+        public readonly List<byte[]> Voices = new List<byte[]>();   // the voice lines' recordings, voice_id = index + 1
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<long, Role> roles = new Dictionary<long, Role>();
         readonly Random random = new Random();

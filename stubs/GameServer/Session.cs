@@ -116,7 +116,8 @@ namespace GameServer
         void Handle(int cmd, Stream body)
         {
             if (!HandleLogin(cmd, body) && inGame != null && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body) && !HandleChests(cmd, body)
-                && !HandleSkill(cmd, body) && !HandleBag(cmd, body) && !HandleMail(cmd, body))
+                && !HandleSkill(cmd, body) && !HandleBag(cmd, body) && !HandleMail(cmd, body)
+                && !HandleChat(cmd, body))
                 Console.WriteLine("unhandled cs_" + cmd);
         }
     }
