@@ -15,17 +15,34 @@ public class PlayerCollection { }
 
 public sealed class PlayerRun : IDisposable
 {
-    public readonly server::GameServer.Server Server = new server::GameServer.Server();
+    public readonly server::GameServer.Server Server;
+    readonly int httpPort;
+    readonly bool ownServer;
     readonly string data = Path.Combine(Path.GetTempPath(), "PlayerRun" + Guid.NewGuid().ToString("N"));
     readonly StringBuilder output = new StringBuilder();
     Process process;
 
     public PlayerRun(string account, params string[] gmAccounts)
     {
+        Server = new server::GameServer.Server();
         foreach (string gm in gmAccounts) Server.GmAccounts.Add(gm);
         Server.Start(0);
-        int httpPort = FreePort();
+        httpPort = FreePort();
         new server::GameServer.Web(Server).Start(httpPort);
+        ownServer = true;
+        CopyData(account);
+    }
+
+    // Another player on the same server (its own process, data and saved data).
+    public PlayerRun(string account, PlayerRun first)
+    {
+        Server = first.Server;
+        httpPort = first.httpPort;
+        CopyData(account);
+    }
+
+    void CopyData(string account)
+    {
         string source = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../src/StreamingAssets"));
         foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
         {
@@ -123,7 +140,7 @@ public sealed class PlayerRun : IDisposable
             process.StandardInput.WriteLine("quit");
             if (!process.WaitForExit(5000)) process.Kill(true);
         }
-        Server.Stop();
+        if (ownServer) Server.Stop();
         try { Directory.Delete(data, true); } catch (IOException) { }
     }
 }
