@@ -77,12 +77,12 @@ namespace GameServer
             SendRedDots();
         }
 
-        // The role's values as it holds them now.
-        void SendValues()
+        // The role's values as it holds them now (notice type as for the bag: the client shows the values that grew).
+        void SendValues(int noticeType = 0)
         {
             sc_10010 sc = new sc_10010();
             foreach (KeyValuePair<PlayerInfoType, long> v in inGame.Values)
-                sc.info_list.Add(new user_info { type = (int)v.Key, value = v.Value });
+                sc.info_list.Add(new user_info { type = (int)v.Key, value = v.Value, notice_type = noticeType });
             Send(10010, sc);
             SendRedDots();
         }
