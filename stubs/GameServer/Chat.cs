@@ -43,7 +43,6 @@ namespace GameServer
         // The role's sub-channels: an area of 0 makes the client ask for its default one (cs_15008).
         void Region(cs_15001 cs)
         {
-            if (inGame == null) return;
             inGame.Region = cs.real_region ?? "";
             Send(15001, new sc_15001 { region_sub_channel = inGame.AreaChannel, public_sub_channel = inGame.WorldChannel });
         }
@@ -51,7 +50,7 @@ namespace GameServer
         // The role in a sub-channel of the area (5) or world (6) channel: 0 ok, 4 no such sub-channel, 6 already in it, 7 full.
         int JoinSubChannel(int channel, int subChannel, bool placing)
         {
-            if (inGame == null || channel != 5 && channel != 6 || Tables.Row("ChatChannelAreaTemplate", channel + "_" + subChannel) == null) return 4;
+            if (channel != 5 && channel != 6 || Tables.Row("ChatChannelAreaTemplate", channel + "_" + subChannel) == null) return 4;
             if (SubChannelOf(inGame, channel) == subChannel) return placing ? 0 : 6;
             if (Members(channel, subChannel).Count >= ChannelCapacity) return 7;
             if (channel == 5) inGame.AreaChannel = subChannel;
@@ -91,7 +90,6 @@ namespace GameServer
         // relayed, to every role in the sender's sub-channel).
         void Talk(cs_15002 cs)
         {
-            if (inGame == null) return;
             Dictionary<string, string> rule = Tables.Row("ChatChannelTemplate", cs.channel + "_1");
             int ret = 1;
             if (cs.channel != 5 && cs.channel != 6 || inGame.Info.level < rule.Int("level")) ret = 4;

@@ -13,7 +13,7 @@ namespace GameServer
         {
             if (cmd != 10990) return false;
             cs_10990 cs = Serializer.Deserialize<cs_10990>(body);
-            if (inGame == null || !account.Gm) return true;
+            if (!account.Gm) return true;
             int n;
             int value = cs.para.Count > 0 && int.TryParse(cs.para[0], out n) ? n : 0;
             switch (cs.gm_type)
