@@ -18,18 +18,16 @@ namespace GameServer
             int value = cs.para.Count > 0 && int.TryParse(cs.para[0], out n) ? n : 0;
             switch (cs.gm_type)
             {
-                case "gold": AddValue(PlayerInfoType.Gold, value); break;
-                case "diamond": AddValue(PlayerInfoType.Diamond, value); break;
+                case "gold": Give((int)PlayerInfoType.Gold, value); break;
+                case "diamond": Give((int)PlayerInfoType.Diamond, value); break;
+                case "item":
+                    if (Tables.Row("ItemTemplate", value) != null) Give(value, cs.para.Count > 1 && int.TryParse(cs.para[1], out n) ? n : 1);
+                    break;
                 case "level":
                     if (value < 1) return true;
                     inGame.Info.level = value;
                     inGame.Values[PlayerInfoType.Level] = value;
                     SendValues();
-                    break;
-                case "item":
-                    if (Tables.Row("ItemTemplate", value) == null) return true;
-                    int amount = cs.para.Count > 1 && int.TryParse(cs.para[1], out n) && n > 0 ? n : 1;
-                    SendItems(1, new[] { inGame.AddItem(value, amount) }, 1);
                     break;
                 case "delete_role":
                     Role role = inGame;
@@ -43,12 +41,13 @@ namespace GameServer
             return true;
         }
 
-        void AddValue(PlayerInfoType type, long amount)
+        // An award of an ItemTemplate id (a currency into the values), pushed with the notice that has the client show the gain.
+        void Give(int templateId, int amount)
         {
-            long held;
-            inGame.Values.TryGetValue(type, out held);
-            inGame.Values[type] = Math.Max(0, held + amount);
-            SendValues(1);
+            if (amount <= 0) return;
+            item_info item = inGame.Award(templateId, amount);
+            if (item == null) SendValues(1);
+            else SendItems(1, new[] { item }, 1);
         }
     }
 }
