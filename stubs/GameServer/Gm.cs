@@ -24,7 +24,7 @@ namespace GameServer
                     if (Tables.Row("ItemTemplate", value) != null) Give(value, cs.para.Count > 1 && int.TryParse(cs.para[1], out n) ? n : 1);
                     break;
                 case "level":
-                    if (value < 1) return true;
+                    if (Tables.Row("GrowTemplate", value) == null) return true;   // the levels there are
                     inGame.Info.level = value;
                     inGame.Values[PlayerInfoType.Level] = value;
                     SendValues();
