@@ -97,6 +97,7 @@ namespace GameServer
             Send(10011, avatar);
             SendItems(0, inGame.Items);
             SendMails();
+            SendRefuseCup();
         }
 
         void SystemInfo()

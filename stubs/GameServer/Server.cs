@@ -59,6 +59,7 @@ namespace GameServer
         public readonly Dictionary<string, string> IssuedSigns = new Dictionary<string, string>();
         public readonly Dictionary<long, Session> Online = new Dictionary<long, Session>();   // the role in game on each connection
         public readonly List<byte[]> Voices = new List<byte[]>();   // the voice lines' recordings, voice_id = index + 1
+        public readonly HashSet<string> UsedGiftCodes = new HashSet<string>();   // each gift code is taken once
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<long, Role> roles = new Dictionary<long, Role>();
         readonly Random random = new Random();
