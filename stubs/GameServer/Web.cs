@@ -50,7 +50,7 @@ namespace GameServer
             string path = request.Url.AbsolutePath;
             // zone|name|ip|port|platform_id|server_id|state|open|display|open_time|tips|priority
             if (path.EndsWith("_sl.xml"))
-                return string.Join("|", "1", ServerName, "127.0.0.1", server.Port, PlatformId, ServerId, "新服", 1, 1, openTime, "", 100) + "\n";
+                return string.Join("|", "1", ServerName, "127.0.0.1", server.Port, PlatformId, ServerId, "[fdff38]新服[-]", 1, 1, openTime, "", 100) + "\n";
             if (path == "/verify")
             {
                 string user = request.QueryString["user"] ?? "";
