@@ -347,7 +347,14 @@ public class UIProgressBar : UIWidgetContainer
     }
 }
 
-public class UISlider : UIProgressBar { }
+public class UISlider : UIProgressBar
+{
+    /// A finger dragged along the slider moves the value by the dragged share of the bar's width (a pixel is a UI unit).
+    void OnDrag(Vector2 delta)
+    {
+        if (backgroundWidget != null && backgroundWidget.width > 0) value += delta.x / backgroundWidget.width;
+    }
+}
 
 public class UIScrollBar : UISlider
 {

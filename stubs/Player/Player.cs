@@ -178,8 +178,8 @@ public static class Player
         Frames(1);
     }
 
-    // Prints the active objects under the UI root that show text or take input; under a given path, every active object
-    // (an image too, such as a red dot).
+    // Prints the active objects under the UI root that show text or take input (a toggle with its state); under a given
+    // path, every active object (an image too, such as a red dot).
     static void PrintUI(string path, bool all)
     {
         GameObject go = GameObject.Find(path);
@@ -191,8 +191,9 @@ public static class Player
     {
         UILabel label = t.GetComponent<UILabel>();
         UIInput input = t.GetComponent<UIInput>();
+        UIToggle toggle = t.GetComponent<UIToggle>();
         if (input != null) Console.WriteLine(path + " [input] \"" + input.value + "\"");
-        else if (t.GetComponent<Collider>() != null) Console.WriteLine(path + " [click]" + (label != null ? " \"" + label.text + "\"" : ""));
+        else if (t.GetComponent<Collider>() != null) Console.WriteLine(path + " [click]" + (toggle != null ? toggle.value ? " [on]" : " [off]" : "") + (label != null ? " \"" + label.text + "\"" : ""));
         else if (label != null) Console.WriteLine(path + " \"" + label.text + "\"");
         else if (all) Console.WriteLine(path);
         foreach (Transform child in t)
