@@ -293,6 +293,7 @@ public class LoginController : ISocketHandler, IController, IModelInjection, IDi
     {
         DebugUtil.Log("|LOGIN_TAG| -OnLoginOutSuccess---" + SDK_SPACE.SDK.isLoginSucceed);
         ResetAccount(false);
+        SDK_SPACE.SDK.onAuthorize = OnAuthorize2;
         TimerUtils.ins.AddTask(3f, () =>
         {
             if (!SDK_SPACE.SDK.isLoginSucceed)
