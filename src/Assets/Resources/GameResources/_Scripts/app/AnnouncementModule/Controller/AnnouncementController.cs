@@ -34,7 +34,12 @@ public class AnnouncementController : BaseSocketHandler, IController, Interface.
     {
         if (sceneModel.state == SceneState.Loaded && sceneModel.mapType != MapType.CreateRole)
         {
+            model.DispatchEvent(new CustomEvent(AnnouncementModel.CLOSE_LOGIN_SCENE_ANNOUNCE));
             model.OpenAnnounceScenePanel();
+        }
+        else if (sceneModel.state == SceneState.Loaded && model.IsNeedToShowLoginAnnounce())
+        {
+            model.OpenLoginAnnouncePanel();
         }
     }
 
