@@ -17,7 +17,7 @@ namespace GameServer
     public partial class Session
     {
         // A batch of gift codes: each code is taken once on the server, a role takes one code of a batch, within the batch's
-        // days; the reward is ItemTemplate ids with their amounts, awarded into the role's values or bag.
+        // days; the reward is ItemTemplate ids with their amounts, sent as the attachments of a mail.
         class GiftBatch
         {
             public string Name;
@@ -33,6 +33,7 @@ namespace GameServer
                 Codes = new[] { "KAIFU2016" }, Reward = new[] { 1, 500 } }
         };
         const int WrongCodeCdSeconds = 3;
+        const int GiftMail = 3;   // MailTemplate 礼包兑换: {0} the batch's name
 
         bool HandleSettings(int cmd, Stream body)
         {
@@ -72,14 +73,10 @@ namespace GameServer
             {
                 server.UsedGiftCodes.Add(code);
                 inGame.GiftBatches.Add(batch.Name);
-                List<item_info> items = new List<item_info>();
+                List<award_info> awards = new List<award_info>();
                 for (int i = 0; i < batch.Reward.Length; i += 2)
-                {
-                    item_info item = inGame.Award(batch.Reward[i], batch.Reward[i + 1]);
-                    if (item != null) items.Add(item);
-                }
-                SendValues();
-                if (items.Count > 0) SendItems(1, items);
+                    awards.Add(new award_info { template_id = batch.Reward[i], amount = batch.Reward[i + 1] });
+                SendMail(inGame, GiftMail, awards, batch.Name);
                 sc.ret = sc_12400.ERROR_CODE.SUCCESS;
             }
             Send(12400, sc);

@@ -15,7 +15,7 @@ public class SettingsTests
         run.Do("click UI Root/background/MainView/menu2/settingButton");
     }
 
-    // A gift code typed into the settings' redeem panel gives its reward once (the diamonds shown over the view) and is
+    // A gift code typed into the settings' redeem panel gives its reward once (a mail with the batch's attachments) and is
     // refused the second time; the refused cup invites the server keeps come with the login.
     [Fact]
     public void GiftCodeRedeemedOnce()
@@ -31,13 +31,13 @@ public class SettingsTests
             run.Do("type " + View + "redeemGiftPanel/input XINSHOU01");
             run.Do("click " + View + "redeemGiftPanel/confirmButton");
             run.Until("textOriginal \"兑换成功\"");
-            run.Until(View + "currencyItemView/value \"100\"");
             run.Do("click " + View + "redeemGiftPanel/confirmButton");
             run.Until("textOriginal \"你已兑换过该礼包\"");
             lock (run.Server.Sync)
             {
-                Assert.Equal(100, role.Values[server::PlayerInfoType.Diamond]);
-                Assert.Equal(5, role.Items.Find(i => i.template_id == 30001).amount);
+                server::pb.mail gift = Assert.Single(role.Mails, m => m.mail_id == 3);
+                Assert.Equal(new[] { 1, 3, 30001 }, gift.items.ConvertAll(i => i.template_id));
+                Assert.Equal("新手礼包", gift.content[0]);
             }
         }
     }
