@@ -12,8 +12,7 @@ namespace GameServer
     {
         static long lastItemId;
 
-        // A new item of the ItemTemplate id in the role's bag; equipment carries its EquipTemplate.basic_attr
-        // ([{name,0,value},...]: the AttrType name and the value).
+        // A new item of the ItemTemplate id in the role's bag; equipment carries its EquipTemplate.basic_attr.
         public item_info AddItem(int templateId, int amount)
         {
             item_info item = new item_info { item_id = Interlocked.Increment(ref lastItemId), template_id = templateId, amount = amount };
@@ -21,14 +20,24 @@ namespace GameServer
             if (equip != null)
             {
                 item.equip_info = new equip_info();
-                foreach (string attr in equip["basic_attr"].Trim('[', ']').Split("},{", StringSplitOptions.RemoveEmptyEntries))
-                {
-                    string[] f = attr.Trim('{', '}').Split(',');
-                    item.equip_info.base_attr.Add(new equip_attr { attr = (int)Enum.Parse<AttrType>(f[0]), attr_val = int.Parse(f[2]) });
-                }
+                AddAttributes(item.equip_info.base_attr, equip["basic_attr"]);
             }
             Items.Add(item);
             return item;
+        }
+
+        // Adds an attribute list as the tables write it ([{name,0,value},...]: the AttrType name and the value) to the
+        // item's attributes, those of one type summed.
+        public static void AddAttributes(List<equip_attr> attrs, string list)
+        {
+            foreach (string attr in list.Trim('[', ']').Split("},{", StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] f = attr.Trim('{', '}').Split(',');
+                int type = (int)Enum.Parse<AttrType>(f[0]);
+                equip_attr sum = attrs.Find(a => a.attr == type);
+                if (sum == null) attrs.Add(new equip_attr { attr = type, attr_val = int.Parse(f[2]) });
+                else sum.attr_val += int.Parse(f[2]);
+            }
         }
 
         // An award of an ItemTemplate id: a currency (category 1, sub-type 0; its id is its PlayerInfoType) adds to the role's
