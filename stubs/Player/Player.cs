@@ -96,7 +96,8 @@ public static class Player
         return null;
     }
 
-    // The first active object at the path: a path may name several siblings of one name (the copies of a prefab).
+    // The first active object at the path: a path may name several siblings of one name (the copies of a prefab);
+    // NAME#N names the Nth active one of them, in the order `ui` lists them.
     static GameObject FindActive(string path)
     {
         string[] parts = path.Split('/');
@@ -107,11 +108,16 @@ public static class Player
     static GameObject FindActive(Transform t, string[] parts, int i)
     {
         if (i == parts.Length) return t.gameObject;
+        string name = parts[i];
+        int hash = name.LastIndexOf('#'), n;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+        else n = 0;
         foreach (Transform child in t)
         {
-            if (child.name != parts[i] || !child.gameObject.activeInHierarchy) continue;
+            if (child.name != name || !child.gameObject.activeInHierarchy) continue;
+            if (n > 1) { n--; continue; }
             GameObject go = FindActive(child, parts, i + 1);
-            if (go != null) return go;
+            if (go != null || n == 1) return go;
         }
         return null;
     }
