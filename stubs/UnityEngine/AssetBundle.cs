@@ -3,6 +3,7 @@
 //   # a comment
 //   LoginView : LoginView UIPanel                  a GameObject path, then ':' and the component types to add
 //   LoginView/btnOk : UIButton BoxCollider size=200,60,0
+//   LoginView/panel : TweenPosition TweenPosition  a type named twice adds a second component of it
 //   LoginView/btnOk/Label : UILabel text="Sign in"
 //   LoginView/tip active=false                     settings with no component apply to the GameObject (active, layer, tag)
 //   @Texture2D icon_1 width=64 height=64           a non-GameObject asset: @Type name [settings]
@@ -135,7 +136,8 @@ namespace UnityEngine
                 if (tok.Contains("=")) { settings.Add(tok); continue; }
                 Type t = Resolve(tok, typeof(Component));
                 if (t == null) { Debug.LogWarning("AssetBundle " + name + ": unknown component " + tok); continue; }
-                components.Add(t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t));
+                Component have = t == typeof(Transform) ? go.transform : go.GetComponent(t);
+                components.Add(have != null && !components.Contains(have) ? have : go.AddComponent(t));
             }
             if (settings.Count > 0) pending.Add(new KeyValuePair<object, List<string>>(new LineTarget { go = go, components = components }, settings));
         }
