@@ -104,8 +104,8 @@ namespace GameServer
         }
 
         // Equip: each item into its slot, one worn item a category and sub-type; the one it replaces comes off first (the
-        // bag shows the old one where the new one was). Equipment (category 2) only: cloth parts are worn by the cloth module.
-        // 11 worn already, 12 not equipment, 13 the dressing system (400) not open at the role's level.
+        // bag shows the old one where the new one was). Equipment (category 2) and cloth parts (3, onto the avatar: Cloth.cs).
+        // 11 worn already, 12 neither, 13 the dressing system (400) not open at the role's level.
         void Equip(cs_12103 cs)
         {
             List<item_info> items = new List<item_info>();
@@ -115,25 +115,31 @@ namespace GameServer
                 item_info item = FindItem(id);
                 if (item == null) result = 1;
                 else if (item.is_equip) result = 11;
-                else if (Tables.Row("ItemTemplate", item.template_id).Int("category_id") != 2) result = 12;
+                else if (Array.IndexOf(new[] { 2, 3 }, Tables.Row("ItemTemplate", item.template_id).Int("category_id")) < 0) result = 12;
                 items.Add(item);
             }
             if (result == 0 && !Opened(400)) result = 13;
+            if (result == 0) PutOn(items);
+            Send(12103, new sc_12103 { result = result });
+        }
+
+        // Puts the items on (also a bought cloth worn at once), each in place of the worn one of its slot.
+        void PutOn(List<item_info> items)
+        {
             Func<item_info, string> slot = i =>
                 Tables.Row("ItemTemplate", i.template_id)["category_id"] + "_" + Tables.Row("ItemTemplate", i.template_id)["sub_category_id"];
-            if (result == 0)
-                foreach (item_info item in items)
+            foreach (item_info item in items)
+            {
+                item_info worn = inGame.Items.Find(i => i.is_equip && slot(i) == slot(item));
+                if (worn != null)
                 {
-                    item_info worn = inGame.Items.Find(i => i.is_equip && slot(i) == slot(item));
-                    if (worn != null)
-                    {
-                        worn.is_equip = false;
-                        SendItems(1, new[] { worn });
-                    }
-                    item.is_equip = true;
-                    SendItems(1, new[] { item });
+                    worn.is_equip = false;
+                    SendItems(1, new[] { worn });
                 }
-            Send(12103, new sc_12103 { result = result });
+                item.is_equip = true;
+                SendItems(1, new[] { item });
+            }
+            SendAvatar(items);
         }
     }
 }

@@ -96,6 +96,7 @@ namespace GameServer
             avatar.info_list.AddRange(inGame.Avatar);
             Send(10011, avatar);
             SendItems(0, inGame.Items);
+            SendShops();
             SendMails();
             SendRefuseCup();
         }

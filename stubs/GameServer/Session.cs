@@ -117,7 +117,8 @@ namespace GameServer
         {
             if (!HandleLogin(cmd, body) && inGame != null && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body) && !HandleChests(cmd, body)
                 && !HandleSkill(cmd, body) && !HandleBag(cmd, body) && !HandleMail(cmd, body)
-                && !HandleChat(cmd, body) && !HandleGm(cmd, body) && !HandleSettings(cmd, body) && !HandleSmithy(cmd, body))
+                && !HandleChat(cmd, body) && !HandleGm(cmd, body) && !HandleSettings(cmd, body) && !HandleSmithy(cmd, body)
+                && !HandleCloth(cmd, body))
                 Console.WriteLine("unhandled cs_" + cmd);
         }
     }
