@@ -12,7 +12,8 @@
 // A path line makes the GameObject (and any missing parents); quote a path that has spaces ("UI Root/Camera"). Types are looked up by name (or full name) in every loaded
 // assembly, so game and NGUI components work. A setting name=value sets the first of the line's components (else the
 // GameObject) that has a public or [SerializeField] field, or a property, of that name. Values: numbers, true/false, enum
-// names, "quoted text" (\n, \", \\), comma lists for Vector2/3/4, Rect and Color, and for an Object reference the path of a
+// names, "quoted text" (\n, \", \\), comma lists for Vector2/3/4, Rect and Color (';' between the items of an array of them),
+// and for an Object reference the path of a
 // GameObject of this bundle (its component of the field's type) or an @asset name. The first root or asset listed is
 // mainAsset. The GameObjects are prefabs: never active, not in the scene; Instantiate makes live copies.
 // A missing bundle gives a placeholder: a blank Texture2D when its path names a texture, else an empty GameObject.
@@ -258,6 +259,13 @@ namespace UnityEngine
             if (type.IsEnum) return Enum.Parse(type, value, true);
             if (type == typeof(bool)) return bool.Parse(value);
             if (type.IsPrimitive) return System.Convert.ChangeType(value, type, inv);
+            if (type.IsArray && type.GetElementType().IsValueType)
+            {
+                string[] items = value.Split(';');
+                Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+                for (int i = 0; i < items.Length; i++) array.SetValue(Convert(items[i], type.GetElementType()), i);
+                return array;
+            }
             float[] n = null;
             if (type.IsValueType) n = Array.ConvertAll(value.Split(','), s => float.Parse(s.Trim(), inv));
             if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);

@@ -51,6 +51,7 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.inFixedStep = true;
                 Broadcast("FixedUpdate");
+                Physics2D.Step();
                 Time.inFixedStep = false;
             }
             if (fixedAccumulator > Time.fixedDeltaTime) fixedAccumulator = 0f;

@@ -1,5 +1,7 @@
-// Unity engine stand-in: colliders, rigidbodies, Physics/Physics2D raycasts (box, polygon and edge tests).
-// Bodies are not simulated; a raycast hits the enabled colliders of active objects that lie on its line.
+// Unity engine stand-in: colliders, rigidbodies, Physics/Physics2D raycasts (box, polygon and edge tests), 2D triggers.
+// Bodies are not simulated; a raycast hits the enabled colliders of active objects that lie on its line. After each
+// fixed step a 2D trigger that newly touches another 2D collider (one of the two on a Rigidbody2D, their layers not
+// ignoring each other) sends OnTriggerEnter2D to both objects; a trigger that moved is tested along its way too.
 using System;
 using System.Collections.Generic;
 
@@ -277,6 +279,78 @@ namespace UnityEngine
         {
             RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
             return hits.Length > 0 ? hits[0] : new RaycastHit2D();
+        }
+
+        static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static readonly Dictionary<Collider2D, Vector2> lastPlace = new Dictionary<Collider2D, Vector2>();
+
+        internal static void Step()
+        {
+            var all = new List<Collider2D>();
+            foreach (Object o in EngineLoop.FindAll(typeof(Collider2D), false))
+                if (((Collider2D)o).enabled) all.Add((Collider2D)o);
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            var enter = new List<(Collider2D, Collider2D)>();
+            foreach (Collider2D t in all)
+            {
+                if (!t.isTrigger) continue;
+                Vector2 here = t.transform.position;
+                Vector2 from = lastPlace.TryGetValue(t, out Vector2 last) ? last : here;
+                lastPlace[t] = here;
+                foreach (Collider2D c in all)
+                {
+                    if (c == t || c.gameObject == t.gameObject || (c.isTrigger && now.Contains((c, t)))) continue;
+                    int key = Math.Min(t.gameObject.layer, c.gameObject.layer) * 32 + Math.Max(t.gameObject.layer, c.gameObject.layer);
+                    if (ignored.Contains(key) || (t.GetComponent<Rigidbody2D>() == null && c.GetComponent<Rigidbody2D>() == null)) continue;
+                    if (!Overlap(t, c) && !Crosses(from, here, c)) continue;
+                    now.Add((t, c));
+                    if (!touching.Contains((t, c))) enter.Add((t, c));
+                }
+            }
+            touching.Clear();
+            touching.UnionWith(now);
+            foreach (Collider2D c in new List<Collider2D>(lastPlace.Keys)) if (c.destroyed || !all.Contains(c)) lastPlace.Remove(c);
+            foreach (var (t, c) in enter)
+            {
+                if (!t.destroyed && !c.destroyed) EngineLoop.SendMessage(t.gameObject, "OnTriggerEnter2D", c);
+                if (!t.destroyed && !c.destroyed) EngineLoop.SendMessage(c.gameObject, "OnTriggerEnter2D", t);
+            }
+        }
+
+        static bool Overlap(Collider2D a, Collider2D b)
+        {
+            foreach (Vector2[] pa in a.WorldPaths())
+                foreach (Vector2[] pb in b.WorldPaths())
+                {
+                    if (pa.Length == 0 || pb.Length == 0) continue;
+                    if ((b.Closed && Inside(pb, pa[0])) || (a.Closed && Inside(pa, pb[0]))) return true;
+                    for (int i = 0; i < pa.Length; i++)
+                        if (Crosses(pa[i], pa[(i + 1) % pa.Length], pb, b.Closed)) return true;
+                }
+            return false;
+        }
+
+        static bool Crosses(Vector2 p, Vector2 q, Collider2D c)
+        {
+            if (p == q) return false;
+            foreach (Vector2[] path in c.WorldPaths()) if (Crosses(p, q, path, c.Closed)) return true;
+            return false;
+        }
+
+        // Whether segment p-q meets a side of the path.
+        static bool Crosses(Vector2 p, Vector2 q, Vector2[] path, bool closed)
+        {
+            int n = path.Length, count = closed ? n : n - 1;
+            for (int i = 0; i < count; i++)
+            {
+                Vector2 a = path[i], b = path[(i + 1) % n], r = q - p, s = b - a;
+                float den = r.x * s.y - r.y * s.x;
+                if (Mathf.Abs(den) < 1E-9f) continue;
+                Vector2 ap = a - p;
+                float t = (ap.x * s.y - ap.y * s.x) / den, u = (ap.x * r.y - ap.y * r.x) / den;
+                if (t >= 0f && t <= 1f && u >= 0f && u <= 1f) return true;
+            }
+            return false;
         }
 
         internal static bool Inside(Vector2[] poly, Vector2 p)
