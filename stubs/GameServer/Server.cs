@@ -25,6 +25,8 @@ namespace GameServer
         public List<item_info> Items = new List<item_info>();
         public List<mail> Mails = new List<mail>();
         public List<int> OpenedSystems = new List<int>();
+        public int GuideTimes;     // newbie (training) battles won
+        public Fight Fight;        // the battle the role is in
 
         public role_info Brief()
         {
