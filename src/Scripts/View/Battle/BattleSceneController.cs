@@ -118,7 +118,7 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
         if (bpuDict.ContainsKey(sc.obj_id) && bpuDict[sc.obj_id].aliveState == BattleConst.BattleObjectAliveState.alive)
         {
             float move = pos.x - bpuDict[sc.obj_id].transform.position.x; 
-            bpuDict[model.fightObjId].MoveTo(move, 0.4f); 
+            bpuDict[sc.obj_id].MoveTo(move, 0.4f); 
         }
     }
 
@@ -1207,8 +1207,8 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
             }
 
 
-            bpuDict[model.fightObjId].FaceTo(dir); 
-            bpuDict[model.fightObjId].MoveTo(xSteps, 0.4f);
+            bpuDict[move.obId].FaceTo(dir); 
+            bpuDict[move.obId].MoveTo(xSteps, 0.4f);
         }
     }
 
@@ -1281,7 +1281,7 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
                 var tempTime = (-1 * yVecs + Mathf.Sqrt(tmp)) / -9.81f;
                 var tempTime2 = (-1 * yVecs - Mathf.Sqrt(tmp)) / -9.81f;
 
-                if (tempTime * tempTime2 < 0)
+                if (tempTime * tempTime2 <= 0)
                 {
                     if (tempTime < tempTime2)
                     {
@@ -1381,7 +1381,7 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
                 var tempTime = (-1 * yVecs + Mathf.Sqrt(tmp)) / -9.81f;
                 var tempTime2 = (-1 * yVecs - Mathf.Sqrt(tmp)) / -9.81f;
 
-                if (tempTime * tempTime2 < 0)
+                if (tempTime * tempTime2 <= 0)
                 {
                     if (tempTime < tempTime2)
                     {
