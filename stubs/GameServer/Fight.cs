@@ -313,6 +313,7 @@ namespace GameServer
         {
             if (shot == null || !shot.Bullets.Remove(bulletId)) return;
             Unit shooter = turn;
+            Console.WriteLine("shell lands at (" + x / 10000f + ", " + y / 10000f + ")" + (border ? " off the field" : ""));
             int surface = shooter.Attr["surface"];
             float r = surface / 200f;
             sc_11016 crash = new sc_11016
