@@ -12,26 +12,28 @@ using Xunit;
 
 public class SocketManagerTests
 {
-    class Handler : ISocketHandler
+    internal class Handler : ISocketHandler
     {
-        public readonly Dictionary<int, object> Received = new Dictionary<int, object>();
-        public void handleSocketMsg(int cmd, object data) { Received[cmd] = data; }
+        public readonly Dictionary<int, Queue<object>> Received = new Dictionary<int, Queue<object>>();
+        public void handleSocketMsg(int cmd, object data)
+        {
+            if (!Received.ContainsKey(cmd)) Received[cmd] = new Queue<object>();
+            Received[cmd].Enqueue(data);
+        }
     }
 
-    static T Pump<T>(SocketManager socket, Handler handler, int cmd, int tries = 500) where T : class
+    // The next message of cmd that arrived (in arrival order), or null after the tries.
+    internal static T Pump<T>(SocketManager socket, Handler handler, int cmd, int tries = 500) where T : class
     {
-        for (int i = 0; i < tries && !handler.Received.ContainsKey(cmd); i++)
+        for (int i = 0; i < tries && !(handler.Received.ContainsKey(cmd) && handler.Received[cmd].Count > 0); i++)
         {
             socket.Update(1, 0.01f);
             Thread.Sleep(10);
         }
-        object data;
-        handler.Received.TryGetValue(cmd, out data);
-        handler.Received.Remove(cmd);
-        return (T)data;
+        return handler.Received.ContainsKey(cmd) && handler.Received[cmd].Count > 0 ? (T)handler.Received[cmd].Dequeue() : null;
     }
 
-    static SocketManager Connect(int port, Handler handler, params int[] cmds)
+    internal static SocketManager Connect(int port, Handler handler, params int[] cmds)
     {
         SocketManager socket = new SocketManager();
         foreach (int cmd in cmds) socket.RegisterListener(cmd, handler);

@@ -1034,6 +1034,7 @@ public class BattleView : PopContainer
 		killEffect.DestroyEffect();
 		RemoveWindEffect();
 		ClearWarnings();
+		OnUpdateMyAuto(null);
 		UnregisterEventHandlers();
 
 		withTexEffect.DestroyEffect();
@@ -1506,12 +1507,14 @@ public class BattleView : PopContainer
 	{
 		if(model.isAuto)
 		{
+			AutoSignUtil.inst.Open(AutoSignType.AutoFight);
 			autoTip.gameObject.SetActive(true);
 			autoBtn.spriteName = "button_quxiaotuoguan";
 			autoValue.text = "取消";
 		}
 		else 
 		{
+			AutoSignUtil.inst.Close(AutoSignType.AutoFight);
 			autoTip.gameObject.SetActive(false);
 			autoBtn.spriteName = "button_tuoguan";
 			autoValue.text = "托管";

@@ -1,0 +1,105 @@
+extern alias server;
+using System.Collections.Generic;
+using Utils;
+using Xunit;
+using ServerRole = server::GameServer.Role;
+using static SocketManagerTests;
+
+[Collection("Player")]
+public class BattleTests
+{
+    const string Joystick = "UI Root/fightground/BattleSceneView/playerHUD1/joyStick";
+    const string Result = "UI Root/ui/GuideBattleResultPanel";
+
+    static ServerRole RoleOf(PlayerRun run, string account)
+    {
+        lock (run.Server.Sync)
+            foreach (server::GameServer.Account a in run.Server.Accounts(account)) return a.Roles[0];
+        return null;
+    }
+
+    // A new role's first battle, started as the player does (creating the role), aimed with a drag on the joystick and
+    // fired at the training dummy each turn until the battle ends: the result panel shows what the server computed
+    // (the win's award, paid to the role) and, once closed, the role is in town.
+    [Fact]
+    public void NewRoleFightsItsFirstBattleToTheEndAndGoesToTown()
+    {
+        using (PlayerRun run = new PlayerRun("battler"))
+        {
+            run.Start();
+            run.Until("ShowroomPanel/right/bg/EnterGame");
+            run.Do("click UI Root/ui/CreateRoleView/mainPanel/ShowroomPanel/right/bg/inputPart/random");
+            run.Do("frames 15");
+            run.Do("click UI Root/ui/CreateRoleView/mainPanel/ShowroomPanel/right/bg/EnterGame");
+            string ui = run.Until(Joystick, 900);
+            // the dummy stands 12 to the right: a pull of 8.36 down-left launches the shell at (7.5, 7.5) onto it
+            for (int shot = 0; shot < 20 && !ui.Contains(Result); shot++)
+            {
+                run.Do("touch " + Joystick + " -8.36 -8.36 10");
+                for (int n = 0; n < 60 && (ui = run.Do("ui")).Contains(Joystick); n++) run.Do("frames 15");
+                for (int n = 0; n < 60 && !(ui = run.Do("ui")).Contains(Joystick) && !ui.Contains(Result); n++) run.Do("frames 15");
+            }
+            ServerRole role = RoleOf(run, "battler");
+            lock (run.Server.Sync)
+            {
+                Assert.Null(role.Fight);
+                bool won = role.GuideTimes == 1;
+                Assert.Equal(won ? server::GameServer.Fight.WinGold : 0, role.Values[server::PlayerInfoType.Gold]);
+                Assert.Equal(won, ui.Contains(Result + "/winHoder/awards/awardPre/name \"金币X100\""));
+            }
+            run.Do("click UI Root/ui/coverPanel");
+            run.Until("UI Root/background/MainView", 600);
+        }
+    }
+
+    // The server's rules of a turn, through the game's socket: a shot before the role's turn is refused (1), a second
+    // shot in one turn too (2); the impact every client reports counts once, and its damage is attack and damage less
+    // defence (a crit times crit_inc); then the dummy's turn asks the client to aim for it.
+    [Fact]
+    public void ShotsOutOfTurnAreRefusedAndAnImpactCountsOnce()
+    {
+        server::GameServer.Server gameServer = new server::GameServer.Server();
+        gameServer.Start(0);
+        Handler handler = new Handler();
+        SocketManager socket = Connect(gameServer.Port, handler, 10002, 10003, 11001, 11002, 11004, 11007, 11008, 11016, 11019, 11023);
+        try
+        {
+            socket.SendLogin(10001, new pb.cs_10001 { account_name = "gunner", suid = "gunner", platform_id = 1, server_id = 1 });
+            socket.SendLogin(10002, new pb.cs_10002 { nick_name = "炮手", sex = 1, career = 1 });
+            socket.SendLogin(10058, new pb.cs_10058 { user_id = Pump<pb.sc_10002>(socket, handler, 10002).role_list[0].user_id });
+            socket.SendLogin(10003, new pb.cs_10003());
+            Pump<pb.sc_10003>(socket, handler, 10003);
+            socket.gameState = GameState.InGame;
+            socket.Send(10017, new pb.cs_10017());
+            Assert.Equal(3, Pump<pb.sc_11001>(socket, handler, 11001).system);
+
+            socket.Send(11007, new pb.cs_11007 { x = 75000, y = 75000 });
+            Assert.Equal(1, Pump<pb.sc_11007>(socket, handler, 11007).ret);
+            socket.Send(11002, new pb.cs_11002());
+            List<pb.fight_object> units = Pump<pb.sc_11002>(socket, handler, 11002).obj_list;
+            Assert.Equal(1, Pump<pb.sc_11004>(socket, handler, 11004).type);
+            Assert.Equal(1, Pump<pb.sc_11004>(socket, handler, 11004).obj_id);
+
+            socket.Send(11007, new pb.cs_11007 { x = 75000, y = 75000 });
+            socket.Send(11007, new pb.cs_11007 { x = 75000, y = 75000 });
+            Assert.Equal(0, Pump<pb.sc_11007>(socket, handler, 11007).ret);
+            Assert.Equal(2, Pump<pb.sc_11007>(socket, handler, 11007).ret);
+            Assert.Equal(1, Pump<pb.sc_11008>(socket, handler, 11008).obj_id);
+
+            pb.fight_object dummy = units[1];
+            for (int client = 0; client < 2; client++)
+                socket.Send(11016, new pb.cs_11016 { x = dummy.x, y = dummy.y + 3000, bullet_id = 0 });
+            Assert.Equal(new List<int> { 2 }, Pump<pb.sc_11016>(socket, handler, 11016).obj_id_list);
+            pb.fight_effect hit = Pump<pb.sc_11019>(socket, handler, 11019).action_list[0].effect_list[0];
+            Assert.Equal(hit.extra == 1 ? -225 : -150, hit.effect_value);
+            Assert.Equal(2, Pump<pb.sc_11004>(socket, handler, 11004).obj_id);
+            Assert.Null(Pump<pb.sc_11016>(socket, handler, 11016, 5));
+            Assert.Equal(1, Pump<pb.sc_11023>(socket, handler, 11023).tg_obj_id);
+        }
+        finally
+        {
+            socket.Close();
+            gameServer.Stop();
+        }
+    }
+}
