@@ -320,6 +320,7 @@ namespace Utils
                         {
                             var model = Object.Instantiate(w.assetBundle.mainAsset) as GameObject;
                             model.SetActive(false);
+                            Object.DontDestroyOnLoad(model);
                             mGameObjectPool.Add(path, new GameObjectPool<GameObject>(model));
 
                             mLoader.DisposeCache(path);

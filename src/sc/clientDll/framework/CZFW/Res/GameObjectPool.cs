@@ -30,6 +30,7 @@ public class GameObjectPool<T> : ObjectPool< UnityEngine.GameObject>
     protected override void WrapCopy(UnityEngine.GameObject copy)
     {
         copy.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(copy);
         base.WrapCopy(copy);
     }
 
