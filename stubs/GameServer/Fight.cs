@@ -40,22 +40,19 @@ namespace GameServer
         readonly Timer timer;
         Action due;
         DateTime dueAt;
-        public readonly int System, MapId;
+        public readonly int System;
         public bool Over { get; private set; }
         Unit turn;
         Shot shot;
         bool fired;
         int wind;
 
-        Fight(Server server, int system, int mapId)
+        Fight(Server server, int system)
         {
             this.server = server;
             System = system;
-            MapId = mapId;
             timer = new Timer(_ => Tick());
         }
-
-        public IEnumerable<Unit> Units { get { return units; } }
 
         // A player's unit: the role's name, look and growth at its level.
         public static Unit Player(Role role)
@@ -111,7 +108,7 @@ namespace GameServer
         // on the even seats, team 2 on the odd ones), monsters where their row puts them; every player gets sc_11001.
         public static Fight Start(Server server, int system, int mapId, List<Unit> team1, List<Unit> team2)
         {
-            Fight fight = new Fight(server, system, mapId);
+            Fight fight = new Fight(server, system);
             int[] born = Tables.Row("MapTemplate", mapId).Ints("born_point");
             List<Unit>[] teams = { team1, team2 };
             for (int t = 0; t < 2; t++)
@@ -136,22 +133,16 @@ namespace GameServer
                 if (u.Role == null) continue;
                 sc_11001 sc = new sc_11001 { system = system, map_id = mapId };
                 foreach (Unit o in fight.units)
-                    (o.Info.room_id == u.Info.room_id ? sc.my_team : sc.their_team).Add(new loading_object
-                    {
-                        unique_id = o.Info.unique_id, name = o.Info.name, level = o.Info.level, object_type = o.Info.type
-                    });
-                foreach (loading_object lo in sc.my_team) lo.model_list.AddRange(fight.Find(lo.unique_id).Info.model_list);
-                foreach (loading_object lo in sc.their_team) lo.model_list.AddRange(fight.Find(lo.unique_id).Info.model_list);
+                {
+                    loading_object lo = new loading_object { unique_id = o.Info.unique_id, name = o.Info.name, level = o.Info.level, object_type = o.Info.type };
+                    lo.model_list.AddRange(o.Info.model_list);
+                    (o.Info.room_id == u.Info.room_id ? sc.my_team : sc.their_team).Add(lo);
+                }
                 fight.SendTo(u, 11001, sc);
             }
             Console.WriteLine("battle of system " + system + " on map " + mapId + ": " + string.Join(" vs ", team1.ConvertAll(u => u.Info.name)) + " / " + string.Join(", ", team2.ConvertAll(u => u.Info.name)));
             fight.After(LoadTime, fight.Begin);
             return fight;
-        }
-
-        Unit Find(long uniqueId)
-        {
-            return units.Find(u => u.Info.unique_id == uniqueId);
         }
 
         Unit Obj(int objId)
@@ -327,9 +318,10 @@ namespace GameServer
             foreach (Unit u in units)
             {
                 if (border || !u.Alive) continue;
-                // the body: a circle of 0.5 around the middle of the unit (its position is at its feet)
-                float dx = u.Info.x / 10000f - x / 10000f, dy = u.Info.y / 10000f + 0.5f - y / 10000f;
-                if (dx * dx + dy * dy > (r + 0.5f) * (r + 0.5f)) continue;
+                // hit where the crater or the shell (0.3 across, BattleLauncherUnit) reaches the body: the octagon of 0.3
+                // over the unit's feet that the client's container carries (ResourceManager.GetCharacterContainer2D)
+                float dx = u.Info.x / 10000f - x / 10000f, dy = u.Info.y / 10000f + 0.3f - y / 10000f, reach = r + 0.15f + 0.3f;
+                if (dx * dx + dy * dy > reach * reach) continue;
                 bool crit = random.Next(100) < shooter.Attr["crit"];
                 int damage = Damage(shooter, u, percent, crit);
                 u.Info.cur_hp = Math.Max(0, u.Info.cur_hp - damage);
