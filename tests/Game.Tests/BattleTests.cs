@@ -32,9 +32,11 @@ public class BattleTests
             run.Do("frames 15");
             run.Do("click UI Root/ui/CreateRoleView/mainPanel/ShowroomPanel/right/bg/EnterGame");
             string ui = run.Until(Joystick, 900);
-            // the dummy stands 12 to the right: a pull of 8.36 down-left launches the shell at (7.5, 7.5) onto it
+            // the dummy stands 12 to the right: a pull of 8.36 down-left launches the shell at (7.5, 7.5) onto it, once the
+            // skill panel has slid in (in the newbie battle a shot before that is dropped)
             for (int shot = 0; shot < 20 && !ui.Contains(Result); shot++)
             {
+                run.Do("frames 40");
                 run.Do("touch " + Joystick + " -8.36 -8.36 10");
                 for (int n = 0; n < 60 && (ui = run.Do("ui")).Contains(Joystick); n++) run.Do("frames 15");
                 for (int n = 0; n < 60 && !(ui = run.Do("ui")).Contains(Joystick) && !ui.Contains(Result); n++) run.Do("frames 15");
