@@ -56,14 +56,14 @@ public class BattleTests
 
     // The server's rules of a turn, through the game's socket: a shot before the role's turn is refused (1), a second
     // shot in one turn too (2); the impact every client reports counts once, and its damage is attack and damage less
-    // defence (a crit times crit_inc); then the dummy's turn asks the client to aim for it.
+    // defence (a crit times crit_inc); the dummy's turn is aimed and fired by the client, and so is the role's on auto.
     [Fact]
     public void ShotsOutOfTurnAreRefusedAndAnImpactCountsOnce()
     {
         server::GameServer.Server gameServer = new server::GameServer.Server();
         gameServer.Start(0);
         Handler handler = new Handler();
-        SocketManager socket = Connect(gameServer.Port, handler, 10002, 10003, 11001, 11002, 11004, 11007, 11008, 11016, 11019, 11023);
+        SocketManager socket = Connect(gameServer.Port, handler, 10002, 10003, 11001, 11002, 11004, 11007, 11008, 11015, 11016, 11019, 11023);
         try
         {
             socket.SendLogin(10001, new pb.cs_10001 { account_name = "gunner", suid = "gunner", platform_id = 1, server_id = 1 });
@@ -97,6 +97,16 @@ public class BattleTests
             Assert.Equal(2, Pump<pb.sc_11004>(socket, handler, 11004).obj_id);
             Assert.Null(Pump<pb.sc_11016>(socket, handler, 11016, 5));
             Assert.Equal(1, Pump<pb.sc_11023>(socket, handler, 11023).tg_obj_id);
+
+            // the client fires for the dummy; on auto, the role's own turn is aimed by its client too
+            socket.Send(11014, new pb.cs_11014 { is_auto = true });
+            Assert.True(Pump<pb.sc_11015>(socket, handler, 11015).is_auto);
+            socket.Send(11007, new pb.cs_11007 { x = -75000, y = 75000 });
+            Assert.Equal(2, Pump<pb.sc_11008>(socket, handler, 11008).obj_id);
+            socket.Send(11016, new pb.cs_11016 { x = 0, y = 0, bullet_id = 0 });
+            Assert.Empty(Pump<pb.sc_11016>(socket, handler, 11016).obj_id_list);
+            Assert.Equal(1, Pump<pb.sc_11004>(socket, handler, 11004).obj_id);
+            Assert.Equal(1, Pump<pb.sc_11023>(socket, handler, 11023).sp_obj_id);
         }
         finally
         {
