@@ -478,6 +478,7 @@ namespace GameServer
                     sc.award.Add(Award(u.Role, PlayerInfoType.Gold, WinGold));
                     sc.award.Add(Award(u.Role, PlayerInfoType.Exp, WinExp));
                     if (System == 3) u.Role.GuideTimes++;
+                    server.Online[u.Role.Info.user_id].AddVictoryBox();
                 }
                 if (System == 3) SendTo(u, 10014, new sc_10014 { guide_times = u.Role.GuideTimes });
                 SendTo(u, 11099, sc);
