@@ -38,7 +38,7 @@ public class BattleTests
             {
                 run.Do("frames 40");
                 run.Do("touch " + Joystick + " -8.36 -8.36 10");
-                for (int n = 0; n < 60 && (ui = run.Do("ui")).Contains(Joystick); n++) run.Do("frames 15");
+                for (int n = 0; n < 60 && (ui = run.Do("ui")).Contains(Joystick) && !ui.Contains(Result); n++) run.Do("frames 15");
                 for (int n = 0; n < 60 && !(ui = run.Do("ui")).Contains(Joystick) && !ui.Contains(Result); n++) run.Do("frames 15");
             }
             ServerRole role = RoleOf(run, "battler");
