@@ -324,7 +324,7 @@ namespace UnityEngine
                 {
                     if (pa.Length == 0 || pb.Length == 0) continue;
                     if ((b.Closed && Inside(pb, pa[0])) || (a.Closed && Inside(pa, pb[0]))) return true;
-                    for (int i = 0; i < pa.Length; i++)
+                    for (int i = 0; i < (a.Closed ? pa.Length : pa.Length - 1); i++)
                         if (Crosses(pa[i], pa[(i + 1) % pa.Length], pb, b.Closed)) return true;
                 }
             return false;
