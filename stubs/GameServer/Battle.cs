@@ -10,6 +10,7 @@ namespace GameServer
     {
         const int GuideMap = 2001;      // the training ground (MapTemplate 2001 训练场)
         const int GuideBattles = 5;     // the training battles a role may fight (SceneController: 你已通过所有的训练赛了)
+        public const int WinGold = 100, WinExp = 50;
 
         bool HandleBattle(int cmd, Stream body)
         {
@@ -65,6 +66,25 @@ namespace GameServer
             Send(10014, new sc_10014 { guide_times = inGame.GuideTimes });
             Send(10017, new sc_10017 { ret = 0 });
             Fight.Start(server, 3, GuideMap, new List<Fight.Unit> { Fight.Player(inGame) }, Fight.Monsters(GuideMap, 1));
+        }
+
+        // A battle won: its award (gold and exp, into the role's values), a newbie battle counted, a victory box.
+        public List<award_info> Won(int system)
+        {
+            List<award_info> awards = new List<award_info>
+            {
+                new award_info { template_id = (int)PlayerInfoType.Gold, add_amount = WinGold },
+                new award_info { template_id = (int)PlayerInfoType.Exp, add_amount = WinExp }
+            };
+            foreach (award_info award in awards)
+            {
+                inGame.Award(award.template_id, award.add_amount);
+                award.amount = (int)inGame.Values[(PlayerInfoType)award.template_id];
+            }
+            SendValues();
+            if (system == 3) inGame.GuideTimes++;
+            AddVictoryBox();
+            return awards;
         }
     }
 }

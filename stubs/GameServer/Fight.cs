@@ -11,8 +11,6 @@ namespace GameServer
     public class Fight
     {
         public const int NormalAttack = 100101;
-        public const int WinGold = 100;
-        public const int WinExp = 50;
         const double LoadTime = 60, StartDelay = 1, LandTime = 15, NextTurnDelay = 1;
         const int MoveCost = 2;   // strength a step of a move costs (a step is 0.2)
 
@@ -473,13 +471,7 @@ namespace GameServer
                     fr.info_list.AddRange(o.Info.model_list);
                     sc.end_result.Add(fr);
                 }
-                if (win)
-                {
-                    sc.award.Add(Award(u.Role, PlayerInfoType.Gold, WinGold));
-                    sc.award.Add(Award(u.Role, PlayerInfoType.Exp, WinExp));
-                    if (System == 3) u.Role.GuideTimes++;
-                    server.Online[u.Role.Info.user_id].AddVictoryBox();
-                }
+                if (win) sc.award.AddRange(server.Online[u.Role.Info.user_id].Won(System));
                 if (System == 3) SendTo(u, 10014, new sc_10014 { guide_times = u.Role.GuideTimes });
                 SendTo(u, 11099, sc);
                 Console.WriteLine(u.Info.name + (win ? " wins" : " loses") + " the battle");
@@ -487,18 +479,6 @@ namespace GameServer
             foreach (Unit u in units)
                 if (u.Role != null && u.Role.Fight == this) u.Role.Fight = null;
             return true;
-        }
-
-        // A currency award (its item id is its PlayerInfoType), pushed to the role's values.
-        award_info Award(Role role, PlayerInfoType type, int amount)
-        {
-            long value;
-            role.Values.TryGetValue(type, out value);
-            role.Values[type] = value + amount;
-            sc_10010 sc = new sc_10010();
-            sc.info_list.Add(new user_info { type = (int)type, value = value + amount });
-            SendTo(Of(role), 10010, sc);
-            return new award_info { template_id = (int)type, amount = (int)(value + amount), add_amount = amount };
         }
     }
 }

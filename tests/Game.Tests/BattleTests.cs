@@ -46,7 +46,7 @@ public class BattleTests
             {
                 Assert.Null(role.Fight);
                 bool won = role.GuideTimes == 1;
-                Assert.Equal(won ? server::GameServer.Fight.WinGold : 0, role.Values[server::PlayerInfoType.Gold]);
+                Assert.Equal(won ? server::GameServer.Session.WinGold : 0, role.Values[server::PlayerInfoType.Gold]);
                 Assert.Equal(won, ui.Contains(Result + "/winHoder/awards/awardPre/name \"金币X100\""));
             }
             run.Do("click UI Root/ui/coverPanel");
