@@ -20,6 +20,7 @@ namespace UnityEngine
         static float fixedAccumulator;
         static string pendingLevel;
         static int pendingLevelIndex;
+        static HashSet<GameObject> oldLevel;
 
         sealed class Invocation { public MonoBehaviour target; public string method; public float due; public float rate; }
 
@@ -378,8 +379,11 @@ namespace UnityEngine
 
         // ---- levels ----
 
+        // The level changes at the end of the frame; the objects there at the call go (what the frame makes after it, as
+        // loads finish at once here where Unity's take frames, belongs to the new level).
         internal static void LoadLevel(string name, int index)
         {
+            if (pendingLevel == null) oldLevel = new HashSet<GameObject>(objects);
             pendingLevel = name ?? "";
             pendingLevelIndex = index;
             Application.isLoadingLevel = true;
@@ -388,7 +392,7 @@ namespace UnityEngine
         static void FinishLevelLoad()
         {
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.transformComponent.parentTransform == null && !go.keepOnLoad && !go.asset) DestroyGameObject(go);
+                if (!go.destroyed && go.transformComponent.parentTransform == null && !go.keepOnLoad && !go.asset && oldLevel.Contains(go)) DestroyGameObject(go);
             AssetBundle.InstantiateScene(pendingLevel);
             Application.loadedLevel = pendingLevelIndex;
             pendingLevel = null;
