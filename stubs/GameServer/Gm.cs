@@ -1,6 +1,7 @@
 // Stands in for the game server: the GM commands a GM account (the server's gm accounts, permission 1 in sc_10004)
 // types in chat as "-gm TYPE ARGS" (cs_10990; there is no answer, the server pushes what changed).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using ProtoBuf;
 using pb;
@@ -9,6 +10,8 @@ namespace GameServer
 {
     public partial class Session
     {
+        const int ArenaMap = 2002;      // MapTemplate 2002 竞技场
+
         bool HandleGm(int cmd, Stream body)
         {
             if (cmd != 10990) return false;
@@ -28,6 +31,18 @@ namespace GameServer
                     inGame.Info.level = value;
                     inGame.Values[PlayerInfoType.Level] = value;
                     SendValues();
+                    break;
+                case "fight":   // GMPanel: 单人战斗 (1), 双人战斗 (2); system 0 (BattleSystem.gm)
+                    if (inGame.Fight != null) return true;
+                    if (value == 1) Fight.Start(server, 0, GuideMap, new List<Fight.Unit> { Fight.Player(inGame) }, Fight.Monsters(GuideMap, inGame.Info.level));
+                    else if (value == 2)
+                    {
+                        Session other = null;
+                        foreach (Session s in server.Online.Values)
+                            if (s != this && s.inGame.Fight == null) other = s;
+                        if (other == null) Console.WriteLine("gm: fight 2 needs another role in game");
+                        else Fight.Start(server, 0, ArenaMap, new List<Fight.Unit> { Fight.Player(inGame) }, new List<Fight.Unit> { Fight.Player(other.inGame) });
+                    }
                     break;
                 case "delete_role":
                     Role role = inGame;
