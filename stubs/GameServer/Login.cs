@@ -86,6 +86,7 @@ namespace GameServer
             account.LastLogin = DateTime.Now;
             account.LastUserId = inGame.Info.user_id;
             inGame.Info.first_day = inGame.Created.Date == DateTime.Today;
+            SendGuide();
             Send(10003, new sc_10003 { role_info = inGame.Info });
 
             sc_10500 opened = new sc_10500();
