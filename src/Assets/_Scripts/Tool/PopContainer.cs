@@ -160,6 +160,8 @@ public class PopContainer : UIContainer
 	{
 		if (isShowing && UIController.inst != null)
 			UIController.inst.AddView(this);
+		if (isShowing && GuideModel.instance != null)
+			GuideModel.instance.OpenUiNotify(name, gameObject);
 		
 		if (fullScreen){
 			isShowCoverPanel = true;

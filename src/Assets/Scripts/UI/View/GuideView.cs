@@ -1014,7 +1014,7 @@ public class GuideView : PopContainer
         {
             m_clickController.enabled = false;
             StopAutoPlayTimer();
-            autoPalyTimer = TimerUtils.ins.AddTask(500, () => m_model.CurrentGuideComplete(false, false), 1);
+            autoPalyTimer = TimerUtils.ins.AddTask(0.5f, () => m_model.CurrentGuideComplete(false, false), 1);
 
         }
         else
