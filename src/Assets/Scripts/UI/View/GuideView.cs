@@ -807,7 +807,7 @@ public class GuideView : PopContainer
             obj.transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
 
             int scale = 0;
-            if (m_guideData.finger_offset_1dList.Count > 2)
+            if (m_guideData != null && m_guideData.finger_offset_1dList.Count > 2)
                 scale = int.Parse(m_guideData.finger_offset_1dList[2]);
 
             obj.transform.localScale = new Vector3(scale, scale, scale);
