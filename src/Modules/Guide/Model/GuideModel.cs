@@ -356,6 +356,7 @@ public class GuideModel:EventDispatcher,Interface.Base.IModel
         curCompleteGuideGroupId = INVALID_GUIDE_ID;
         curIrreversibleGroupId = INVALID_GUIDE_ID;
         guideId = INVALID_GUIDE_ID;
+        guideIdTalking = 0;
         Singleton<GuideStatusManager>.inst.ClearAllGuide();
         Singleton<GuideConditionManager>.inst.Reset();
         guideGroupCompleteStepDic.Clear();
