@@ -50,6 +50,15 @@ namespace GameServer
                 long value;
                 Values.TryGetValue((PlayerInfoType)templateId, out value);
                 Values[(PlayerInfoType)templateId] = value + amount;
+                // exp fills a level at its GrowTemplate.exp, and what is over counts in the next one, up to the last level
+                Dictionary<string, string> grow;
+                while (templateId == (int)PlayerInfoType.Exp && Tables.Row("GrowTemplate", Values[PlayerInfoType.Level] + 1) != null
+                    && Values[PlayerInfoType.Exp] >= (grow = Tables.Row("GrowTemplate", Values[PlayerInfoType.Level])).Int("exp"))
+                {
+                    Values[PlayerInfoType.Exp] -= grow.Int("exp");
+                    Values[PlayerInfoType.Level]++;
+                    Info.level = (int)Values[PlayerInfoType.Level];
+                }
                 return null;
             }
             item_info item = Items.Find(i => i.template_id == templateId);

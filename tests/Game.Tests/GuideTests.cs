@@ -7,7 +7,7 @@ public class GuideTests
     const string Talk = "UI Root/middleground/GuideTalkView/Bottom/";
     const string Step = "UI Root/foreground/GuideView/desc_root/desc_tip ";
 
-    // A role back in town after its first training battle gets the tutorial's town group (GuideSystemTemplate group 1):
+    // A role at level 2 gets the tutorial's town group (GuideSystemTemplate group 1, condition Level 2) as it enters:
     // 艾琳's talk, then each step's text over the control to click (a tap on the mask instead only says so), through
     // MainView's skill button into the skill book; the closing talk ends the group, which the server records (cs_10016),
     // and the next login doesn't start it again.
@@ -17,7 +17,8 @@ public class GuideTests
         using (PlayerRun run = new PlayerRun("pupil"))
         {
             server::GameServer.Role role = run.Server.CreateRole(run.Server.GetAccount(1, 1, "pupil"), 1, "新手学徒", 1, 1);
-            role.GuideTimes = 1;
+            role.Info.level = 2;
+            role.Values[server::PlayerInfoType.Level] = 2;
             run.Start();
 
             run.Until(Talk + "Text/Name \"艾琳\"");
@@ -31,7 +32,7 @@ public class GuideTests
             run.Do("click UI Root/ui/SkillView/ContentBg2/useBtn");
             run.Until(Step + "\"关闭技能册回到城堡\"");
             run.Do("click UI Root/ui/SkillView/buttonClose");
-            run.Until("很好，携带的技能会让你在战斗中更强大。");
+            run.Until("很好，技能会让你在战斗中更强大。");
             lock (run.Server.Sync) Assert.Equal(0, role.GuideGroup);
             run.Do("click " + Talk + "cover");
             int group = 0;

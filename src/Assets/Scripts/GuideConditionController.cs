@@ -76,6 +76,7 @@ public class GuideConditionController : IController
         model.AddEventListener("EVENT_CHECK_BATTLE_ROUND_BEFORE_MOTION", CheckBattleRoundBeforeMotionGuide);
         model.AddEventListener("EVENT_CHECK_BATTLE_ROUND_AFTER_MOTION", CheckBattleRoundBAfterMotionGuide);
         model.AddEventListener("EVENT_CHECK_BATTLE_MONSTER_DIE", CheckBattleMonsterDie);
+        mainRoleModel.AddEventListener(MainRoleModelEvent.EVENT_MAIN_ROLE_LEVEL_CHANGE, OnLevelUp);
     }
 
     public void RemoveGlobalListener()
@@ -90,6 +91,7 @@ public class GuideConditionController : IController
         model.RemoveEventListener("EVENT_GUIDE_GROUP_COMPLETE", GuideGroupComplete);
         model.RemoveEventListener("EVENT_GM_OPEN_STEP", GmOpenStep);
         model.RemoveEventListener("EVENT_CHECK_BATTLE_MONSTER_DIE", CheckBattleMonsterDie);
+        mainRoleModel.RemoveEventListener(MainRoleModelEvent.EVENT_MAIN_ROLE_LEVEL_CHANGE, OnLevelUp);
     }
 
     /// <summary>
