@@ -10,6 +10,12 @@ public class BattleTests
 {
     const string Joystick = "UI Root/fightground/BattleSceneView/playerHUD1/joyStick";
     const string Result = "UI Root/ui/GuideBattleResultPanel";
+    const string Talk = "UI Root/middleground/GuideTalkView/Bottom/cover";
+
+    static bool Over(string ui)
+    {
+        return ui.Contains(Result) || ui.Contains(Talk);
+    }
 
     static ServerRole RoleOf(PlayerRun run, string account)
     {
@@ -34,12 +40,18 @@ public class BattleTests
             string ui = run.Until(Joystick, 900);
             // the dummy stands 12 to the right: a pull of 8.36 down-left launches the shell at (7.5, 7.5) onto it, once the
             // skill panel has slid in (in the newbie battle a shot before that is dropped)
-            for (int shot = 0; shot < 20 && !ui.Contains(Result); shot++)
+            for (int shot = 0; shot < 20 && !Over(ui); shot++)
             {
                 run.Do("frames 40");
                 run.Do("touch " + Joystick + " -8.36 -8.36 10");
-                for (int n = 0; n < 60 && (ui = run.Do("ui")).Contains(Joystick) && !ui.Contains(Result); n++) run.Do("frames 15");
-                for (int n = 0; n < 60 && !(ui = run.Do("ui")).Contains(Joystick) && !ui.Contains(Result); n++) run.Do("frames 15");
+                for (int n = 0; n < 60 && (ui = run.Do("ui")).Contains(Joystick) && !Over(ui); n++) run.Do("frames 15");
+                for (int n = 0; n < 60 && !(ui = run.Do("ui")).Contains(Joystick) && !Over(ui); n++) run.Do("frames 15");
+            }
+            // a win's talk (GuideBattleNpcTalkTemplate 1_1) comes before the result
+            if (ui.Contains(Talk))
+            {
+                run.Do("click " + Talk);
+                ui = run.Until(Result + "/winHoder/awards/awardPre/name \"金币X100\"");
             }
             ServerRole role = RoleOf(run, "battler");
             lock (run.Server.Sync)
