@@ -23,6 +23,11 @@ namespace GameServer
                     int percent = Serializer.Deserialize<cs_11003>(body).percent;
                     if (fight != null) fight.Loading(fight.Of(inGame), percent);
                     return true;
+                case 11005:
+                    int skill = Serializer.Deserialize<cs_11005>(body).skill_id;
+                    if (fight != null) fight.UseSkill(inGame, skill, this);
+                    else Send(11005, new sc_11005 { ret = 1 });
+                    return true;
                 case 11007:
                     cs_11007 shot = Serializer.Deserialize<cs_11007>(body);
                     if (fight != null) fight.Fire(inGame, shot.x, shot.y, this);

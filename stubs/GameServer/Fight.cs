@@ -3,6 +3,7 @@
 // and report where they land, the server works out the rest.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Threading;
 using pb;
 
@@ -21,6 +22,8 @@ namespace GameServer
             public Dictionary<string, int> Attr = new Dictionary<string, int>();
             public bool Loaded, Left;
             public int Hurt, Shots, Hits, Turns;
+            public List<fight_skill> Skills = new List<fight_skill>();   // the carried skills: cooldowns, uses left (-1 no limit)
+            public int Normal = NormalAttack, Chosen;                    // the shot's skill: the normal attack's level, or the one chosen this turn
 
             public bool Alive { get { return Info.alive_state == 0; } }
         }
@@ -28,6 +31,7 @@ namespace GameServer
         class Shot
         {
             public int SkillId, DisplayId;
+            public string Type;                                  // its display's type
             public HashSet<int> Bullets = new HashSet<int>();   // not landed yet
             public List<int> Hit = new List<int>();
         }
@@ -60,6 +64,13 @@ namespace GameServer
             u.Info.sex = role.Info.sex;
             u.Info.career = role.Career;
             u.Info.model_list.AddRange(role.Avatar);
+            foreach (skill_props_info s in role.Skills)
+            {
+                Dictionary<string, string> skill = Tables.Row("SkillTemplate", s.skill_id), data = Tables.Row("SkillDataTemplate", s.skill_id);
+                if (skill["skill_template"] == Tables.Row("SkillTemplate", NormalAttack)["skill_template"]) u.Normal = s.skill_id;
+                if (s.is_equip)
+                    u.Skills.Add(new fight_skill { skill_id = s.skill_id, slot = s.skill_index, type = skill.Int("type"), pre_cd = data.Int("pre_cd"), match_max = data.Int("match_max") == 0 ? -1 : data.Int("match_max") });
+            }
             return u;
         }
 
@@ -203,7 +214,7 @@ namespace GameServer
             sc_11002 sc = new sc_11002 { can_quit = System != 3 };
             foreach (Unit o in units) sc.obj_list.Add(o.Info);
             SendTo(u, 11002, sc);
-            SendTo(u, 11021, new sc_11021());
+            SendSkills(u);
             SendTo(u, 11020, new sc_11020 { wind = wind });
             if (u.Loaded) return;
             u.Loaded = true;
@@ -230,6 +241,7 @@ namespace GameServer
             foreach (Unit u in units) u.Info.cur_act -= least;
             turn = next;
             turn.Turns++;
+            turn.Chosen = 0;
             shot = null;
             fired = false;
             turn.Info.strength = turn.Attr["strength"];
@@ -264,9 +276,16 @@ namespace GameServer
             EndTurn(NormalAttack);
         }
 
+        // A turn passed: its skill's act makes the unit wait, its skills' cooldowns count down.
         void EndTurn(int skillId)
         {
             turn.Info.cur_act += Tables.Row("SkillDataTemplate", skillId).Int("act") * 100;
+            foreach (fight_skill s in turn.Skills)
+            {
+                s.pre_cd = Math.Max(0, s.pre_cd - 1);
+                s.round_cd = Math.Max(0, s.round_cd - 1);
+            }
+            SendSkills(turn);
             After(NextTurnDelay, NextTurn);
         }
 
@@ -287,11 +306,17 @@ namespace GameServer
             if (fired) { from.Send(11007, new sc_11007 { ret = 2 }); return; }
             fired = true;
             from.Send(11007, new sc_11007 { ret = 0 });
-            shot = new Shot { SkillId = NormalAttack, DisplayId = Tables.Row("SkillTemplate", NormalAttack).Ints("skill_display")[0] };
-            shot.Bullets.Add(0);
+            shot = new Shot { SkillId = turn.Chosen != 0 ? turn.Chosen : turn.Normal };
+            string display = Display(shot.SkillId, out shot.DisplayId);
+            shot.Type = DisplayType(display);
             turn.Shots++;
             sc_11008 sc = new sc_11008 { obj_id = turn.Info.obj_id, x = x, y = y, sex = turn.Info.sex, skill_id = shot.SkillId, display_id = shot.DisplayId, weapon = 0 };
-            sc.bullet_list.Add(new bullet_index { id = 0, layer = 1 });
+            // the shells its display lists (bullet_id 0, 1, ...); a split's first one (layer 1) splits into the others (layer 2)
+            for (int i = 0; i < Regex.Matches(display, "\"bullet_id\"").Count; i++)
+            {
+                shot.Bullets.Add(i);
+                sc.bullet_list.Add(new bullet_index { id = i, layer = i > 0 && shot.Type == "split" ? 2 : 1 });
+            }
             Broadcast(11008, sc);
             Console.WriteLine(turn.Info.name + " fires (" + x / 10000f + ", " + y / 10000f + ")");
             After(LandTime, () => EndTurn(shot.SkillId));
@@ -312,10 +337,15 @@ namespace GameServer
             };
             sc_11019 result = new sc_11019();
             List<sc_11024> kills = new List<sc_11024>();
-            int percent = int.Parse(Tables.Row("SkillDataTemplate", shot.SkillId)["effect"].Split(',')[1].TrimEnd('}', ']'));
+            int percent = Effect(shot.SkillId, "dmg");
+            if (!border && shot.Type == "fly")
+            {
+                shooter.Info.x = x;   // the shooter flew there
+                shooter.Info.y = y;
+            }
             foreach (Unit u in units)
             {
-                if (border || !u.Alive) continue;
+                if (border || !u.Alive || percent == 0) continue;
                 // hit where the crater or the shell (0.3 across, BattleLauncherUnit) reaches the body: the octagon of 0.3
                 // over the unit's feet that the client's container carries (ResourceManager.GetCharacterContainer2D)
                 float dx = u.Info.x / 10000f - x / 10000f, dy = u.Info.y / 10000f + 0.3f - y / 10000f, reach = r + 0.15f + 0.3f;
@@ -329,6 +359,12 @@ namespace GameServer
                 fight_action action = new fight_action { obj_id = u.Info.obj_id };
                 action.effect_list.Add(new fight_effect { effect_type = 1, effect_value = -damage, extra = crit ? 1 : 0 });
                 result.list.Add(Update(u, 5, u.Info.cur_hp));
+                // fury: the hit's share of the victim's life, to the shooter and to the victim
+                foreach (Unit f in new[] { shooter, u })
+                {
+                    f.Info.cur_fury = Math.Min(f.Info.total_fury, f.Info.cur_fury + damage * f.Info.total_fury / u.Info.total_hp);
+                    result.list.Add(Update(f, 3, f.Info.cur_fury));
+                }
                 if (u.Info.cur_hp == 0)
                 {
                     u.Info.alive_state = 1;
@@ -346,6 +382,86 @@ namespace GameServer
             if (shot.Bullets.Count > 0) return;
             if (shot.Hit.Exists(id => Obj(id).Info.room_id != shooter.Info.room_id)) shooter.Hits++;
             EndTurn(shot.SkillId);
+        }
+
+        // A skill chosen in the role's turn (cs_11005): 1 not its turn, 7 fired already, 8 not carried, 2 a skill for the shot
+        // chosen already, 6 no uses left in the battle, 5 cooling down, 3 too little fury. Its fury is spent and its cooldown
+        // starts; a prop shown as an item (the heal) works at once, the others make the shot.
+        public void UseSkill(Role role, int skillId, Session from)
+        {
+            Unit u = Of(role);
+            fight_skill skill = u == null ? null : u.Skills.Find(s => s.skill_id == skillId);
+            Dictionary<string, string> data = Tables.Row("SkillDataTemplate", skillId);
+            int index = 0;
+            string type = skill == null ? null : DisplayType(Display(skillId, out index));
+            int ret = 0;
+            if (turn == null || Over || u != turn) ret = 1;
+            else if (fired) ret = 7;
+            else if (skill == null) ret = 8;
+            else if (type != "item" && u.Chosen != 0) ret = 2;
+            else if (skill.match_max == 0) ret = 6;
+            else if (Math.Max(skill.pre_cd, skill.round_cd) > 0) ret = 5;
+            else if (u.Info.cur_fury < data.Int("fury")) ret = 3;
+            from.Send(11005, new sc_11005 { ret = ret });
+            if (ret != 0) return;
+            u.Info.cur_fury -= data.Int("fury");
+            skill.round_cd = data.Int("round_cd");
+            if (skill.match_max > 0) skill.match_max--;
+            sc_11011 fury = new sc_11011();
+            fury.list.Add(Update(u, 3, u.Info.cur_fury));
+            Broadcast(11011, fury);
+            SendSkills(u);
+            Broadcast(11006, new sc_11006 { obj_id = u.Info.obj_id, skill_id = skillId });
+            Console.WriteLine(u.Info.name + " uses " + data["name"] + " (fury " + u.Info.cur_fury + "/" + u.Info.total_fury + ")");
+            if (type != "item")
+            {
+                u.Chosen = skillId;
+                return;
+            }
+            u.Info.cur_act += data.Int("act") * 100;
+            Broadcast(11027, new sc_11027 { obj_id = u.Info.obj_id, skill_id = skillId, display_id = index, sex = u.Info.sex, weapon = 0 });
+            int heal = Math.Min(Effect(skillId, "heal"), u.Info.total_hp - u.Info.cur_hp);
+            u.Info.cur_hp += heal;
+            sc_11019 result = new sc_11019();
+            fight_action action = new fight_action { obj_id = u.Info.obj_id };
+            action.effect_list.Add(new fight_effect { effect_type = 1, effect_value = heal });
+            result.action_list.Add(action);
+            result.list.Add(Update(u, 5, u.Info.cur_hp));
+            Broadcast(11019, result);
+        }
+
+        // sc_11021: a player's carried skills.
+        void SendSkills(Unit u)
+        {
+            sc_11021 sc = new sc_11021();
+            sc.skill_list.AddRange(u.Skills);
+            SendTo(u, 11021, sc);
+        }
+
+        // A skill's display: the first of SkillTemplate.skill_display {index, SkillDisplayTemplate id}, its index (the
+        // messages' display_id) and its text.
+        static string Display(int skillId, out int index)
+        {
+            int[] display = Tables.Row("SkillTemplate", skillId).Ints("skill_display");
+            index = display[0];
+            return Tables.Row("SkillDisplayTemplate", display[1])["display"];
+        }
+
+        // A display's type: fly, series, split, spread, item, buff.
+        static string DisplayType(string display)
+        {
+            return Regex.Match(display, "\"fixed_type\":\"(\\w+)\"").Groups[1].Value;
+        }
+
+        // A skill's effect by name in SkillDataTemplate.effect ([{dmg,100}], [{heal,300}], []), 0 if it has none.
+        static int Effect(int skillId, string name)
+        {
+            foreach (string part in Tables.Row("SkillDataTemplate", skillId)["effect"].Split('}'))
+            {
+                string[] f = part.Trim(',', '{', '[', ']', ' ').Split(',');
+                if (f.Length == 2 && f[0] == name) return int.Parse(f[1]);
+            }
+            return 0;
         }
 
         // Damage: the shooter's attack and damage at the skill's percent, less the target's defence; a crit adds crit_inc.
