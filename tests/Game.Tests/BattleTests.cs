@@ -11,6 +11,7 @@ public class BattleTests
     const string Joystick = "UI Root/fightground/BattleSceneView/playerHUD1/joyStick";
     const string Result = "UI Root/ui/GuideBattleResultPanel";
     const string Talk = "UI Root/middleground/GuideTalkView/Bottom/cover";
+    const string Bar = "UI Root/background/BattleView/rightBottom/";
 
     static bool Over(string ui)
     {
@@ -63,6 +64,45 @@ public class BattleTests
             }
             run.Do("click UI Root/ui/coverPanel");
             run.Until("UI Root/background/MainView", 600);
+        }
+    }
+
+    // A role in town carrying 三连弹 and the prop 飞行 starts a battle from the castle's training item: both show in the
+    // skill bar (sc_11021); 三连弹 tapped with no fury is refused ("怒气不足"), 飞行 is taken (cs_11005) and the shot flies
+    // the role itself to where it lands; its one use in a battle spent, the bar drops it.
+    [Fact]
+    public void ACarriedSkillIsUsedInBattleAndOneShortOfFuryIsRefused()
+    {
+        using (PlayerRun run = new PlayerRun("skiller"))
+        {
+            ServerRole role = run.Server.CreateRole(run.Server.GetAccount(1, 1, "skiller"), 1, "技能手", 1, 1);
+            role.Info.level = 5;
+            role.Values[server::PlayerInfoType.Level] = 5;
+            role.GuideTimes = 1;   // past the first training battle, where the client shows no skills (GuideController)
+            foreach (int id in new[] { 100201, 200201 })
+            {
+                role.Skill(id).is_equip = true;
+                role.Skill(id).skill_index = 1;
+            }
+            run.Start();
+            run.Until("nameSp1/process/num");   // the training item's count
+            run.Do("frames 60");
+            run.Do("touch Item_Teleport_900000000001/30001(Clone)(Clone)");
+            run.Until(Joystick, 900);
+            server::GameServer.Fight.Unit unit;
+            lock (run.Server.Sync) unit = role.Fight.Of(role);
+            int start = unit.Info.x;
+
+            run.Until(Bar + "topBtns/btn1/content/count/value \"120\"");   // 飞行 in the bar, its act
+            run.Do("frames 40");
+            run.Do("click " + Bar + "leftBtns/btn1");
+            run.Until("textOriginal \"怒气不足\"", 30);
+            run.Do("click " + Bar + "topBtns/btn1");
+            run.Do("frames 5");
+            run.Do("touch " + Joystick + " -4 -6 10");
+            for (int n = 0; n < 40 && unit.Info.x == start; n++) run.Do("frames 15");
+            lock (run.Server.Sync) Assert.InRange(unit.Info.x - start, 20000, 50000);
+            Assert.DoesNotContain(Bar + "topBtns/btn1/content/count", run.Do("ui"));   // its one use a battle spent
         }
     }
 
