@@ -79,6 +79,7 @@ public class BattleTests
             role.Info.level = 5;
             role.Values[server::PlayerInfoType.Level] = 5;
             role.GuideTimes = 1;   // past the first training battle, where the client shows no skills (GuideController)
+            role.GuideGroup = 1;   // and the skill book's tutorial
             foreach (int id in new[] { 100201, 200201 })
             {
                 role.Skill(id).is_equip = true;
@@ -88,6 +89,8 @@ public class BattleTests
             run.Until("nameSp1/process/num");   // the training item's count
             run.Do("frames 60");
             run.Do("touch Item_Teleport_900000000001/30001(Clone)(Clone)");
+            run.Until(Talk);   // 2_0 before the second training battle
+            run.Do("click " + Talk);
             run.Until(Joystick, 900);
             server::GameServer.Fight.Unit unit;
             lock (run.Server.Sync) unit = role.Fight.Of(role);
