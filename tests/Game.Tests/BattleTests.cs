@@ -18,6 +18,22 @@ public class BattleTests
         return ui.Contains(Result) || ui.Contains(Talk);
     }
 
+    // Aims and fires at the training dummy each turn until the battle ends (the result or a talk shows).
+    static string Fight(PlayerRun run)
+    {
+        string ui = run.Until(Joystick, 900);
+        // the dummy stands 12 to the right: a pull of 8.36 down-left launches the shell at (7.5, 7.5) onto it, once the
+        // skill panel has slid in (in the newbie battle a shot before that is dropped)
+        for (int shot = 0; shot < 20 && !Over(ui); shot++)
+        {
+            run.Do("frames 40");
+            run.Do("touch " + Joystick + " -8.36 -8.36 10");
+            for (int n = 0; n < 60 && (ui = run.Do("ui")).Contains(Joystick) && !Over(ui); n++) run.Do("frames 15");
+            for (int n = 0; n < 60 && !(ui = run.Do("ui")).Contains(Joystick) && !Over(ui); n++) run.Do("frames 15");
+        }
+        return ui;
+    }
+
     static ServerRole RoleOf(PlayerRun run, string account)
     {
         lock (run.Server.Sync)
@@ -38,16 +54,7 @@ public class BattleTests
             run.Do("click UI Root/ui/CreateRoleView/mainPanel/ShowroomPanel/right/bg/inputPart/random");
             run.Do("frames 15");
             run.Do("click UI Root/ui/CreateRoleView/mainPanel/ShowroomPanel/right/bg/EnterGame");
-            string ui = run.Until(Joystick, 900);
-            // the dummy stands 12 to the right: a pull of 8.36 down-left launches the shell at (7.5, 7.5) onto it, once the
-            // skill panel has slid in (in the newbie battle a shot before that is dropped)
-            for (int shot = 0; shot < 20 && !Over(ui); shot++)
-            {
-                run.Do("frames 40");
-                run.Do("touch " + Joystick + " -8.36 -8.36 10");
-                for (int n = 0; n < 60 && (ui = run.Do("ui")).Contains(Joystick) && !Over(ui); n++) run.Do("frames 15");
-                for (int n = 0; n < 60 && !(ui = run.Do("ui")).Contains(Joystick) && !Over(ui); n++) run.Do("frames 15");
-            }
+            string ui = Fight(run);
             // a win's talk (GuideBattleNpcTalkTemplate 1_1) comes before the result
             if (ui.Contains(Talk))
             {
@@ -64,6 +71,38 @@ public class BattleTests
             }
             run.Do("click UI Root/ui/coverPanel");
             run.Until("UI Root/background/MainView", 600);
+        }
+    }
+
+    // A role 10 exp short of level 5 wins a training battle (50 exp): the server raises it to level 5 with GrowTemplate 5's
+    // attributes, the rest of the exp counting there, and back in town the level-up panel shows the gain and the skill
+    // level 5 unlocks.
+    [Fact]
+    public void AWonBattleThatFillsTheLevelRaisesItWithItsAttributes()
+    {
+        using (PlayerRun run = new PlayerRun("climber"))
+        {
+            ServerRole role = run.Server.CreateRole(run.Server.GetAccount(1, 1, "climber"), 1, "攀登者", 1, 1);
+            role.GuideTimes = 1;
+            role.Info.level = 4;
+            role.Values[server::PlayerInfoType.Level] = 4;
+            role.Values[server::PlayerInfoType.Exp] = 1590;
+            run.Start();
+            run.Until("MainView/headPortraitPanel/playerName");
+            run.Do("frames 30");
+            run.Do("touch Item_Teleport_900000000001/30001(Clone)(Clone)");
+            run.Until(Talk);
+            run.Do("click " + Talk);
+            Assert.Contains(Result, Fight(run));
+            run.Do("click UI Root/ui/coverPanel");
+            string ui = run.Until("UI Root/message/levelUpPanel/skillName1 \"三连弹\"", 900);
+            Assert.Contains("levelUpPanel/attrIncPanel/newIncAttr(Clone)/attribute \"生命: 1300\"", ui);
+            lock (run.Server.Sync)
+            {
+                Assert.Equal(5, role.Values[server::PlayerInfoType.Level]);
+                Assert.Equal(40, role.Values[server::PlayerInfoType.Exp]);
+                Assert.Equal(1400, role.Attribute.hp);
+            }
         }
     }
 
