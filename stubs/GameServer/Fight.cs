@@ -92,7 +92,7 @@ namespace GameServer
             return list;
         }
 
-        static Unit Make(string name, int level, int type, long uniqueId)
+        public static Unit Make(string name, int level, int type, long uniqueId)
         {
             Unit u = new Unit();
             u.Info.type = type;
@@ -582,12 +582,13 @@ namespace GameServer
                     fight_result fr = new fight_result
                     {
                         user_id = o.Info.unique_id, user_name = o.Info.name, camp_id = o.Info.room_id, kill_num = o.Info.kill_num,
-                        hurt = o.Hurt, hit_rate = o.Shots == 0 ? 0 : o.Hits * 100 / o.Shots
+                        hurt = o.Hurt, hit_rate = o.Shots == 0 ? 0 : o.Hits * 10000 / o.Shots
                     };
                     fr.info_list.AddRange(o.Info.model_list);
                     sc.end_result.Add(fr);
                 }
-                if (win) sc.award.AddRange(server.Online[u.Role.Info.user_id].Won(System));
+                if (System == 1) sc.award.AddRange(server.Online[u.Role.Info.user_id].CupEnd(win));
+                else if (win) sc.award.AddRange(server.Online[u.Role.Info.user_id].Won(System));
                 if (System == 3) SendTo(u, 10014, new sc_10014 { guide_times = u.Role.GuideTimes });
                 SendTo(u, 11099, sc);
                 Console.WriteLine(u.Info.name + (win ? " wins" : " loses") + " the battle");

@@ -62,6 +62,7 @@ namespace GameServer
         public readonly Dictionary<long, Session> Online = new Dictionary<long, Session>();   // the role in game on each connection
         public readonly List<byte[]> Voices = new List<byte[]>();   // the voice lines' recordings, voice_id = index + 1
         public readonly HashSet<string> UsedGiftCodes = new HashSet<string>();   // each gift code is taken once
+        public readonly Dictionary<long, CupRoom> CupRooms = new Dictionary<long, CupRoom>();   // the cup contest's rooms by id
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<long, Role> roles = new Dictionary<long, Role>();
         readonly Random random = new Random();

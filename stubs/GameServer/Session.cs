@@ -118,7 +118,7 @@ namespace GameServer
             if (!HandleLogin(cmd, body) && inGame != null && !HandleSystem(cmd, body) && !HandleMainRole(cmd, body) && !HandleChests(cmd, body)
                 && !HandleSkill(cmd, body) && !HandleBag(cmd, body) && !HandleMail(cmd, body)
                 && !HandleChat(cmd, body) && !HandleGm(cmd, body) && !HandleSettings(cmd, body) && !HandleSmithy(cmd, body)
-                && !HandleCloth(cmd, body) && !HandleBattle(cmd, body) && !HandleGuide(cmd, body))
+                && !HandleCloth(cmd, body) && !HandleBattle(cmd, body) && !HandleGuide(cmd, body) && !HandleCupContest(cmd, body))
                 Console.WriteLine("unhandled cs_" + cmd);
         }
     }
