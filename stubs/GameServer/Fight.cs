@@ -19,7 +19,7 @@ namespace GameServer
         {
             public fight_object Info = new fight_object();
             public Role Role;          // the player's role; null for a robot or a monster
-            public Dictionary<string, int> Attr = new Dictionary<string, int>();
+            public Dictionary<string, int> Attr;   // its level's attributes (Grow)
             public bool Loaded, Left;
             public int Hurt, Shots, Hits, Turns;
             public List<fight_skill> Skills = new List<fight_skill>();   // the carried skills: cooldowns, uses left (-1 no limit)
@@ -99,18 +99,24 @@ namespace GameServer
             u.Info.name = name;
             u.Info.level = level;
             u.Info.unique_id = uniqueId;
-            // fight_attribute: {name,0,value} per attribute
-            string[] parts = Tables.Row("GrowTemplate", level)["fight_attribute"].Replace("[", "").Replace("]", "").Split('}');
-            foreach (string part in parts)
-            {
-                string[] f = part.Trim(',', '{', ' ').Split(',');
-                if (f.Length == 3) u.Attr[f[0]] = int.Parse(f[2]);
-            }
+            u.Attr = Grow(level);
             u.Info.cur_hp = u.Info.total_hp = u.Attr["hp"];
             u.Info.total_fury = u.Attr["fury"];
             u.Info.strength = u.Attr["strength"];
             u.Info.act_rate = u.Attr["act_rate"];
             return u;
+        }
+
+        // A level's attributes: GrowTemplate.fight_attribute, {name,0,value} per attribute.
+        public static Dictionary<string, int> Grow(int level)
+        {
+            Dictionary<string, int> attributes = new Dictionary<string, int>();
+            foreach (string part in Tables.Row("GrowTemplate", level)["fight_attribute"].Replace("[", "").Replace("]", "").Split('}'))
+            {
+                string[] f = part.Trim(',', '{', ' ').Split(',');
+                if (f.Length == 3) attributes[f[0]] = int.Parse(f[2]);
+            }
+            return attributes;
         }
 
         // Starts a battle of system on map between two teams: players and robots stand at the map's born points (team 1

@@ -58,12 +58,9 @@ namespace GameServer
                     Values[PlayerInfoType.Exp] -= grow.Int("exp");
                     Values[PlayerInfoType.Level]++;
                     Info.level = (int)Values[PlayerInfoType.Level];
-                    // the new level's attributes: GrowTemplate.fight_attribute {name,0,value}, named as sc_10009's fields
-                    foreach (string part in Tables.Row("GrowTemplate", Info.level)["fight_attribute"].Replace("[", "").Replace("]", "").Split('}'))
-                    {
-                        string[] f = part.Trim(',', '{', ' ').Split(',');
-                        if (f.Length == 3 && typeof(attribute).GetProperty(f[0]) != null) typeof(attribute).GetProperty(f[0]).SetValue(Attribute, int.Parse(f[2]));
-                    }
+                    // the new level's attributes, named as sc_10009's fields
+                    foreach (KeyValuePair<string, int> a in Fight.Grow(Info.level))
+                        typeof(attribute).GetProperty(a.Key)?.SetValue(Attribute, a.Value);
                 }
                 return null;
             }
