@@ -61,7 +61,26 @@ namespace DG.Tweening
             if (done && !complete)
             {
                 complete = true;
-                if (onComplete != null) onComplete();
+                Call(onComplete);
+            }
+        }
+
+        /// Runs a callback; in safe mode an exception it throws is logged and the tween goes on.
+        internal static void Call(TweenCallback callback)
+        {
+            if (callback == null) return;
+            if (!DOTween.useSafeMode)
+            {
+                callback();
+                return;
+            }
+            try
+            {
+                callback();
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning("DOTween safe mode: an error inside a tween callback was taken care of: " + e);
             }
         }
 
@@ -87,7 +106,7 @@ namespace DG.Tweening
             if (killed) return;
             killed = true;
             TweenManager.Remove(this);
-            if (onKill != null) onKill();
+            Call(onKill);
         }
     }
 
@@ -187,7 +206,7 @@ namespace DG.Tweening
             {
                 if (item.callback != null)
                 {
-                    if (lastPosition < item.position && item.position <= loopPosition) item.callback();
+                    if (lastPosition < item.position && item.position <= loopPosition) Call(item.callback);
                 }
                 else if (loopPosition >= item.position)
                 {

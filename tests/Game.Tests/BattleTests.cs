@@ -71,6 +71,9 @@ public class BattleTests
             }
             run.Do("click UI Root/ui/coverPanel");
             run.Until("UI Root/background/MainView", 600);
+            // the victory box's cup animation ends by lifting MainView's cover, though its cup button throws (DOTween's safe mode)
+            run.Do("frames 150");
+            Assert.DoesNotContain("UI Root/background/MainView/coverPanel", run.Do("ui"));
         }
     }
 
