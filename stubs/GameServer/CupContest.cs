@@ -4,7 +4,8 @@
 // two with cool-downs, pop up on the invited (sc_13006); the online list (cs_13900). The leader's match (cs_13010, its
 // cancel cs_13011) pairs the room with another matching room, or after MatchSeconds with robots, and starts the cup
 // battle: system 1, 4v4 on the map of the arena stage (ArenaStageTemplate), robots in the empty seats. Its end
-// (CupEnd) pays a win as any battle's (a crown and a victory box) and moves the arena score by the stage's rule.
+// (CupEnd) pays a win as any battle's (a crown and a victory box) and moves the arena score by the stage's rule, and
+// the stage with it; then each member has its room again (sc_13003).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,7 +75,7 @@ namespace GameServer
             ToMembers(room, 13003, RoomInfo(room));
         }
 
-        sc_13003 RoomInfo(CupRoom room)
+        public static sc_13003 RoomInfo(CupRoom room)
         {
             sc_13003 sc = new sc_13003 { ret = 0, room_id = room.Id };
             foreach (Role m in room.Members) sc.info.Add(Member(room, m));
@@ -273,12 +274,14 @@ namespace GameServer
                 if (r.Match != null) r.Match.Dispose();
             }
             int map = Tables.Row("ArenaStageTemplate", ArenaStage()).Ints("map_id")[0];
-            Fight.Start(server, 1, map, Team(room, 0), Team(other, RoomSize));
+            List<string> names = new List<string>();
+            Fight.Start(server, 1, map, Team(room, 0, names), Team(other, RoomSize, names));
         }
 
         // A side of the cup battle: the room's members in game, and robots of the room's leader's level in the empty
-        // seats, each in the default dress of a sex by chance (ids from firstId + 1 on, below any role's).
-        List<Fight.Unit> Team(CupRoom room, int firstId)
+        // seats, each in the default dress of a sex by chance (ids from firstId + 1 on, below any role's), named apart from
+        // the names the battle has given already.
+        List<Fight.Unit> Team(CupRoom room, int firstId, List<string> names)
         {
             List<Fight.Unit> team = new List<Fight.Unit>();
             if (room != null)
@@ -290,7 +293,7 @@ namespace GameServer
                 Role look = new Role();
                 look.Info.sex = chance.Next(2);
                 look.PutOnDefaultDress();
-                Fight.Unit robot = Fight.Make(server.RandomName(look.Info.sex), level, 2, firstId + team.Count + 1);
+                Fight.Unit robot = Fight.Make(server.RandomName(look.Info.sex, names), level, 2, firstId + team.Count + 1);
                 robot.Info.sex = look.Info.sex;
                 robot.Info.model_list.AddRange(look.Avatar);
                 team.Add(robot);
@@ -299,17 +302,26 @@ namespace GameServer
         }
 
         // The end of a cup battle for the role: the arena score moves by its stage's add_base_score or reduce_base_score
-        // (not below 0; award 20); a win pays as any battle's, a victory box shown by its item (none: the slots are full).
+        // (not below 0; award 20) and the stage follows it (the highest ArenaStageTemplate row it reaches; the highest
+        // stage reached only rises); a win pays as any battle's, each award in amount as the cup's result panel reads it,
+        // a victory box shown by its item (none: the slots are full).
         public List<award_info> CupEnd(bool win)
         {
             Dictionary<string, string> stage = Tables.Row("ArenaStageTemplate", ArenaStage());
             int score = Score(inGame), change = win ? stage.Int("add_base_score") : -Math.Min(score, stage.Int("reduce_base_score"));
             inGame.Values[PlayerInfoType.Score] = score + change;
+            int reached = 0;
+            foreach (Dictionary<string, string> row in Tables.Rows("ArenaStageTemplate").Values)
+                if (score + change >= row.Int("score")) reached = Math.Max(reached, row.Int("stage"));
+            long highest;
+            inGame.Values.TryGetValue(PlayerInfoType.historyMaxStage, out highest);
+            inGame.Values[PlayerInfoType.stage] = reached;
+            inGame.Values[PlayerInfoType.historyMaxStage] = Math.Max(highest, reached);
             List<award_info> awards = new List<award_info>();
             if (win)
             {
                 int boxes = inGame.Boxes.FindAll(b => b.box_type == 3).Count;
-                awards.AddRange(Won(1));
+                foreach (award_info award in Won(1)) awards.Add(new award_info { template_id = award.template_id, amount = award.add_amount });
                 if (inGame.Boxes.FindAll(b => b.box_type == 3).Count > boxes) awards.Add(new award_info { template_id = VictoryBoxItem, amount = 1 });
             }
             else SendValues();

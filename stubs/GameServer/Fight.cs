@@ -599,6 +599,9 @@ namespace GameServer
                 SendTo(u, 11099, sc);
                 Console.WriteLine(u.Info.name + (win ? " wins" : " loses") + " the battle");
             }
+            if (System == 1)
+                foreach (Unit u in units)
+                    if (Present(u) && u.Role.Room != null) SendTo(u, 13003, Session.RoomInfo(u.Role.Room));
             foreach (Unit u in units)
                 if (u.Role != null && u.Role.Fight == this) u.Role.Fight = null;
             return true;

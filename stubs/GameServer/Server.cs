@@ -177,7 +177,8 @@ namespace GameServer
             return dropped;
         }
 
-        public string RandomName(int sex)
+        // A name no role has, nor one of the names taken (which then holds it too).
+        public string RandomName(int sex, List<string> taken = null)
         {
             string[] given = Given[sex == 0 ? 0 : 1];
             string name;
@@ -185,7 +186,8 @@ namespace GameServer
             {
                 name = Surnames[random.Next(Surnames.Length)] + given[random.Next(given.Length)];
                 if (NameTaken(name)) name += random.Next(10, 100);
-            } while (NameTaken(name));
+            } while (NameTaken(name) || taken != null && taken.Contains(name));
+            if (taken != null) taken.Add(name);
             return name;
         }
     }

@@ -17,16 +17,18 @@ public class CupContestTests
         return role;
     }
 
-    // A role taps the castle's cup building: a room with the role as its leader. Begin shows the match panel and, with
-    // no other room matching, the cup battle (system 1) starts against robots, 4v4. The other side falling out of the
-    // map (the server's cs_11018 rule) ends it won: the result view, then the detail panel with the arena score gained and
-    // the victory box, the crown and the box counted on the server, and the role back in town with its room.
+    // A role 10 short of stage 1's score taps the castle's cup building: a room with the role as its leader. Begin shows
+    // the match panel and, with no other room matching, the cup battle (system 1) starts against robots, 4v4, the wind
+    // tip over the wind flag. The other side falling out of the map (the server's cs_11018 rule) ends it won: the result
+    // view, then the detail panel with the arena score gained, the gold paid and the victory box, the crown and the box
+    // counted on the server, the stage raised, and the role back in town with its room, its card showing the new score.
     [Fact]
     public void RoomMatchesAndTheWonCupBattleCountsACrown()
     {
         using (PlayerRun run = new PlayerRun("cupper"))
         {
             ServerRole role = Role(run, "cupper", "杯赛选手");
+            role.Values[server::PlayerInfoType.Score] = 990;
             run.Start();
             run.Until("gonggao/Label");
             run.Do(CupBuilding);
@@ -34,7 +36,7 @@ public class CupContestTests
             Assert.Contains(View + "room/cards/cardPrefab/leaderTip\n", run.Do("ui " + View + "room"));
             run.Do("click " + View + "btnBegin");
             run.Until("UI Root/foreground/CupContestMatchPanel/time");
-            run.Until("BattleSceneView/playerHUD8", 900);
+            Assert.Contains("BattleView/top/desc_root/desc_tip \"风会影响导弹的飞行轨迹，风越大影响越大\"", run.Until("BattleSceneView/playerHUD8", 900));
             lock (run.Server.Sync)
             {
                 Assert.Equal(1, role.Fight.System);
@@ -45,13 +47,16 @@ public class CupContestTests
             Assert.Contains("CupContestBattleResultView_new/winPart", result);
             string ui = run.Until("CupContestDetailResultPanel/cupAward/name \"+20\"");
             Assert.Contains("CupContestDetailResultPanel/awards/awardPre/name \"胜利宝箱X1\"", ui);
+            Assert.Contains("CupContestDetailResultPanel/awards/awardPre/name \"金币X100\"", ui);
             lock (run.Server.Sync)
             {
                 Assert.Equal(1, role.Boxes[1].progress);
                 Assert.Contains(role.Boxes, b => b.box_type == 3);
-                Assert.Equal(20, role.Values[server::PlayerInfoType.Score]);
+                Assert.Equal(1010, role.Values[server::PlayerInfoType.Score]);
+                Assert.Equal(1, role.Values[server::PlayerInfoType.stage]);
+                Assert.Equal(1, role.Values[server::PlayerInfoType.historyMaxStage]);
             }
-            run.Until(View + "btnBegin", 900);
+            run.Until(View + "room/cards/cardPrefab/info/scoreNum \"1010\"", 900);
             run.Until("MainView/chestPanel/commonChests/commonChest/crownLabel/condition \"1/10\"");
         }
     }
