@@ -9,6 +9,27 @@ using pb;
 
 namespace GameServer
 {
+    public partial class Role
+    {
+        // An item for the role's sex: ItemTemplate.need_sex (2 both).
+        public bool ForSex(int templateId)
+        {
+            int sex = Tables.Row("ItemTemplate", templateId).Int("need_sex");
+            return sex == 2 || sex == Info.sex;
+        }
+
+        // The suit (SuitTemplate) of the role's sex that holds the cloth, 0 for none.
+        public int SuitOf(int templateId)
+        {
+            foreach (Dictionary<string, string> suit in Tables.Rows("SuitTemplate").Values)
+            {
+                int[] cloths = suit.Ints("cloths");
+                if (Array.IndexOf(cloths, templateId) >= 0 && Array.TrueForAll(cloths, ForSex)) return suit.Int("suit_id");
+            }
+            return 0;
+        }
+    }
+
     public partial class Session
     {
         const int DyeTool = 702001;
@@ -24,24 +45,6 @@ namespace GameServer
             }
         }
 
-        // An item for the role's sex: ItemTemplate.need_sex (2 both).
-        bool ForSex(int templateId)
-        {
-            int sex = Tables.Row("ItemTemplate", templateId).Int("need_sex");
-            return sex == 2 || sex == inGame.Info.sex;
-        }
-
-        // The suit (SuitTemplate) of the role's sex that holds the cloth, 0 for none.
-        int SuitOf(int templateId)
-        {
-            foreach (Dictionary<string, string> suit in Tables.Rows("SuitTemplate").Values)
-            {
-                int[] cloths = suit.Ints("cloths");
-                if (Array.IndexOf(cloths, templateId) >= 0 && Array.TrueForAll(cloths, ForSex)) return suit.Int("suit_id");
-            }
-            return 0;
-        }
-
         // The shops of the role's sex: 1 every cloth (GoodsTemplate), 2 the cloths of its suits, each with its suit.
         void SendShops()
         {
@@ -49,8 +52,8 @@ namespace GameServer
             sc_12200 suits = new sc_12200 { shop_id = 2 };
             foreach (Dictionary<string, string> goods in Tables.Rows("GoodsTemplate").Values)
             {
-                if (!ForSex(goods.Int("item_id"))) continue;
-                goods_info info = new goods_info { goods_id = goods.Int("goods_id"), num = 1, suit_id = SuitOf(goods.Int("item_id")) };
+                if (!inGame.ForSex(goods.Int("item_id"))) continue;
+                goods_info info = new goods_info { goods_id = goods.Int("goods_id"), num = 1, suit_id = inGame.SuitOf(goods.Int("item_id")) };
                 cloths.info.Add(info);
                 if (info.suit_id != 0) suits.info.Add(info);
             }
@@ -91,7 +94,7 @@ namespace GameServer
                 Dictionary<string, string> goods = Tables.Row("GoodsTemplate", info.goods_id);
                 if (info.num <= 0) result = 2;
                 else if (goods == null) result = 3;
-                else if (!ForSex(goods.Int("item_id"))) result = 4;
+                else if (!inGame.ForSex(goods.Int("item_id"))) result = 4;
                 else if (goods.Int("arena_stage") > stage) result = 8;
                 else
                 {
@@ -116,7 +119,6 @@ namespace GameServer
                 {
                     int templateId = Tables.Row("GoodsTemplate", info.goods_id).Int("item_id");
                     item_info item = inGame.AddItem(templateId, info.num);
-                    item.cloth_info = new cloth_info { suit_id = SuitOf(templateId) };
                     bought.Add(item);
                 }
                 changed.AddRange(bought);

@@ -12,7 +12,8 @@ namespace GameServer
     {
         static long lastItemId;
 
-        // A new item of the ItemTemplate id in the role's bag; equipment carries its EquipTemplate.basic_attr.
+        // A new item of the ItemTemplate id in the role's bag; equipment carries its EquipTemplate.basic_attr, a cloth part
+        // (category 3) its cloth_info with its suit.
         public item_info AddItem(int templateId, int amount)
         {
             item_info item = new item_info { item_id = Interlocked.Increment(ref lastItemId), template_id = templateId, amount = amount };
@@ -22,6 +23,7 @@ namespace GameServer
                 item.equip_info = new equip_info();
                 AddAttributes(item.equip_info.base_attr, equip["basic_attr"]);
             }
+            if (Tables.Row("ItemTemplate", templateId).Int("category_id") == 3) item.cloth_info = new cloth_info { suit_id = SuitOf(templateId) };
             Items.Add(item);
             return item;
         }
@@ -79,7 +81,6 @@ namespace GameServer
                 if (templateId == 0) continue;
                 item_info item = AddItem(templateId, 1);
                 item.is_equip = true;
-                item.cloth_info = new cloth_info();
                 int avatarId = Tables.Row("ClothTemplate", templateId + "_" + Info.sex).Int("avatar_id");
                 Avatar.Add(new model_info_send { type = Tables.Row("AvatarTemplate", avatarId).Int("part"), avator_id = avatarId });
             }

@@ -8,11 +8,13 @@ public class ClothTests
     const string View = "UI Root/ui/ClothView/";
     const string Card = View + "rightPart/showPanel/scrollview/pagegrids/pageHolder1/card1/";
 
-    // A woman (sex 0) in town with the diamonds given opens the cloth shop's dresses (GoodsTemplate 1: 蔷薇长裙, 60 diamonds).
+    // A woman (sex 0) in town with the diamonds given, and the wing a GM gives (-gm item 100601: Role.Award), opens the
+    // cloth shop's dresses (GoodsTemplate 1: 蔷薇长裙, 60 diamonds).
     static server::GameServer.Role OpenDressShop(PlayerRun run, string account, long diamonds)
     {
         server::GameServer.Role role = run.Server.CreateRole(run.Server.GetAccount(1, 1, account), 1, "霓裳客", 0, 0);
         role.Values[server::PlayerInfoType.Diamond] = diamonds;
+        role.Award(100601, 1);
         run.Start();
         run.Until("MainView/headPortraitPanel/playerName");
         run.Do("click UI Root/background/MainView/menu1/socialButton");
@@ -23,8 +25,9 @@ public class ClothTests
         return role;
     }
 
-    // The dress bought with the card's buy button, then tried on in the wardrobe and worn with btnOK: the server's role
-    // wears it (its body part the dress's ClothTemplate avatar 100302) and so does the player's avatar in the castle.
+    // The dress bought with the card's buy button, then tried on in the wardrobe with the GM's wing and worn with btnOK:
+    // the server's role wears them (the body part the dress's ClothTemplate avatar 100302, the wing 100601) and so does
+    // the player's avatar in the castle.
     [Fact]
     public void BuyAndWearADress()
     {
@@ -42,6 +45,8 @@ public class ClothTests
 
             run.Do("click " + View + "rightPart/tabButton/button1");
             run.Do("click " + Card + "icon");
+            run.Do("click " + View + "rightPart/tabButton/partButtons/button6");
+            run.Do("click " + Card + "icon");
             run.Do("click " + View + "bgPanel/modelPanel/btnOK");
             run.Until("textOriginal \"穿戴成功\"");
             lock (run.Server.Sync)
@@ -49,10 +54,13 @@ public class ClothTests
                 Assert.True(role.Items.Single(i => i.template_id == 100302).is_equip);
                 Assert.False(role.Items.Single(i => i.template_id == 100301).is_equip);
                 Assert.Equal(100302, role.Avatar.Single(p => p.type == 3).avator_id);
+                Assert.True(role.Items.Single(i => i.template_id == 100601).is_equip);
             }
             run.Do("click " + View + "buttonClose");
             run.Do("frames 10");
-            Assert.Contains("AvatarCharacter/100302(Clone)", run.Do("ui Player_" + role.Info.user_id));
+            string avatar = run.Do("ui Player_" + role.Info.user_id);
+            Assert.Contains("AvatarCharacter/100302(Clone)", avatar);
+            Assert.Contains("/100601(Clone)", avatar);
         }
     }
 
