@@ -28,8 +28,7 @@ namespace GameServer
                     break;
                 case "level":
                     if (Tables.Row("GrowTemplate", value) == null) return true;   // the levels there are
-                    inGame.Info.level = value;
-                    inGame.Values[PlayerInfoType.Level] = value;
+                    inGame.SetLevel(value);
                     SendValues();
                     break;
                 case "fight":   // GMPanel: 单人战斗 (1), 双人战斗 (2); system 0 (BattleSystem.gm)

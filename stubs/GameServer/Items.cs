@@ -58,11 +58,7 @@ namespace GameServer
                     && Values[PlayerInfoType.Exp] >= (grow = Tables.Row("GrowTemplate", Values[PlayerInfoType.Level])).Int("exp"))
                 {
                     Values[PlayerInfoType.Exp] -= grow.Int("exp");
-                    Values[PlayerInfoType.Level]++;
-                    Info.level = (int)Values[PlayerInfoType.Level];
-                    // the new level's attributes, named as sc_10009's fields
-                    foreach (KeyValuePair<string, int> a in Fight.Grow(Info.level))
-                        typeof(attribute).GetProperty(a.Key)?.SetValue(Attribute, a.Value);
+                    SetLevel(Info.level + 1);
                 }
                 return null;
             }
@@ -70,6 +66,14 @@ namespace GameServer
             if (item == null || row.Int("max_count") <= 1) return AddItem(templateId, amount);
             item.amount += amount;
             return item;
+        }
+
+        // The role at a level (from exp or a GM's): the level and its attributes, named as sc_10009's fields.
+        public void SetLevel(int level)
+        {
+            Values[PlayerInfoType.Level] = Info.level = level;
+            foreach (KeyValuePair<string, int> a in Fight.Grow(level))
+                typeof(attribute).GetProperty(a.Key)?.SetValue(Attribute, a.Value);
         }
 
         // The default dress of the role's career (CareerTemplate.dress, one cloth item a part, 0 for none; the client keys
