@@ -496,7 +496,10 @@ namespace GameServer
                 return;
             }
             if (u != turn || !MayAct(role) || fired) { from.Send(11009, new sc_11009 { ret = 1 }); return; }
-            int cost = (int)Math.Round(Math.Abs(x - u.Info.x) / 2000f) * MoveCost;
+            // the client sends a step from where its unit stands (BattleSceneController.OnControlMove: its position plus
+            // 0.2), behind the last x while the unit still walks there (OnDoMove, 0.4 s): a move walks a step, or the steps
+            // from the last x if farther
+            int cost = Math.Max(1, (int)Math.Round(Math.Abs(x - u.Info.x) / 2000f)) * MoveCost;
             if (u.Info.strength < cost) { from.Send(11009, new sc_11009 { ret = 2 }); return; }
             u.Info.strength -= cost;
             u.Info.x = x;

@@ -152,15 +152,17 @@ public class BattleTests
     }
 
     // The server's rules of a turn, through the game's socket: a shot before the role's turn is refused (1), a second
-    // shot in one turn too (2); the impact every client reports counts once, and its damage is attack and damage less
-    // defence (a crit times crit_inc); the dummy's turn is aimed and fired by the client, and so is the role's on auto.
+    // shot in one turn too (2); a move, the client's step from where its unit stands (its position lags the last x by
+    // what the unit still walks), costs 2 strength, and with the 100 spent the next is refused (2); the impact every
+    // client reports counts once, and its damage is attack and damage less defence (a crit times crit_inc); the dummy's
+    // turn is aimed and fired by the client, and so is the role's on auto.
     [Fact]
     public void ShotsOutOfTurnAreRefusedAndAnImpactCountsOnce()
     {
         server::GameServer.Server gameServer = new server::GameServer.Server();
         gameServer.Start(0);
         Handler handler = new Handler();
-        SocketManager socket = Connect(gameServer.Port, handler, 10002, 10003, 11001, 11002, 11004, 11007, 11008, 11015, 11016, 11019, 11023);
+        SocketManager socket = Connect(gameServer.Port, handler, 10002, 10003, 11001, 11002, 11004, 11007, 11008, 11009, 11015, 11016, 11019, 11023);
         try
         {
             socket.SendLogin(10001, new pb.cs_10001 { account_name = "gunner", suid = "gunner", platform_id = 1, server_id = 1 });
@@ -178,6 +180,11 @@ public class BattleTests
             List<pb.fight_object> units = Pump<pb.sc_11002>(socket, handler, 11002).obj_list;
             Assert.Equal(1, Pump<pb.sc_11004>(socket, handler, 11004).type);
             Assert.Equal(1, Pump<pb.sc_11004>(socket, handler, 11004).obj_id);
+
+            for (int step = 1; step <= 51; step++)
+                socket.Send(11009, new pb.cs_11009 { obj_id = 1, x = units[0].x + step * 400, y = units[0].y });
+            for (int step = 1; step <= 50; step++) Assert.Equal(0, Pump<pb.sc_11009>(socket, handler, 11009).ret);
+            Assert.Equal(2, Pump<pb.sc_11009>(socket, handler, 11009).ret);
 
             socket.Send(11007, new pb.cs_11007 { x = 75000, y = 75000 });
             socket.Send(11007, new pb.cs_11007 { x = 75000, y = 75000 });
