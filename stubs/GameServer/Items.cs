@@ -12,7 +12,8 @@ namespace GameServer
     {
         static long lastItemId;
 
-        // A new item of the ItemTemplate id in the role's bag; equipment carries its EquipTemplate.basic_attr.
+        // A new item of the ItemTemplate id in the role's bag; equipment carries its EquipTemplate.basic_attr, a cloth part
+        // (category 3) its cloth_info with its suit.
         public item_info AddItem(int templateId, int amount)
         {
             item_info item = new item_info { item_id = Interlocked.Increment(ref lastItemId), template_id = templateId, amount = amount };
@@ -22,6 +23,7 @@ namespace GameServer
                 item.equip_info = new equip_info();
                 AddAttributes(item.equip_info.base_attr, equip["basic_attr"]);
             }
+            if (Tables.Row("ItemTemplate", templateId).Int("category_id") == 3) item.cloth_info = new cloth_info { suit_id = SuitOf(templateId) };
             Items.Add(item);
             return item;
         }
@@ -56,11 +58,7 @@ namespace GameServer
                     && Values[PlayerInfoType.Exp] >= (grow = Tables.Row("GrowTemplate", Values[PlayerInfoType.Level])).Int("exp"))
                 {
                     Values[PlayerInfoType.Exp] -= grow.Int("exp");
-                    Values[PlayerInfoType.Level]++;
-                    Info.level = (int)Values[PlayerInfoType.Level];
-                    // the new level's attributes, named as sc_10009's fields
-                    foreach (KeyValuePair<string, int> a in Fight.Grow(Info.level))
-                        typeof(attribute).GetProperty(a.Key)?.SetValue(Attribute, a.Value);
+                    SetLevel(Info.level + 1);
                 }
                 return null;
             }
@@ -68,6 +66,14 @@ namespace GameServer
             if (item == null || row.Int("max_count") <= 1) return AddItem(templateId, amount);
             item.amount += amount;
             return item;
+        }
+
+        // The role at a level (from exp or a GM's): the level and its attributes, named as sc_10009's fields.
+        public void SetLevel(int level)
+        {
+            Values[PlayerInfoType.Level] = Info.level = level;
+            foreach (KeyValuePair<string, int> a in Fight.Grow(level))
+                typeof(attribute).GetProperty(a.Key)?.SetValue(Attribute, a.Value);
         }
 
         // The default dress of the role's career (CareerTemplate.dress, one cloth item a part, 0 for none; the client keys
@@ -79,7 +85,6 @@ namespace GameServer
                 if (templateId == 0) continue;
                 item_info item = AddItem(templateId, 1);
                 item.is_equip = true;
-                item.cloth_info = new cloth_info();
                 int avatarId = Tables.Row("ClothTemplate", templateId + "_" + Info.sex).Int("avatar_id");
                 Avatar.Add(new model_info_send { type = Tables.Row("AvatarTemplate", avatarId).Int("part"), avator_id = avatarId });
             }
