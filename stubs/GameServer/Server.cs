@@ -136,14 +136,10 @@ namespace GameServer
             role.Info.nick_name = name;
             role.Info.server_id = serverId;
             role.Info.sex = sex;
-            role.Info.level = 1;
-            role.Values[PlayerInfoType.Level] = 1;
+            role.SetLevel(1);
             role.Values[PlayerInfoType.Exp] = 0;
             role.Values[PlayerInfoType.Diamond] = 0;
             role.Values[PlayerInfoType.Gold] = 0;
-            role.Attribute.hp = 1000;
-            role.Attribute.atk = 100;
-            role.Attribute.def = 50;
             role.PutOnDefaultDress();
             // The starting equipment, in the bag: the equipment (category 2) the EquipTemplate rows describe.
             foreach (string templateId in Tables.Rows("EquipTemplate").Keys)

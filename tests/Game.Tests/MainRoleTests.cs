@@ -20,13 +20,12 @@ public class MainRoleTests
         using (PlayerRun run = new PlayerRun("renamer"))
         {
             server::GameServer.Role role = RoleInTown(run, "renamer", "改名之前");
-            role.Attribute.dmg = 321;
             RoleInTown(run, "other", "别人的名字");
             run.Start();
             run.Until("MainView/headPortraitPanel/playerName \"改名之前\"");
 
             run.Do("click UI Root/background/MainView/headPortraitPanel/headPortraitPlaceHolder");
-            string ui = run.Until("roleStatus/content/base_data2/value \"321\"");
+            string ui = run.Until("roleStatus/content/base_data2/value \"100\"");
             Assert.Contains("CharacterInfoView/playerName/playerNameValue \"改名之前\"", ui);
 
             run.Do("click " + Panel + "playerName");
