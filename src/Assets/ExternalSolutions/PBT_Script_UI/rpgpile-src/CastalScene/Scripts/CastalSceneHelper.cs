@@ -51,7 +51,7 @@ public class CastalSceneHelper : MonoBehaviour
 			mPlayers.Add(type,player);
 		
 		foreach(GameObject go in mPlayers.Values)
-			go.SetActive(false);		
+			go.SetActive(go == player);
 	}
 
 	public void HidePlayer(PlayerType type)
