@@ -26,6 +26,7 @@ class MainAnnoucementPanel : PopContainer
     private bool _hasShowOnlineNotice = false;
     private UISprite bg;
     int _preInterval = 0;
+    private Dictionary<int, int> _preIntervals = new Dictionary<int, int>();
     bool _isShowNotice;
     bool _isStart = false;
     int startTime = 0;
@@ -221,7 +222,7 @@ class MainAnnoucementPanel : PopContainer
         int num = 0;
         if (hour > startH)
         {
-            num = ((60 - startM) + minutes) * 60;
+            num = ((hour - startH - 1) * 60 + (60 - startM) + minutes) * 60;
         }
         else if (hour == startH)
         {
@@ -262,9 +263,12 @@ class MainAnnoucementPanel : PopContainer
                                 startMinutes = data.startMinutes;
                             }
                             int preInterval = GetIntervals(data.startHour, data.startMinutes, 0, hour, minutes, sec);
-                            if (preInterval != _preInterval)
+                            int lastInterval;
+                            _preIntervals.TryGetValue(temp.id, out lastInterval);
+                            if (preInterval != lastInterval)
                             {
                                 _preInterval = preInterval;
+                                _preIntervals[temp.id] = preInterval;
                                 if (preInterval % data.interval == 0)
                                 {
                                     model.AddFixedTimeAnnounce(data, hour, minutes, sec);
