@@ -81,6 +81,9 @@ namespace Utils
                 catch (Exception e)
                 {
                     UnityEngine.Debug.LogError("GetHostEntry Err:" + e);
+                    if (callBack != null)
+                        callBack(false);
+                    return;
                 }
             }
             else
@@ -374,7 +377,7 @@ namespace Utils
                             }
                         }
                         catch(Exception e) {
-                            throw new Exception(string.Format("proto deserialize failed at:{0} \n stack:{1}", pb_name, e));
+                            DebugUtil.LogError(string.Format("proto deserialize failed at:{0} \n stack:{1}", pb_name, e));
                         }
                        
 
