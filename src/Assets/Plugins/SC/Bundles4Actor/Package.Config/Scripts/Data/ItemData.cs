@@ -38,9 +38,9 @@ public class ItemData : BaseData
     {
         get
         {
-            if (mItemTemplate != null && TemplateManager.inst != null)
+            if (itemTemplate != null && TemplateManager.inst != null)
             {
-                mEquipTemplate = TemplateManager.inst.GetTemplate<EquipTemplate>(mItemTemplate.template_id);
+                mEquipTemplate = TemplateManager.inst.GetTemplate<EquipTemplate>(itemTemplate.template_id);
             }
             return mEquipTemplate;
         }
