@@ -230,6 +230,7 @@ public class UIEffectDisplay : MonoBehaviour
 
     public void PlayGoEffect(GameObject obj, Vector3 localPosition, Vector3 localScale, Vector3 localRotation, Action<GameObject> callback = null)
     {
+        isDestroy = false;
         GameObject cameraEffectGO = new GameObject();
         DontDestroyOnLoad(cameraEffectGO);
         cameraEffectGO.name = "UIEffectCamera";
