@@ -197,6 +197,10 @@ public class BoxUnitView: MonoBehaviour, IDispose
     public void Dispose()
     {
         UnListen();
+        foreach (var view in mItems.Values)
+        {
+            view.Dispose();
+        }
         mItems = null;
         mKeys = null;
         mSceneRole = null;
