@@ -297,7 +297,7 @@ public class RolesShowroom : PopContainer
     {
         model.OpenMainPanel(false);
         loginModel.OpenEnterPanel(true);
-        model.CurGender = Gender.Female;
+        model.CurGender = Gender.None;
         DestorySelf();
     }
 
