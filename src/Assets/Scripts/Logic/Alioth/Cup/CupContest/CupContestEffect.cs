@@ -68,6 +68,9 @@ class CupContestEffect : MonoBehaviour
     {
         mIsDestroy = true;
         if (mEffectOb != null && mEffectID != -1)
+        {
             _resourceManager.ReturnEffect(mEffectID, mEffectOb);
+            mEffectOb = null;
+        }
     }
 }
