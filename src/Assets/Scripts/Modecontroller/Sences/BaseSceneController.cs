@@ -620,6 +620,7 @@ public class BaseSceneController : ISocketHandler, IController, IModelInjection,
     {
 		UnListenModel();
         UnRegistSocket();
+        manager.tickManager.RemoveRenderTick(this);
 		sceneModel = null;
 		currentSceneId = 0;
 	}
