@@ -64,7 +64,7 @@ public class GmController : BaseSocketHandler, IController, IModelInjection
             mGmView.DoShow();
         else
             mGmView.Show(true);
-        mGmView.gameObject.SetActive(false);
+        mGmView.gameObject.SetActive(true);
     }
 
     private void OnCloseView(IEvent evt)
