@@ -308,7 +308,14 @@ public class AvatarView : IDispose
                 int partsId = mInfo[p];
                 Manager.Instance.resourceManager.GetCharactor(mInfo[p], (g) =>
                 {
-                    if (!mDisposed)
+                    if (!mDisposed && mInfo[p] != partsId)
+                    {
+                        mLoadingList.Remove(p);
+                        Manager.Instance.resourceManager.ReturnCharactor(partsId, g);
+                        if (mLoadingList.Count == 0)
+                            OnPartsChange(p);
+                    }
+                    else if (!mDisposed)
                     {
                         mLoadingList.Remove(p);
                         if (mParts.ContainsKey(p))
