@@ -47,6 +47,10 @@ public class SceneRoleUIPool
 
         FrameSlicer.Delay(
             delegate {
+                if (caches == null) {
+                    DestroyUtil.Destroy(view);
+                    return;
+                }
                 caches[viewName].Enqueue(view);
             },
             1);
