@@ -14,6 +14,7 @@ public class SelfScenePlayerUI : ScenePlayerUI
 
     protected override void UnListen()
     {
+        base.UnListen();
     }
 
     protected override void NameChangeHandler(IEvent e)
