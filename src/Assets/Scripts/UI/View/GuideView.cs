@@ -683,7 +683,7 @@ public class GuideView : PopContainer
                                     effectPlayInfo.state = EffectPlayInfo.EffectPlayState.Play;
                                 }, -1);
                             };
-                            TimerUtils.ins.AddTask(4.6f, () =>
+                            itemAnimatorTimer = TimerUtils.ins.AddTask(4.6f, () =>
                             {
                                 effectPlayInfo.state = EffectPlayInfo.EffectPlayState.Stop;
                                 effectPlayInfo.state = EffectPlayInfo.EffectPlayState.Play;
@@ -974,6 +974,8 @@ public class GuideView : PopContainer
                 }
                 else if (m_guideData.guide_type == "GetBox")
                 {
+                    if (boxChestAction == null)
+                        boxChestAction = new BoxChestAction();
                     boxChestAction.DoGetBoxActionPrevLoadEffect(m_guideData, player.transform.position, m_model);
                     boxChestAction.OpenGetSkillPanelAction = () =>
                     {
