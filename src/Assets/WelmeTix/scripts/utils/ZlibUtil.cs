@@ -9,6 +9,7 @@ public class ZlibUtil
         {
             ZOutputStream zs = new ZOutputStream(ms, 9);
             zs.Write(bytes, 0, bytes.Length);
+            zs.finish();
             zs.Flush();
             ms.Position = 0L;
             byte[] result = new byte[ms.Length];
