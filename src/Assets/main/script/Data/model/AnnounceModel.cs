@@ -359,6 +359,9 @@ internal class AnnouncementModel : EventDispatcher, Interface.Base.IModel {
         AnnounceData data = GenerateOnlineDatas(id);
         int times = data.times;
         while (times > 0) {
+            if (times < data.times) {
+                data = GenerateOnlineDatas(id);
+            }
             if (!data.CheckCanPlay(AnnounceData.LOGIN_ANNOUNCE)) {
                 AddOnlineAnnounce(data);
             }
