@@ -246,7 +246,7 @@ public class SoundInfo : EventDispatcher
             ClearEase();
         }
         else
-            volumn += (_easeTo - volumn) * _easeTick / _easeTime;
+            volumn = _volumn + (_easeTo - _volumn) * _easeTick / _easeTime;
     }
 
     public void ClearEase()
