@@ -1008,7 +1008,7 @@ public class ChatRichText : MonoBehaviour
         Transform[] childCompTrans = gameObject.GetComponentsInChildren<Transform>(true);
         foreach(var compTran in childCompTrans)
         {
-            if(compTran.gameObject != this.gameObject)
+            if(compTran.parent == this.transform)
                 compTran.localPosition = new Vector3(compTran.localPosition.x, compTran.localPosition.y - height);
         }
     }
@@ -1020,7 +1020,7 @@ public class ChatRichText : MonoBehaviour
             Transform[] childCompTrans = gameObject.GetComponentsInChildren<Transform>(true);
             foreach(var compTran in childCompTrans)
             {
-                if(compTran.gameObject != this.gameObject)
+                if(compTran.parent == this.transform)
                     compTran.localPosition = new Vector3(compTran.localPosition.x + delta_x, compTran.localPosition.y);
             }
         }
