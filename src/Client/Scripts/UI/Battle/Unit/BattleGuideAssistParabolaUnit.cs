@@ -78,7 +78,7 @@ public class BattleGuideAssistParabolaUnit :MonoBehaviour
 
 		Vector3 targetVector = this.transform.position +
 							  new Vector3(xVecsreal * deltaTime,
-							  yVecsreal * deltaTime + -4.905f * Mathf.Pow(deltaTime, 2), 0) * (maxNum - 1);
+							  yVecsreal * deltaTime + -4.905f * Mathf.Pow(deltaTime, 2), 0);
 
 		isRightDirection = targetVector.x > this.transform.position.x;
 		lastPointPos = targetVector;
@@ -113,6 +113,7 @@ public class BattleGuideAssistParabolaUnit :MonoBehaviour
 								new Vector3(xVecsreal * deltaTime,
 								yVecsreal * deltaTime + -4.905f * Mathf.Pow(deltaTime, 2), 0);
 				pointsList[j].transform.localScale = new Vector3(deltaScale, deltaScale, deltaScale);
+				pointsList[j].SetActive(true);
 
 				deltaScale -= deltaScaleScale;
 			}
