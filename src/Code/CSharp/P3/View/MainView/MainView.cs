@@ -172,8 +172,12 @@ public class MainView : PopContainer
     void UnregisterEventHandlers()
     {
         clothModel.RemoveEventListener("EVENT_CLOTH_BUY_CLOTH_SUCCESS", OnUpdateStageSuitProcess);
+        bagModel.RemoveEventListener("EVENT_BAG_UPDATE_ALL_ITEMS", UpdateAllItems);
+        if (LoginModel.Inst != null)
+            LoginModel.Inst.RemoveEventListener(LoginModel.EVENT_ROLELOGIN_STATE, OnRoleLogin);
         if (systemOpenModel != null)
         {
+            systemOpenModel.RemoveEventListener("EVENT_UPDATE_SKILL_STATE", ShowSkillEffect);
             systemOpenModel.RemoveEventListener("EVENT_UPDATE_MAIL_STATE", UpdateMailRedPoint);
             systemOpenModel.RemoveEventListener("EVENT_UPDATE_SMITHY_STATE", UpdateSmithyRp);
         }
