@@ -5,7 +5,8 @@ using Xunit;
 public class TownTests
 {
     // An account that already has a role starts as the player does and lands in the castle: MainView shows the role's
-    // name and level from the server, the welcome marquee (AnnouncementTemplate 4) runs and the loading cover is gone.
+    // name and level from the server, the welcome marquee (AnnouncementTemplate 4) runs and the loading cover is gone;
+    // the connection panel's dress button takes the camera to the dress room, where only the way back shows.
     [Fact]
     public void RoleEntersTheCastle()
     {
@@ -20,6 +21,9 @@ public class TownTests
             Assert.Contains("MainView/headPortraitPanel/level \"7\"", ui);
             ui = run.Until("AnnouceView/announceSceneView/gonggao/Label \"欢迎回到炮弹大陆！\"");
             Assert.DoesNotContain("coverPanel", ui);
+            run.Do("click UI Root/background/MainView/connectionPanel/toDressViewButton");
+            ui = run.Until("MainView/connectionPanel/rightBackToMainButton");
+            Assert.DoesNotContain("connectionPanel/toDressViewButton", ui);
         }
     }
 }

@@ -122,7 +122,7 @@ public class MainViewSceneConnection : PopContainer
         hideAllButtons();
         for (int i = 0; i <= 3; i++)
         {
-            connectionButtons[i].gameObject.SetActive(false);
+            connectionButtons[i].gameObject.SetActive(true);
         }
     }
 
