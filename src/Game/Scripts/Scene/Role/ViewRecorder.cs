@@ -14,26 +14,36 @@ public class ViewRecorder : IViewRecorder
 	
 	public T GetRecord<T> (string key)
 	{
-		if (this.ContainsRecord (key))
+		lock (this.mRecords)
 		{
-			return (T)this.mRecords [key];
+			object value;
+			if (this.mRecords.TryGetValue (key, out value))
+			{
+				return (T)value;
+			}
 		}
 		return default(T);
 	}
 	
 	public bool ContainsRecord (string key)
 	{
-		return this.mRecords.ContainsKey (key);
+		lock (this.mRecords)
+		{
+			return this.mRecords.ContainsKey (key);
+		}
 	}
 	
 	public void AddRecord (string key, object value)
 	{
-		this.mRecords [key] = value;
+		lock (this.mRecords)
+		{
+			this.mRecords [key] = value;
+		}
 	}
 	
 	public void RemoveRecord (string key)
 	{
-		if (this.ContainsRecord (key))
+		lock (this.mRecords)
 		{
 			this.mRecords.Remove (key);
 		}
@@ -41,6 +51,9 @@ public class ViewRecorder : IViewRecorder
 	
 	public void ClearRecord ()
 	{
-		this.mRecords.Clear ();
+		lock (this.mRecords)
+		{
+			this.mRecords.Clear ();
+		}
 	}
 }
