@@ -196,6 +196,10 @@ public class LoginModel : EventDispatcher,IModel {
                 _idsServerInfoList.Add(info);
             }
         }
+        else if (_idsServerInfoList != null)
+        {
+            _idsServerInfoList = _idsServerInfoList.FindAll(s => s.account_name != info.account_name);
+        }
         listInfo = listInfo.GetRange(UnityEngine.Mathf.Max(0, listInfo.Count - MAX_ACCOUNT_NUM), UnityEngine.Mathf.Min(MAX_ACCOUNT_NUM, listInfo.Count));
         foreach (ServerInfo member in listInfo)
         {
@@ -392,7 +396,7 @@ public class LoginModel : EventDispatcher,IModel {
 	bool isFocus = true;
 	public bool IsFocus {
 		get{ return isFocus; }
-		set{ if(isFocus != value) DispatchEvent(new CustomEvent(FOCUS_CHANGE)); isFocus = value; }
+		set{ if(isFocus != value) { isFocus = value; DispatchEvent(new CustomEvent(FOCUS_CHANGE)); } }
 	}
 	public ViewInfo viewInfo2 = new ViewInfo();
 
