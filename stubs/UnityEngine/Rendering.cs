@@ -87,6 +87,8 @@ namespace UnityEngine
         // A property exists once set, and every shader has _Color and _MainTex.
         public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName) || propertyName == "_Color" || propertyName == "_MainTex"; }
         public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
+        public Color GetColor(string propertyName) { return Get<Color>(propertyName, Color.white); }
+        public float GetFloat(string propertyName) { return Get<float>(propertyName, 0f); }
         public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
         public void SetInt(string propertyName, int value) { properties[propertyName] = (float)value; }
         public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }

@@ -60,7 +60,14 @@ public class MaterialView
             {
                 if (originMat.HasProperty(pair.Key))
                 {
-                    mInfo.SetProperty(pair.Key, pair.Value);
+                    if (pair.Value is float)
+                    {
+                        mInfo.SetProperty(pair.Key, originMat.GetFloat(pair.Key));
+                    }
+                    else if (pair.Value is Color)
+                    {
+                        mInfo.SetProperty(pair.Key, originMat.GetColor(pair.Key));
+                    }
                 }
             }
         }
