@@ -1602,9 +1602,15 @@ public class GameUITools
 
             //rectHeight值未知
 
+            NGUIText.rectWidth = _rectWidth;
+
             return 0;
 
         }
+
+        NGUIText.rectWidth = _rectWidth;
+
+        _rectWidth = width;
 
 
 
@@ -2329,7 +2335,7 @@ public class GameUITools
 
     {
 
-        string[] strs = text.Split(new string[] { "钻石" }, StringSplitOptions.RemoveEmptyEntries);
+        string[] strs = text.Split(new string[] { "钻石" }, StringSplitOptions.None);
 
 
 
@@ -2359,7 +2365,7 @@ public class GameUITools
 
     {
 
-        string[] strs = text.Split(new string[] { "金币" }, StringSplitOptions.RemoveEmptyEntries);
+        string[] strs = text.Split(new string[] { "金币" }, StringSplitOptions.None);
 
 
 
