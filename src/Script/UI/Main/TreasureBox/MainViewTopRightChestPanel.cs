@@ -879,7 +879,7 @@ public class TreasureView : PopContainer
 
     private void DoShow()
     {
-        if (isShowing)
+        if (isShowing && mShowEvent != null)
         {
             ViewInfo viewInfo = mShowEvent.eventData as ViewInfo;
             if (viewInfo.viewType == "PANEL_GET_CHEST")
