@@ -131,7 +131,7 @@ public class PacketDefineProperty : PopContainer
             UILabel label = input.label;
             UIWidget uiWidget1 = label.gameObject.GetComponent<UIWidget>();
             object value = fieldInfo.GetValue(instance,null);
-            input.value = value.ToString();
+            input.value = value != null ? value.ToString() : "";
             AddChild(input.gameObject);
             input.transform.localPosition = new Vector3(beginX + 250, beginY - count * 60);
             input.gameObject.transform.parent = go.transform;
