@@ -177,9 +177,9 @@ public class PacketInfoPanel : PopContainer
 
         if (m_IsShowList)
         {
-            if (propertyInfo.PropertyType.IsClass)
+            if (!IsConvertableType(propertyInfo.PropertyType) && propertyInfo.PropertyType.IsClass)
             {
-                var temp = propertyInfo.GetValue(m_objectList[index], null);
+                var temp = m_objectList[index];
                 var defineData = new List<object>();
                 defineData.Add(temp);
                 defineData.Add(data[1]);
@@ -199,7 +199,10 @@ public class PacketInfoPanel : PopContainer
                 return;
             }
 
-            SetPropertyValue(propertyInfo, m_objectList[index], value);
+            m_objectList[index] = ConvertValue(propertyInfo.PropertyType, value.Trim());
+            ((System.Collections.IList)data[0])[index] = m_objectList[index];
+            GameUITools.ShowMsg("修改成功", false);
+            if (m_callback != null) m_callback(m_objectList);
         }
         else
         {
