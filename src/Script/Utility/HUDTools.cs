@@ -55,6 +55,7 @@ public class HUDTools : Singleton<HUDTools>
         go.name = "DamageHUD";
 
         damageHUD = go.AddComponent<DamageHUD>();
+        damageHUD.PreLoadSetup(new Dictionary<string, HUDHolder>());
     }
 
     /// <summary>
