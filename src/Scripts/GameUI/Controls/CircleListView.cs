@@ -225,7 +225,7 @@ public class CircleListView : UIContainer
             if(length != 0)
                 rateOffset = value / (-length);
 
-            if (value * (-length) < 0)
+            if (value * (-length) <= 0)
             {
                 scrollBar.value = 0;
             }
@@ -242,7 +242,7 @@ public class CircleListView : UIContainer
             if (length != 0)
                 rateOffset = value / length;
 
-            if (value * length < 0)
+            if (value * length <= 0)
             {
                 scrollBar.value = 0;
             }
