@@ -21,7 +21,7 @@ public class RealTimeValue : Singleton<RealTimeValue>
 					values[item[0]] = int.Parse(item[1]);
 					break;
 				case "float":
-					values[item[0]] = float.Parse(item[1]);
+					values[item[0]] = float.Parse(item[1], System.Globalization.CultureInfo.InvariantCulture);
 					break;
 				case "bool":
 					values[item[0]] = item[1] == "1" || item[1].ToLower() == "true";
