@@ -142,7 +142,7 @@ public class CupContestInvitePageView : CupContestBaseInjectView
         mIsFirstOpen = true;
         CreatePages();
         UpdatePages();
-        TurnToPage(mCurIndex >= 0 ? mCurIndex : mDefaultIndex);
+        TurnToPage(Mathf.Min(mCurIndex >= 0 ? mCurIndex : mDefaultIndex, totPage - 1));
         UpdatePoints();
     }
 
