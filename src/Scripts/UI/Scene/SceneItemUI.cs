@@ -106,6 +106,7 @@ public class SceneItemUI : SceneRoleUI<SceneItem>
             }
             if (guideProcess == 5)
             {
+                if (this.mTrainTipTimer > 0) TimerUtils.ins.DelTask(this.mTrainTipTimer);
                 this.mTrainBg.SetActive(false);
                 return;
             }
