@@ -106,7 +106,7 @@ namespace Utils
                 mLoader.Load(configPath,w =>
                 {
                     string text = w.text;
-                    string[] pathLine = text.Split(Convert.ToChar("\n"));
+                    string[] pathLine = text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var line in pathLine)
                     {
                         string[] EffectKeyPath = line.Split(Convert.ToChar(":"));
@@ -422,6 +422,8 @@ namespace Utils
                                 ));
                             }
 
+                            Action runLoaders = () =>
+                            {
                             for (int i = 0; i < loaders.Count; i++)
                             {
                                 var idx = i;
@@ -450,6 +452,11 @@ namespace Utils
                                 }
 
                             }
+                            };
+                            if (modelReuse[id].blend_texture_id > -1)
+                                GetShader("ColorBlendUnlit", sd => runLoaders());
+                            else
+                                runLoaders();
                         }
                     });
                 }
