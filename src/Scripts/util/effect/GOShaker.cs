@@ -84,7 +84,7 @@ public class GOShaker : MonoBehaviour {
 		if(reduce > 1)	reduce = 1;
 		if(reduce < 0)	reduce = 0;
 		if(isShake){
-			shakeAction(Vector3.zero);
+			this.shakeAction(Vector3.zero);
 		}
 		addSpeed = - speed/swingTime*2;
 		this.speed = speed;
