@@ -368,6 +368,7 @@ public class CurrencyItemView : UIContainer
 
 	public override void Dispose()
 	{
+		RemoveEvent();
 		if (sceneModel != null)
 		{
 			sceneModel.RemoveEventListener("SceneStateChange", SceneStateChangeHandler);
