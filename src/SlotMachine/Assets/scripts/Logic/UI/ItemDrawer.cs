@@ -17,7 +17,7 @@ public class ItemDrawer
 		T val = GameUITools.FindChild<T>(root, path);
 		if (val != null)
 		{
-			ObjectDic.Add(path, val);
+			ObjectDic[path] = val;
 		}
 		return val;
 	}
