@@ -253,7 +253,7 @@ public class UIModelDisplay : Singleton<UIModelDisplay>, Interface.Base.ITick
 
     public void Update(int count, float deltaTime)
     {
-        foreach (ModelDisplayInfo info in map.Values)
+        foreach (ModelDisplayInfo info in map.Values.ToList())
         {
             if (info == null || info.gameObject == null || info.gameObject.transform.childCount == 0)
             {
