@@ -109,6 +109,7 @@ public class BattleGuideRealParabolaUnit : MonoBehaviour
         {
             if (i < maxNum)
             {
+                pointsList[i].SetActive(true);
                 minTime += possTime;
                 pointsList[i].transform.position = transform.position + new Vector3(vecX * minTime, vecY * minTime + -4.905f * Mathf.Pow(minTime, 2), 0);
                 pointsList[i].transform.localScale = new Vector3(scale, scale, scale);
