@@ -112,6 +112,8 @@ public class BattleLauncherUnit : MonoBehaviour
     {
         if (carrier != null) carrier.OnLaunchEnd();
         isBorder=false;
+        reverse = 1;
+        bounceObjId = 0;
         carrier = null;
         flying = false;
         flyTime = 0;
