@@ -86,7 +86,7 @@ public class ItemController : BaseSocketHandler, IController, IModelInjection
 
         ItemData data = (ItemData)arr[0];
         ItemButtonConfig btnCfg = (ItemButtonConfig)arr[1];
-        ItemDetailPanel panel = (ItemDetailPanel)arr[2];
+        ItemDetailPanel panel = arr.Length > 2 ? (ItemDetailPanel)arr[2] : null;
 
         if (data == null || btnCfg == null) return;
 
@@ -115,7 +115,7 @@ public class ItemController : BaseSocketHandler, IController, IModelInjection
                         }
                         arrPars = objPars.ToArray();
 
-                        if(SystemOpenModel.OpenSystemDirectly((SystemOpenID)int.Parse(pars[0]), arrPars)) panel.Show(false);
+                        if(SystemOpenModel.OpenSystemDirectly((SystemOpenID)int.Parse(pars[0]), arrPars) && panel != null) panel.Show(false);
                     }
                 }
                 else
