@@ -58,7 +58,7 @@ public class Player : Role, IPlayerInfo
         {
             if (mDefaultAvatarParts == null && SelfPlayer.inst != null)
             {
-                int id = SelfPlayer.inst.sexID;
+                int id = sexID;
                 CareerTemplate template = TemplateManager.inst.GetTemplate<CareerTemplate>(id);
                 if (template != null)
                 {
@@ -138,6 +138,7 @@ public class Player : Role, IPlayerInfo
             if (mSex != value)
             {
                 mSex = value;
+                mDefaultAvatarParts = null;
                 CareerTemplate template = TemplateManager.inst.GetTemplate<CareerTemplate>((int)mSex);
                 if (template != null)
                 {
