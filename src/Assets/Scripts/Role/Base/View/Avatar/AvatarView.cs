@@ -88,7 +88,7 @@ public class AvatarView : IDispose
         mInfo.RemoveEventListener("ColorChange", OnColorChange);
         mInfo.RemoveEventListener("LayerChange", OnLayerChange);
         mInfo.RemoveEventListener("ScaleChange", OnScaleChange);
-        mInfo.RemoveEventListener("ScaleChange", OnBrightnessChange);
+        mInfo.RemoveEventListener("BrightnessChange", OnBrightnessChange);
         mInfo.RemoveEventListener("AnimationSpeedChange", OnAnimationSpeedChange);
     }
 
@@ -100,7 +100,7 @@ public class AvatarView : IDispose
         mInfo.AddEventListener("ColorChange", OnColorChange);
         mInfo.AddEventListener("LayerChange", OnLayerChange);
         mInfo.AddEventListener("ScaleChange", OnScaleChange);
-        mInfo.AddEventListener("ScaleChange", OnBrightnessChange);
+        mInfo.AddEventListener("BrightnessChange", OnBrightnessChange);
         mInfo.AddEventListener("AnimationSpeedChange", OnAnimationSpeedChange);
     }
 
