@@ -20,7 +20,7 @@ public class PlayerEvent : CustomEvent
     // 伴侣改变
     public const string PartnerChange = "PartnerChange";
     // 成就点改变
-    public const string AchivePointChange = "PartnerChange";
+    public const string AchivePointChange = "AchivePointChange";
     // 主角关卡进度改变
     public const string AreaStageChange = "AreaStageChange";
 
