@@ -113,7 +113,7 @@ class UISelfPlayerObject : BaseView
         foreach (var n in Enum.GetValues(t))
         {
             var p = (AvatarPartsType)Enum.ToObject(t, n);
-            if (!mResetMap.ContainsKey(p))
+            if (!mResetMap.ContainsKey(p) && playerAvatarInfo != null)
             {
                 playerAvatarInfo[p] = BagModel.GetdefaultClothsModelID((ClothPartType)p);
                 playerAvatarInfo.SetColor(p, BagModel.GetdefaultClothsColor((ClothPartType)p));
