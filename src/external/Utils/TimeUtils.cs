@@ -295,7 +295,7 @@ public class TimeUtils
         if (GetTime(timeStamp).Hour < 5)
         {
             --weekDay;
-            if (weekDay  <= 0) weekDay += 7;
+            if (weekDay  < 0) weekDay += 7;
         }
         return weekDay;
     }
@@ -307,7 +307,7 @@ public class TimeUtils
             if (_gapTime == -1)
             {
                 DateTime date = TimeZone.CurrentTimeZone.ToLocalTime(dtStart);
-                _gapTime = (int)(date - dtStart).TotalSeconds;
+                _gapTime = (int)(date - new DateTime(1970, 1, 1)).TotalSeconds;
             }
             return _gapTime;
         }
