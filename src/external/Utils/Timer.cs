@@ -54,10 +54,10 @@ public class Timer : ITick
             for (int i = 0; i < task.Count; i++)
             {
                 TimerTask t = task[i];
-                while (now - t.LastUpdate - t.Interval >= 0 && t.Count != 0)
+                if (now - t.LastUpdate - t.Interval >= 0 && t.Count != 0)
                 {
                     t.Callback(t.Interval, now);
-                    t.LastUpdate += t.Interval;
+                    t.LastUpdate = Mathf.Max(t.LastUpdate + t.Interval, now - t.Interval);
                     t.Count --;
                 }
                 if (t.Count == 0)
