@@ -118,7 +118,7 @@ public class CameraProcessBase
         {
             if (!Mathf.Approximately(camera.FieldOfView, fieldOfView))
             {
-                camera.FieldOfView = Mathf.Lerp(fieldOfView, camera.FieldOfView, fovSpeed * deltaTime);
+                camera.FieldOfView = Mathf.Lerp(camera.FieldOfView, fieldOfView, fovSpeed * deltaTime);
             }
         }
     }
