@@ -178,6 +178,7 @@ namespace GameData
                     areaList.Add(area);
                 }
             }
+            areaList.Reverse();
             if (areaList.Contains(selectChanelId))
             {
                 areaList.Remove(selectChanelId);
