@@ -72,9 +72,9 @@ public class FrameSlicer
     {
         if (actionList.Count > 0)
         {
-            actionList.ForEach(action =>
+            new List<IdentifiedQueue<FrameActionType, Action>>(actionList).ForEach(action =>
             {
-                if (action.Count > 0)
+                if (action.Count > 0 && actionList.Contains(action))
                 {
                     action.Dequeue()();
                 }
