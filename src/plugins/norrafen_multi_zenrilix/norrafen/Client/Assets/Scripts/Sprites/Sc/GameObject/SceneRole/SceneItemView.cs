@@ -88,7 +88,10 @@ public class SceneItemView : SceneRoleView<SceneItem>
 	{
 		base.OnEntityLoad ();
 		if(effectGo != null)
+		{
 			mLoader.ReturnEffect(effectId, effectGo);
+			effectGo = null;
+		}
 
         SceneItem sItem = mSceneRole;
         if (2 == sItem.item.template.id && !SystemOpenModule.SystemOpenModel.IsSystemOpened(SystemOpenModule.SystemOpenID.CupContest))
