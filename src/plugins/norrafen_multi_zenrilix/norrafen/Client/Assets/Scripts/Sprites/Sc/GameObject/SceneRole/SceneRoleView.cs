@@ -284,6 +284,7 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
                             }
                             return;
                         }
+                        RecycleEntity();
                         if (loadStyle.type == SceneRoleStyleType.AvatarCharacter)
                         {
                             if (this.avartarView == null)
@@ -294,7 +295,6 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
                             }
                         }
                         // 加载成功，处理模型数据
-                        RecycleEntity();
                         mCurrentStyle = loadStyle;
                         mEntity = go;
                         mEntityLocalScale = mEntity.transform.localScale;
@@ -305,6 +305,10 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
 						// 模型加载完毕
 						mSceneRole.style.DispatchEvent(new CustomEvent("StyleLoadedFinish", null));
                     }, info);
+                }
+                else
+                {
+                    RecycleEntity();
                 }
             }
         }
@@ -496,7 +500,10 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
 			CombineEntity();
 			OnPropertyChange();
 			if (this.avartarView != null)
+			{
 				this.avartarView.Dispose();
+				this.avartarView = null;
+			}
 			SceneRoleLoader.RecycleGameObject(tmpEntityStyle, mLoader, tmpEntity);
 		}
 	}
