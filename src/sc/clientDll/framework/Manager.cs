@@ -72,6 +72,10 @@ public class Manager : Interface.Base.IManager
                 uiManager = Utils.UIManager.inst;
                 uiManager.Setup(resourceManager, finishCallback);
             }
+            else if (finishCallback != null)
+            {
+                finishCallback();
+            }
         }
     }
 
