@@ -526,9 +526,9 @@ public class MainRoleView : PopContainer
 
     private string changeNumToPercent(long data)
     {
-        double ansd = 100 * data / 10000f;
-        ansd = Math.Round(ansd, 1);
-        return ansd + "%";
+        double percent = 100 * data / 10000f;
+        percent = Math.Round(percent, 1);
+        return percent + "%";
     }
 
     private void changeAveHitToPercent()

@@ -27,16 +27,16 @@ public class GuideGetSkillPanel : PopContainer
     private bool clickedClose = false;
 
     private int explodeEffectNum = 0;
-    private GuideSystemTemplate wc;
+    private GuideSystemTemplate mGuideData;
     public GuideSystemTemplate guideData
     {
         get
         {
-            return wc;
+            return mGuideData;
         }
         set
         {
-            wc = value;
+            mGuideData = value;
         }
     }
     public override int ModelId { get { return 2; } }

@@ -175,17 +175,17 @@ public class BattleModel : EventDispatcher, IModel
     }
 
     // 引导操作执行
-	private bool afk = false;
+	private bool _guidingBaseOpperation = false;
     public bool GuidingBaseOpperation
     {
         get
         {
-            return afk;
+            return _guidingBaseOpperation;
         }
 
         set
         {
-            afk = value;
+            _guidingBaseOpperation = value;
         }
     }
     // AI队列

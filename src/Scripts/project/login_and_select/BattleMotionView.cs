@@ -45,19 +45,17 @@ public class BattleMotionView : PopContainer {
 	
 	private int lastAct = 0;
 	
-	public void UpdateAct(int a)
+	public void UpdateAct(int act)
 	{
-		int tmp = a;
+		if(act < 0) act = 0;
 		
-		if(tmp < 0) tmp = 0;
+		float progress = act / 10000.0f;
 		
-		float tmp2 = (tmp/10000.0f);
-		
-		endX = MOTIONS_DISTANCE * tmp2 + MOTIONS_BEGIN_X;
+		endX = MOTIONS_DISTANCE * progress + MOTIONS_BEGIN_X;
 		
 		speed = Mathf.Abs(nowX - endX)* MOTIONS_MAX_SPEED/MOTIONS_DISTANCE;
 		
-		lastAct = tmp;
+		lastAct = act;
 		
 		this.transform.localPosition = new Vector3(nowX, enemy ? -20:17, 0);
 	}

@@ -18,13 +18,9 @@ public class BattleGuideAssistParabolaUnit :MonoBehaviour
 	int currentLightNum = 0;
 	private int timeHandler = -1;
 
-	private bool ro;
+	public bool isRightDirection { get; set; }
 
-	public bool isRightDirection { get => ro; set => ro = value; }
-
-	private Vector3 rp;
-
-	public Vector3 lastPointPos { get => rp; set => rp = value; }
+	public Vector3 lastPointPos { get; set; }
 
 	void Awake()
 	{

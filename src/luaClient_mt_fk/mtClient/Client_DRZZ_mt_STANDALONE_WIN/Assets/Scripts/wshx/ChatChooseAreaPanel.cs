@@ -162,13 +162,13 @@ namespace GameData
 
         private void SavePlayerPrefs(string selectChanelId)
         {
-            string strXXX = PlayerPrefs.GetString(mPrefsKey, null);
-            if (string.IsNullOrEmpty(strXXX))
+            string savedAreas = PlayerPrefs.GetString(mPrefsKey, null);
+            if (string.IsNullOrEmpty(savedAreas))
             {
                 PlayerPrefs.SetString(mPrefsKey, selectChanelId + PrefSplistChar); 
                 return;
             }
-            string[] areaArry = strXXX.Split(';');
+            string[] areaArry = savedAreas.Split(';');
             List<string> areaList = new List<string>();
             for (int i = 0; i < areaArry.Length; i++)
             {
@@ -207,16 +207,16 @@ namespace GameData
 
         void UpdateCurrentAreas()
         {
-            string strXXX = PlayerPrefs.GetString(mPrefsKey, null);
-            if (string.IsNullOrEmpty(strXXX))
+            string savedAreas = PlayerPrefs.GetString(mPrefsKey, null);
+            if (string.IsNullOrEmpty(savedAreas))
             {
                 PlayerPrefs.SetString(mPrefsKey, mChatModel.AreaSubChanelId + PrefSplistChar);
-                strXXX = PlayerPrefs.GetString(mPrefsKey, null);
+                savedAreas = PlayerPrefs.GetString(mPrefsKey, null);
             }
 
             mTip1.gameObject.SetActive(true);
             AreaItem tempItem = null;
-            string[] areaArry = strXXX.Split(';');
+            string[] areaArry = savedAreas.Split(';');
             int count = 0;
                         
             var dic = mChatModel.AreaSubChanelStateDic;

@@ -551,8 +551,8 @@ public class ItemData : BaseData
     
     public bool IsCanStageUp()
     {
-        string foo = "";
-        return IsCanStageUp(ref foo);
+        string reason = "";
+        return IsCanStageUp(ref reason);
 
     }
 
@@ -609,8 +609,8 @@ public class ItemData : BaseData
 
     public bool IsCanStrength()
     {
-        string foo = "";
-        return IsCanStrength(ref foo);
+        string reason = "";
+        return IsCanStrength(ref reason);
     }
 
     public bool IsCanStrength(ref string reason)

@@ -119,10 +119,10 @@ public class GetChestPanel : PopContainer {
         BagModel.ShowNewGetTips();//初始化
         DebugUtil.Log("drop itemNum:" + dropItems.Count);
         for (int i = 0; i < dropItems.Count; i++) {
-            pb.user_info ux = dropItems[i];
+            pb.user_info dropItem = dropItems[i];
 
-            DebugUtil.Log("type: " + ux.type + " num:" + ux.value);
-            BagModel.ShowNewGetTips(ux.notice_type, ux.type, dropItemNumDelta[i]);//加一种东西，弹一次
+            DebugUtil.Log("type: " + dropItem.type + " num:" + dropItem.value);
+            BagModel.ShowNewGetTips(dropItem.notice_type, dropItem.type, dropItemNumDelta[i]);//加一种东西，弹一次
         }
         dropItems.Clear();
         dropItemNumDelta.Clear();
