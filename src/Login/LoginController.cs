@@ -236,7 +236,7 @@ public class LoginController : ISocketHandler, IController, IModelInjection, IDi
         {
             if (!viewInfo.isShow)
                 return;
-            loginView = obj.AddComponent<LoginView>() as LoginView;
+            loginView = obj.AddComponent<LoginView>();
             loginView.parent = GameUITools.message.gameObject;
             loginView.AddEventListener("eventClose", OnViewClose);
             loginView.ResourceManager = manager.resourceManager;

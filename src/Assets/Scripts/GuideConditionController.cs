@@ -370,8 +370,8 @@ public class GuideConditionController : IController
 
         guideList.ForEach(delegate(GuideSystemTemplate template)
         {
-            template.condition_2dList.ForEach(arr => GuideConditionManager.inst.UpdateGuide((string)arr[0], template));
-            template.complete_condition_2dList.ForEach(arr => GuideConditionManager.inst.UpdateGuide(GetTerminalKey((string)arr[0]), template));
+            template.condition_2dList.ForEach(arr => GuideConditionManager.inst.UpdateGuide(arr[0], template));
+            template.complete_condition_2dList.ForEach(arr => GuideConditionManager.inst.UpdateGuide(GetTerminalKey(arr[0]), template));
         });
         
         guideList.ForEach(delegate(GuideSystemTemplate template)
@@ -540,18 +540,18 @@ public class GuideConditionController : IController
     {
         foreach(var condition in template.condition_2dList)
         {
-            string key = GetTemplateKey(template, (string)condition[0]);
+            string key = GetTemplateKey(template, condition[0]);
 
             if(string.IsNullOrEmpty(key))
                 continue;
 
             bool satisfy = GuideConditionManager.inst.IsSatisfy(key);
 
-            if("Level" == (string)condition[0])
+            if("Level" == condition[0])
             {
                 Int64 level = SelfPlayer.inst[PlayerInfoType.Level];
 
-                if(level == int.Parse((string)condition[1]))
+                if(level == int.Parse(condition[1]))
                 {
                     satisfy = true;
                 }
@@ -577,9 +577,9 @@ public class GuideConditionController : IController
     {
         string[] arr = conditions.Find(delegate(string[] condition)
         {
-            return (string)condition[0] == conditionName;
+            return condition[0] == conditionName;
         });
 
-        return arr == null ? null : (string)arr[1];
+        return arr == null ? null : arr[1];
     }
 }

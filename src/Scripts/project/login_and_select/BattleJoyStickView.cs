@@ -89,9 +89,9 @@ public class BattleJoyStickView : PopContainer
 			warnings.Add(Find<UILabel>("warnings/warning" + i));
 		}
 		
-		back = (UISprite)transform.Find("back").GetComponent<UISprite>();
-		from = (UISprite)transform.Find("back/from").GetComponent<UISprite>();
-		fixedPosition = (GameObject)transform.Find("back/fixedPosition").gameObject;
+		back = transform.Find("back").GetComponent<UISprite>();
+		from = transform.Find("back/from").GetComponent<UISprite>();
+		fixedPosition = transform.Find("back/fixedPosition").gameObject;
 		
 		originalLocalPosition = from.transform.localPosition;
 		

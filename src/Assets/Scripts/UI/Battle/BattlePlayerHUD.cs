@@ -54,7 +54,7 @@ public class BattlePlayerHUD : PopContainer
         this.numberInfoOri = this.Find("infoText");
 
         this.skillIcon = this.Find<UISprite>("skillIcon");
-        UISprite iconValue = ((Transform)this.skillIcon.transform.Find("value")).GetComponent<UISprite>();
+        UISprite iconValue = this.skillIcon.transform.Find("value").GetComponent<UISprite>();
         iconValue.spriteName = "";
 
         this.hpBg = this.Find<UISprite>("hpBg");
@@ -344,7 +344,7 @@ public class BattlePlayerHUD : PopContainer
         {
             UISprite skill = GameUITools.AddNewChild<UISprite>(this.gameObject, this.skillIcon);
             skill.gameObject.SetActive(false);
-            UISprite value = ((Transform)skill.transform.Find("value")).GetComponent<UISprite>();
+            UISprite value = skill.transform.Find("value").GetComponent<UISprite>();
             IconUtils.LoadIcon(value, "Icon_Skill", skillTemplate.icon);
             skills.Add(skill.gameObject);
         }
@@ -357,7 +357,7 @@ public class BattlePlayerHUD : PopContainer
         float tempWidth;
         if (skills.Count % 2 == 0)
         {
-            tempWidth = 35 - ((int)skills.Count / 2) * 70;
+            tempWidth = 35 - (skills.Count / 2) * 70;
             for (int i = 0; i < skills.Count; i++)
             {
                 skills[i].transform.localPosition = new Vector3(tempWidth + width * i, 80, 0);

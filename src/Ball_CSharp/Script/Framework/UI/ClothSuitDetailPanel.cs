@@ -170,7 +170,7 @@ public class ClothSuitDetailPanel : PopContainer
             }
             
             //对新加入的panel执行一次重排
-            UIGrid grid = cards.AddMissingComponent<UIGrid>() as UIGrid;
+            UIGrid grid = cards.AddMissingComponent<UIGrid>();
             if (grid != null)
             {
                 grid.repositionNow = true;

@@ -203,12 +203,11 @@ public class LoginModel : EventDispatcher,IModel {
         listInfo = listInfo.GetRange(UnityEngine.Mathf.Max(0, listInfo.Count - MAX_ACCOUNT_NUM), UnityEngine.Mathf.Min(MAX_ACCOUNT_NUM, listInfo.Count));
         foreach (ServerInfo member in listInfo)
         {
-            ServerInfo info2 = (ServerInfo)member;
             if (idsStr != "")
             {
                 idsStr += divide1;
             }
-            idsStr += info2.account_name + divide2 + info2.server_id + divide2 + info2.zone + divide2 + info2.platform_id;
+            idsStr += member.account_name + divide2 + member.server_id + divide2 + member.zone + divide2 + member.platform_id;
         }
         UnityEngine.PlayerPrefs.SetString(PLAYER_PREFS_LOGIN_ACCOUNT_IDS, idsStr);
         UnityEngine.PlayerPrefs.Save(); 

@@ -62,10 +62,10 @@ public class CurrencyItemTip : PopContainer
 		UIWidget component = base.gameObject.GetComponent<UIWidget>();
 		if (component != null)
 		{
-			pos.x = (float)System.Math.Min(pos.x, GameUITools.uiWidth / 2f - (float)component.width);
-			pos.x = (float)System.Math.Max(pos.x, (0f - GameUITools.uiWidth) / 2f);
-			pos.y = (float)System.Math.Min(pos.y, GameUITools.uiHeight / 2f - (float)component.height);
-			pos.y = (float)System.Math.Max(pos.y, (0f - GameUITools.uiHeight) / 2f);
+			pos.x = System.Math.Min(pos.x, GameUITools.uiWidth / 2f - (float)component.width);
+			pos.x = System.Math.Max(pos.x, (0f - GameUITools.uiWidth) / 2f);
+			pos.y = System.Math.Min(pos.y, GameUITools.uiHeight / 2f - (float)component.height);
+			pos.y = System.Math.Max(pos.y, (0f - GameUITools.uiHeight) / 2f);
 		}
 		base.transform.localPosition = new Vector3(pos.x, pos.y, base.transform.localPosition.z);
 	}

@@ -51,7 +51,7 @@ namespace SystemOpenModule
 
                 if (systemRedPointDic.ContainsKey(id))
                 {
-                    pb.sys_update data = systemRedPointDic[id] as pb.sys_update;
+                    pb.sys_update data = systemRedPointDic[id];
                     if (sys.visual != data.visual)
                     {
                         data.visual = sys.visual;
@@ -60,7 +60,7 @@ namespace SystemOpenModule
                 }
                 else
                 {
-                    systemRedPointDic[id] = sys as pb.sys_update;
+                    systemRedPointDic[id] = sys;
                     this.DispatchEvent(new CustomEvent(EVENT_SYSTEM_REDPOINT_STATE_CHANGE, sys));
                 }
             }
@@ -70,7 +70,7 @@ namespace SystemOpenModule
         {
             if (systemRedPointDic.ContainsKey(subSysId))
             {
-                pb.sys_update sys = systemRedPointDic[subSysId] as pb.sys_update;
+                pb.sys_update sys = systemRedPointDic[subSysId];
                 return sys.visual;
             }
 
@@ -86,7 +86,7 @@ namespace SystemOpenModule
         {
             if (systemRedPointDic.ContainsKey(subSysId))
             {
-                pb.sys_update data = systemRedPointDic[subSysId] as pb.sys_update;
+                pb.sys_update data = systemRedPointDic[subSysId];
             }
         }
 

@@ -414,11 +414,11 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
     {
         if (mCurrentStyle.type == SceneRoleStyleType.Effect && mEntity != null)
         {
-            mEntity.GetComponent<EffectPlayInfo>().pause = ((IUnit)mSceneRole).pause;
+            mEntity.GetComponent<EffectPlayInfo>().pause = mSceneRole.pause;
         }
         if (mCurrentMountStyle.type == SceneRoleStyleType.Effect && mMountEntity != null)
         {
-            mMountEntity.GetComponent<EffectPlayInfo>().pause = ((IUnit)mSceneRole).pause;
+            mMountEntity.GetComponent<EffectPlayInfo>().pause = mSceneRole.pause;
         }
     }
     
@@ -430,11 +430,11 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
     {
         if (mCurrentStyle.type == SceneRoleStyleType.Effect && mEntity != null)
         {
-            mEntity.GetComponent<EffectPlayInfo>().speed = ((IUnit)mSceneRole).speed;
+            mEntity.GetComponent<EffectPlayInfo>().speed = mSceneRole.speed;
         }
         if (mCurrentMountStyle.type == SceneRoleStyleType.Effect && mMountEntity != null)
         {
-            mMountEntity.GetComponent<EffectPlayInfo>().speed = ((IUnit)mSceneRole).speed;
+            mMountEntity.GetComponent<EffectPlayInfo>().speed = mSceneRole.speed;
         }
     }
 
