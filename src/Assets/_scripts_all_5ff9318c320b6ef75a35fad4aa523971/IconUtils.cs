@@ -140,8 +140,7 @@ public class IconUtils
         {
             return;
         }
-        string use_IconName = iconName;
-        string theAtlasName = GetAtlasName(atlasName, use_IconName);
+        string theAtlasName = GetAtlasName(atlasName, iconName);
         
 
         _manager.resourceManager.GetUIAtlas(theAtlasName, obj =>

@@ -966,9 +966,8 @@ namespace Utils
                 }
             });
 
-            foreach (var removeLoadInfo in loadInfos)
+            foreach (var loadInfo in loadInfos)
             {
-                var loadInfo = removeLoadInfo;
                 switch (loadInfo.type)
                 {
 

@@ -267,9 +267,8 @@ public class SkillModel : EventDispatcher, IModel
             if (null == SkillInfoList) SkillInfoList = new List<SkillPropInfo>();
             if (bFirst)
             {
-                foreach (skill_props_info key in sc.info)
+                foreach (skill_props_info netData in sc.info)
                 {
-                    skill_props_info netData = key;
                     SkillPropInfo info = new SkillPropInfo(netData);
                     SkillTemplate temp = info.skillTemplate;
                     if (temp != null && temp.type == 1)
@@ -280,9 +279,8 @@ public class SkillModel : EventDispatcher, IModel
             }
             else
             { // 刷新
-                foreach (skill_props_info key in sc.info)
+                foreach (skill_props_info netData in sc.info)
                 {
-                    skill_props_info netData = key;
                     SkillPropInfo info = new SkillPropInfo(netData);
                     SkillTemplate temp = info.skillTemplate;
                     if (temp != null && temp.type == 1)
@@ -421,9 +419,8 @@ public class SkillModel : EventDispatcher, IModel
             if (null == PropInfoList) PropInfoList = new List<SkillPropInfo>();
             if (bFirst)
             {
-                foreach (skill_props_info key in sc.info)
+                foreach (skill_props_info netData in sc.info)
                 {
-                    skill_props_info netData = key;
                     SkillPropInfo info = new SkillPropInfo(netData);
                     SkillTemplate temp = info.skillTemplate;
                     if (temp != null && temp.type == 2)
@@ -434,9 +431,8 @@ public class SkillModel : EventDispatcher, IModel
             }
             else
             { //刷新
-                foreach (skill_props_info key in sc.info)
+                foreach (skill_props_info netData in sc.info)
                 {
-                    skill_props_info netData = key;
                     SkillPropInfo info = new SkillPropInfo(netData);
                     SkillTemplate temp = info.skillTemplate;
                     if (temp != null && temp.type == 2)

@@ -47,19 +47,18 @@ public class GuideStatusManager : Singleton<GuideStatusManager> {
 
 	string GetDictStr(Dictionary<int,bool> dict)
 	{
-		string flag = "";
+		string ids = "";
 		foreach (var item in dict.Keys) {
 			if(dict[item])
-				flag +=item+",";
+				ids +=item+",";
 		}
 		
-		return flag;
+		return ids;
 	}
 
 	public string CreateMsg()
 	{
-		string flag = GetDictStr (groupDict);
-		return flag;
+		return GetDictStr (groupDict);
 	}
 
 

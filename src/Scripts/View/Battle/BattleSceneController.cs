@@ -835,12 +835,11 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
             {
                 DebugUtil.Log("begin load player name = " + kvp.Value.name);
                  
-                Manager.Instance.resourceManager.GetCharacterContainer2D((g) => 
+                Manager.Instance.resourceManager.GetCharacterContainer2D((playerGo) => 
                 {
-                    GameObject ro = g;
-                    ro.SetActive(true);
-                    ro.name = "Battle Player " + kvp.Key;
-                    BattlePlayerUnit bpu = ro.AddMissingComponent<BattlePlayerUnit>();
+                    playerGo.SetActive(true);
+                    playerGo.name = "Battle Player " + kvp.Key;
+                    BattlePlayerUnit bpu = playerGo.AddMissingComponent<BattlePlayerUnit>();
                     bpu.Setup(kvp.Value, model, guideModel);
                     bpuDict.Add(kvp.Key, bpu);
                     DebugUtil.Log("begin load player ok = " + kvp.Value.name);
@@ -862,11 +861,10 @@ public class BattleSceneController : IController, IModelInjection, IManagerInjec
                 {
                     DebugUtil.Log("begin load player name = " + kvp.Value.name);
                     
-                    Manager.Instance.resourceManager.GetCharacterContainer2D((g) => { 
-                        GameObject ro = g;
-                        ro.SetActive(true);
-                        ro.name = "Battle Player " + kvp.Key;
-                        BattlePlayerUnit bpu = ro.AddMissingComponent<BattlePlayerUnit>();
+                    Manager.Instance.resourceManager.GetCharacterContainer2D((playerGo) => { 
+                        playerGo.SetActive(true);
+                        playerGo.name = "Battle Player " + kvp.Key;
+                        BattlePlayerUnit bpu = playerGo.AddMissingComponent<BattlePlayerUnit>();
                         bpu.Setup(kvp.Value, model, guideModel);
                         bpuDict[kvp.Key] = bpu;
                         DebugUtil.Log("begin load player ok = " + kvp.Value.name);

@@ -309,15 +309,14 @@ public class BaseSceneController : ISocketHandler, IController, IModelInjection,
                     {
                         foreach (SceneItem sceneItem in sceneItems)
                         {
-                            SceneItem si = sceneItem;
-                            si.active = true;
+                            sceneItem.active = true;
                             int count = cupContestModel.players == null ? 0 : cupContestModel.players.Count;
-                            si.item.SetStageModelId((int)SelfPlayer.inst[PlayerInfoType.stage], 
+                            sceneItem.item.SetStageModelId((int)SelfPlayer.inst[PlayerInfoType.stage], 
                                 cupContestModel.HasTeam(), 
                                 count);
-                            if (si.item.template.id == 1)
+                            if (sceneItem.item.template.id == 1)
                             {
-                                si.item.guideProcess = guideModel.GuideBattleTimes;
+                                sceneItem.item.guideProcess = guideModel.GuideBattleTimes;
                             }
                         }
                     }
@@ -341,8 +340,7 @@ public class BaseSceneController : ISocketHandler, IController, IModelInjection,
                     List<SceneItem> sceneItems = sceneModel.FindSceneItems(t.id);
                     foreach (SceneItem sceneItem in sceneItems)
                     {
-                        SceneItem si = sceneItem;
-                        si.active = false;
+                        sceneItem.active = false;
                     }
                 }
             }

@@ -461,12 +461,11 @@ public class BagModel : EventDispatcher, Interface.Base.IModel
             case NoticeType.normal:
                 if (mNewGetItems != null)
                 {
-                    foreach (int key in mNewGetItems.Keys)
+                    foreach (int templateId in mNewGetItems.Keys)
                     {
-                        int itemTemplate = key;
-                        ItemData item = new ItemData(itemTemplate);
-                        showMsgTip(item, mNewGetItems[itemTemplate]);
-                        showChat(item, mNewGetItems[itemTemplate]);
+                        ItemData item = new ItemData(templateId);
+                        showMsgTip(item, mNewGetItems[templateId]);
+                        showChat(item, mNewGetItems[templateId]);
                     }
                 }
                 break;

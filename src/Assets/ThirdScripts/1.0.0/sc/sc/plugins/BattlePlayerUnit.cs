@@ -138,12 +138,11 @@ public class BattlePlayerUnit : MonoBehaviour, ILaunchCarrier
 
 		this.selfFo = fo;
 
-		int foid = fo.obj_id;
 		gameObject.layer = 12;
 
 		model = bm;
 		guideModel = gm;
-		this.fightObjectId = foid;
+		this.fightObjectId = fo.obj_id;
 		this.fightObjectType = fo.type;
 
 		info = new AnimateAvatarInfo();

@@ -58,8 +58,7 @@ public class Player : Role, IPlayerInfo
         {
             if (mDefaultAvatarParts == null && SelfPlayer.inst != null)
             {
-                int id = sexID;
-                CareerTemplate template = TemplateManager.inst.GetTemplate<CareerTemplate>(id);
+                CareerTemplate template = TemplateManager.inst.GetTemplate<CareerTemplate>(sexID);
                 if (template != null)
                 {
                     List<string> dresses = TemplateUtil.ParseErlangList(template.dress);

@@ -5,8 +5,7 @@ public class SceneItemView : SceneRoleView<SceneItem>
 
 	private void effectChangeHandler(Interface.Base.IEvent evt)
 	{
-        SceneItem sceneItem = mSceneRole;
-        if (2 == sceneItem.item.template.id && !SystemOpenModule.SystemOpenModel.IsSystemOpened(SystemOpenModule.SystemOpenID.CupContest))
+        if (2 == mSceneRole.item.template.id && !SystemOpenModule.SystemOpenModel.IsSystemOpened(SystemOpenModule.SystemOpenID.CupContest))
             return;
         int tempId = (int)evt.eventData;
 		ChangeEffectId(tempId);
@@ -14,9 +13,8 @@ public class SceneItemView : SceneRoleView<SceneItem>
 
     private void GuideProcessChangeHandler(Interface.Base.IEvent e)
     {
-        SceneItem sItem = mSceneRole;
         //指引副本客户端只模拟1个传送门
-        if (1 == sItem.item.template.id)
+        if (1 == mSceneRole.item.template.id)
         {
             int guideProcess = mSceneRole.role.guideProcess;
             if (guideProcess >= 5 && effectGo != null)
@@ -68,8 +66,7 @@ public class SceneItemView : SceneRoleView<SceneItem>
         //指引副本第5步之后，不再显示传送光效
         if (effectId != 0 && guideProcess < 5)
         {
-            SceneItem sItem = mSceneRole;
-            if (2 == sItem.item.template.id && !SystemOpenModule.SystemOpenModel.IsSystemOpened(SystemOpenModule.SystemOpenID.CupContest))
+            if (2 == mSceneRole.item.template.id && !SystemOpenModule.SystemOpenModel.IsSystemOpened(SystemOpenModule.SystemOpenID.CupContest))
                 return;
 			mLoader.GetEffect(effectId, (go) =>
 			{
@@ -93,10 +90,9 @@ public class SceneItemView : SceneRoleView<SceneItem>
 			effectGo = null;
 		}
 
-        SceneItem sItem = mSceneRole;
-        if (2 == sItem.item.template.id && !SystemOpenModule.SystemOpenModel.IsSystemOpened(SystemOpenModule.SystemOpenID.CupContest))
+        if (2 == mSceneRole.item.template.id && !SystemOpenModule.SystemOpenModel.IsSystemOpened(SystemOpenModule.SystemOpenID.CupContest))
             return;
-        effectId = sItem.item.template.effect;
+        effectId = mSceneRole.item.template.effect;
 		LoadEffect();
 	}
 
