@@ -13,14 +13,14 @@ public class MoveCurveRandom : MonoBehaviour
     private Action<int> callBack;
     private int curveIndex;
 
-    public void StartCurve(bool bEnabled, bool bReset, Vector2 vector1, Vector2 vector2, float curveSide = 1, float deltaTime = 0.08f, Action<int> par = null, int index = 0)
+    public void StartCurve(bool bEnabled, bool bReset, Vector2 vector1, Vector2 vector2, float curveSide = 1, float deltaTime = 0.08f, Action<int> onFinished = null, int index = 0)
     {
         this.enabled = bEnabled;
         this.reset = bReset;
         this.v1 = vector1;
         this.v2 = vector2;
         this.dt = deltaTime;
-        this.callBack = par;
+        this.callBack = onFinished;
         this.curveIndex = index;
     }
 
@@ -42,11 +42,10 @@ public class MoveCurveRandom : MonoBehaviour
         Vector3 vector = (this.v1 + this.v2) * this.fMiddlePoint;
         vector -= new Vector3(0f, this.radio, 0f);
         Vector3 from = this.v1 - vector;
-        Vector3 vector3 = this.v2 - vector;
-        base.transform.localPosition = Vector3.Slerp(from, vector3, this.totalTime);
-        Transform transform2 = base.transform;
-        localPosition = transform2.localPosition + vector;
-        transform2.localPosition = localPosition;
+        Vector3 to = this.v2 - vector;
+        base.transform.localPosition = Vector3.Slerp(from, to, this.totalTime);
+        localPosition = base.transform.localPosition + vector;
+        base.transform.localPosition = localPosition;
         if (this.totalTime > 1)
         {
             if (null != this.callBack)

@@ -494,16 +494,16 @@ public class ChooseServerPanel : PopContainer
 
     static int OnSortServerList(ServerInfo x, ServerInfo y)
     {
-        ServerList.ServRole temp1, temp2;
-        temp1 = ServerList.inst.ServerRoleCountList.Find(temp => temp.PlatformId == x.platform_id && temp.ServerId == x.server_id);
+        ServerList.ServRole xRoles, yRoles;
+        xRoles = ServerList.inst.ServerRoleCountList.Find(temp => temp.PlatformId == x.platform_id && temp.ServerId == x.server_id);
 
-        temp2 = ServerList.inst.ServerRoleCountList.Find(temp => temp.PlatformId == y.platform_id && temp.ServerId == y.server_id);
+        yRoles = ServerList.inst.ServerRoleCountList.Find(temp => temp.PlatformId == y.platform_id && temp.ServerId == y.server_id);
 
-        if (string.IsNullOrEmpty(temp1.RoleNum) && !string.IsNullOrEmpty(temp2.RoleNum))
+        if (string.IsNullOrEmpty(xRoles.RoleNum) && !string.IsNullOrEmpty(yRoles.RoleNum))
         {
             return 1;
         }
-        else if (!string.IsNullOrEmpty(temp1.RoleNum) && string.IsNullOrEmpty(temp2.RoleNum))
+        else if (!string.IsNullOrEmpty(xRoles.RoleNum) && string.IsNullOrEmpty(yRoles.RoleNum))
         {
             return -1;
         }

@@ -83,7 +83,6 @@ public class ExitController : IModelInjection,IController,IManagerInjection,ITic
     }
     #endregion
 
-    private static Action uu;
     public static void OnConfirm ()
     {
         if (GeneralSDK.Sdk != null)

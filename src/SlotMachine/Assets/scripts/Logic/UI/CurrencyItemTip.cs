@@ -22,10 +22,10 @@ public class CurrencyItemTip : PopContainer
 		{
 			if (mInst == null)
 			{
-				CurrencyItemTip currencyItemTip = SystemController.commonView.Find<CurrencyItemTip>("currencyItemTip");
-				CurrencyItemTip currencyItemTip2 = GameUITools.AddNewChild<CurrencyItemTip>(GameUITools.message.gameObject, currencyItemTip.gameObject);
-				currencyItemTip2.parent = GameUITools.message.gameObject;
-				mInst = currencyItemTip2;
+				CurrencyItemTip template = SystemController.commonView.Find<CurrencyItemTip>("currencyItemTip");
+				CurrencyItemTip currencyItemTip = GameUITools.AddNewChild<CurrencyItemTip>(GameUITools.message.gameObject, template.gameObject);
+				currencyItemTip.parent = GameUITools.message.gameObject;
+				mInst = currencyItemTip;
 			}
 			return mInst;
 		}

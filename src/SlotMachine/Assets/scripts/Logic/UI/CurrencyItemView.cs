@@ -146,13 +146,13 @@ public class CurrencyItemView : UIContainer
 
 	public static CurrencyItemView Create(CurrencyType type, GameObject parentGo, int depth = 10, int valueDepth = -1, int iconDepth = -1)
 	{
-		CurrencyItemView currencyItemView = SystemController.commonView.Find<CurrencyItemView>("currencyItemView");
-		CurrencyItemView currencyItemView2 = GameUITools.AddNewChild<CurrencyItemView>(parentGo, currencyItemView.gameObject);
-		currencyItemView2.willShowType = type;
-		currencyItemView2.willShowDepth = depth;
-		currencyItemView2.willShowValueDepth = valueDepth;
-		currencyItemView2.willShowIconDepth = iconDepth;
-		return currencyItemView2;
+		CurrencyItemView template = SystemController.commonView.Find<CurrencyItemView>("currencyItemView");
+		CurrencyItemView currencyItemView = GameUITools.AddNewChild<CurrencyItemView>(parentGo, template.gameObject);
+		currencyItemView.willShowType = type;
+		currencyItemView.willShowDepth = depth;
+		currencyItemView.willShowValueDepth = valueDepth;
+		currencyItemView.willShowIconDepth = iconDepth;
+		return currencyItemView;
 	}
 
 	private void UpdateCurrencyId(CurrencyType type, int depth, int valueDepth, int iconDepth)

@@ -116,10 +116,10 @@ public class HeadIcon : UIContainer
 
 	public static HeadIcon CreateHeadIcon(AnimateAvatarInfo animateAvatarInfo, string level = "", GameObject parentGo = null, int bgDepth = 100, int iconDepth = 101, int labelDepth = 102)
 	{
-		HeadIcon headIcon = SystemController.commonView.Find<HeadIcon>("headIcon");
-		HeadIcon headIcon2 = GameUITools.AddNewChild<HeadIcon>(parentGo, headIcon.gameObject);
-		headIcon2.SetHeadAvataInfo(animateAvatarInfo, level, bgDepth, iconDepth, labelDepth);
-		return headIcon2;
+		HeadIcon template = SystemController.commonView.Find<HeadIcon>("headIcon");
+		HeadIcon headIcon = GameUITools.AddNewChild<HeadIcon>(parentGo, template.gameObject);
+		headIcon.SetHeadAvataInfo(animateAvatarInfo, level, bgDepth, iconDepth, labelDepth);
+		return headIcon;
 	}
 
 	private void SetHeadAvataInfo(AnimateAvatarInfo animateAvatarInfo, string strLevel, int bgDepth, int iconDepth, int labelDepth)

@@ -14,18 +14,18 @@ internal class ItemContextDrawer : ItemDrawer
 	protected void SelectRoot(GameObject root, ItemData itemData, ref Dictionary<string, Object> objectDic)
 	{
 		base.Draw(root, itemData, ref objectDic);
-		GameObject gameObject = GetObject<Transform>("contextPart").gameObject;
-		for (int i = 0; i < gameObject.transform.childCount; i++)
+		GameObject contextPart = GetObject<Transform>("contextPart").gameObject;
+		for (int i = 0; i < contextPart.transform.childCount; i++)
 		{
-			GameObject gameObject2 = gameObject.transform.GetChild(i).gameObject;
-			if (PartName.Equals(gameObject2.name))
+			GameObject child = contextPart.transform.GetChild(i).gameObject;
+			if (PartName.Equals(child.name))
 			{
-				mGameRoot = gameObject2;
-				gameObject2.SetActive(true);
+				mGameRoot = child;
+				child.SetActive(true);
 			}
 			else
 			{
-				gameObject2.SetActive(false);
+				child.SetActive(false);
 			}
 		}
 	}
@@ -33,30 +33,30 @@ internal class ItemContextDrawer : ItemDrawer
 	protected virtual void DoDraw(GameObject root, ItemData itemData, ref Dictionary<string, Object> objectDic)
 	{
 		GetObject<UILabel>("describe").text = itemData.itemTemplate.description;
-		UILabel @object = GetObject<UILabel>("recycleTip");
-		if (!(@object != null))
+		UILabel recycleTip = GetObject<UILabel>("recycleTip");
+		if (!(recycleTip != null))
 		{
 			return;
 		}
 		if (itemData.itemTemplate.can_sell == 1)
 		{
-			@object.gameObject.SetActive(true);
-			UILabel object2 = GetObject<UILabel>("recycleTip/recycleNum");
-			object2.text = itemData.itemTemplate.sell_price.ToString();
-			UISprite object3 = GetObject<UISprite>("recycleTip/recycleIcon");
-			if (!(object3 != null))
+			recycleTip.gameObject.SetActive(true);
+			UILabel recycleNum = GetObject<UILabel>("recycleTip/recycleNum");
+			recycleNum.text = itemData.itemTemplate.sell_price.ToString();
+			UISprite recycleIcon = GetObject<UISprite>("recycleTip/recycleIcon");
+			if (!(recycleIcon != null))
 			{
 				return;
 			}
 			ItemTemplate template = TemplateManager.inst.GetTemplate<ItemTemplate>(itemData.itemTemplate.sell_type);
 			if (template != null)
 			{
-				IconUtils.LoadIcon(object3, "Icon_Goods", template.icon);
+				IconUtils.LoadIcon(recycleIcon, "Icon_Goods", template.icon);
 			}
 		}
 		else
 		{
-			@object.gameObject.SetActive(false);
+			recycleTip.gameObject.SetActive(false);
 		}
 	}
 
