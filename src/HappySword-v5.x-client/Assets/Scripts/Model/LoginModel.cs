@@ -196,15 +196,18 @@ public class LoginModel : EventDispatcher,IModel {
                 _idsServerInfoList.Add(info);
             }
         }
+        else if (_idsServerInfoList != null)
+        {
+            _idsServerInfoList = _idsServerInfoList.FindAll(s => s.account_name != info.account_name);
+        }
         listInfo = listInfo.GetRange(UnityEngine.Mathf.Max(0, listInfo.Count - MAX_ACCOUNT_NUM), UnityEngine.Mathf.Min(MAX_ACCOUNT_NUM, listInfo.Count));
         foreach (ServerInfo member in listInfo)
         {
-            ServerInfo info2 = (ServerInfo)member;
             if (idsStr != "")
             {
                 idsStr += divide1;
             }
-            idsStr += info2.account_name + divide2 + info2.server_id + divide2 + info2.zone + divide2 + info2.platform_id;
+            idsStr += member.account_name + divide2 + member.server_id + divide2 + member.zone + divide2 + member.platform_id;
         }
         UnityEngine.PlayerPrefs.SetString(PLAYER_PREFS_LOGIN_ACCOUNT_IDS, idsStr);
         UnityEngine.PlayerPrefs.Save(); 
@@ -392,7 +395,7 @@ public class LoginModel : EventDispatcher,IModel {
 	bool isFocus = true;
 	public bool IsFocus {
 		get{ return isFocus; }
-		set{ if(isFocus != value) DispatchEvent(new CustomEvent(FOCUS_CHANGE)); isFocus = value; }
+		set{ if(isFocus != value) { isFocus = value; DispatchEvent(new CustomEvent(FOCUS_CHANGE)); } }
 	}
 	public ViewInfo viewInfo2 = new ViewInfo();
 

@@ -18,13 +18,9 @@ public class BattleGuideAssistParabolaUnit :MonoBehaviour
 	int currentLightNum = 0;
 	private int timeHandler = -1;
 
-	private bool ro;
+	public bool isRightDirection { get; set; }
 
-	public bool isRightDirection { get => ro; set => ro = value; }
-
-	private Vector3 rp;
-
-	public Vector3 lastPointPos { get => rp; set => rp = value; }
+	public Vector3 lastPointPos { get; set; }
 
 	void Awake()
 	{
@@ -78,7 +74,7 @@ public class BattleGuideAssistParabolaUnit :MonoBehaviour
 
 		Vector3 targetVector = this.transform.position +
 							  new Vector3(xVecsreal * deltaTime,
-							  yVecsreal * deltaTime + -4.905f * Mathf.Pow(deltaTime, 2), 0) * (maxNum - 1);
+							  yVecsreal * deltaTime + -4.905f * Mathf.Pow(deltaTime, 2), 0);
 
 		isRightDirection = targetVector.x > this.transform.position.x;
 		lastPointPos = targetVector;
@@ -113,6 +109,7 @@ public class BattleGuideAssistParabolaUnit :MonoBehaviour
 								new Vector3(xVecsreal * deltaTime,
 								yVecsreal * deltaTime + -4.905f * Mathf.Pow(deltaTime, 2), 0);
 				pointsList[j].transform.localScale = new Vector3(deltaScale, deltaScale, deltaScale);
+				pointsList[j].SetActive(true);
 
 				deltaScale -= deltaScaleScale;
 			}

@@ -58,8 +58,7 @@ public class Player : Role, IPlayerInfo
         {
             if (mDefaultAvatarParts == null && SelfPlayer.inst != null)
             {
-                int id = SelfPlayer.inst.sexID;
-                CareerTemplate template = TemplateManager.inst.GetTemplate<CareerTemplate>(id);
+                CareerTemplate template = TemplateManager.inst.GetTemplate<CareerTemplate>(sexID);
                 if (template != null)
                 {
                     List<string> dresses = TemplateUtil.ParseErlangList(template.dress);
@@ -138,6 +137,7 @@ public class Player : Role, IPlayerInfo
             if (mSex != value)
             {
                 mSex = value;
+                mDefaultAvatarParts = null;
                 CareerTemplate template = TemplateManager.inst.GetTemplate<CareerTemplate>((int)mSex);
                 if (template != null)
                 {

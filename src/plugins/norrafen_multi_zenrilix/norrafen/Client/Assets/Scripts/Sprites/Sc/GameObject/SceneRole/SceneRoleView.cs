@@ -284,6 +284,7 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
                             }
                             return;
                         }
+                        RecycleEntity();
                         if (loadStyle.type == SceneRoleStyleType.AvatarCharacter)
                         {
                             if (this.avartarView == null)
@@ -294,7 +295,6 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
                             }
                         }
                         // 加载成功，处理模型数据
-                        RecycleEntity();
                         mCurrentStyle = loadStyle;
                         mEntity = go;
                         mEntityLocalScale = mEntity.transform.localScale;
@@ -305,6 +305,10 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
 						// 模型加载完毕
 						mSceneRole.style.DispatchEvent(new CustomEvent("StyleLoadedFinish", null));
                     }, info);
+                }
+                else
+                {
+                    RecycleEntity();
                 }
             }
         }
@@ -410,11 +414,11 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
     {
         if (mCurrentStyle.type == SceneRoleStyleType.Effect && mEntity != null)
         {
-            mEntity.GetComponent<EffectPlayInfo>().pause = ((IUnit)mSceneRole).pause;
+            mEntity.GetComponent<EffectPlayInfo>().pause = mSceneRole.pause;
         }
         if (mCurrentMountStyle.type == SceneRoleStyleType.Effect && mMountEntity != null)
         {
-            mMountEntity.GetComponent<EffectPlayInfo>().pause = ((IUnit)mSceneRole).pause;
+            mMountEntity.GetComponent<EffectPlayInfo>().pause = mSceneRole.pause;
         }
     }
     
@@ -426,11 +430,11 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
     {
         if (mCurrentStyle.type == SceneRoleStyleType.Effect && mEntity != null)
         {
-            mEntity.GetComponent<EffectPlayInfo>().speed = ((IUnit)mSceneRole).speed;
+            mEntity.GetComponent<EffectPlayInfo>().speed = mSceneRole.speed;
         }
         if (mCurrentMountStyle.type == SceneRoleStyleType.Effect && mMountEntity != null)
         {
-            mMountEntity.GetComponent<EffectPlayInfo>().speed = ((IUnit)mSceneRole).speed;
+            mMountEntity.GetComponent<EffectPlayInfo>().speed = mSceneRole.speed;
         }
     }
 
@@ -496,7 +500,10 @@ public class SceneRoleView<T1> : ISceneRoleView, IDispose where T1 : class, ISce
 			CombineEntity();
 			OnPropertyChange();
 			if (this.avartarView != null)
+			{
 				this.avartarView.Dispose();
+				this.avartarView = null;
+			}
 			SceneRoleLoader.RecycleGameObject(tmpEntityStyle, mLoader, tmpEntity);
 		}
 	}
