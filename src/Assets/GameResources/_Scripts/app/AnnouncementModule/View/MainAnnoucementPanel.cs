@@ -25,12 +25,9 @@ class MainAnnoucementPanel : PopContainer
     private LoginModel loginModel;
     private bool _hasShowOnlineNotice = false;
     private UISprite bg;
-    int _preInterval = 0;
     private Dictionary<int, int> _preIntervals = new Dictionary<int, int>();
     bool _isShowNotice;
     bool _isStart = false;
-    int startTime = 0;
-    int startMinutes = 0;
 
     protected override void ToShow()
     {
@@ -256,18 +253,11 @@ class MainAnnoucementPanel : PopContainer
                     {
                         if (((hour == data.startHour) && (minutes >= data.startMinutes)) || (hour > data.startHour))
                         {
-                            if (startTime != data.startHour || startMinutes != data.startMinutes)
-                            {
-                                _preInterval = 0;//防止切换公告角色时间投机取巧
-                                startTime = data.startHour;
-                                startMinutes = data.startMinutes;
-                            }
                             int preInterval = GetIntervals(data.startHour, data.startMinutes, 0, hour, minutes, sec);
                             int lastInterval;
                             _preIntervals.TryGetValue(temp.id, out lastInterval);
                             if (preInterval != lastInterval)
                             {
-                                _preInterval = preInterval;
                                 _preIntervals[temp.id] = preInterval;
                                 if (preInterval % data.interval == 0)
                                 {
