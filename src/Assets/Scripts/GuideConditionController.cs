@@ -344,6 +344,8 @@ public class GuideConditionController : IController
             if (battleModel.isInBattle == false)
                 chatModel.DispatchEvent(new CustomEvent("EVENT_OPEN_PREPANEL_IF_MAINPANEL_CLOSE", null));
 
+            model.GuidingProcecing = false;
+
             GuideActionInfo info = model.catchGuideAction;
 
             if(info != null)
@@ -351,8 +353,6 @@ public class GuideConditionController : IController
                 info.catchGuideAciton();
                 model.CatchGuideActions.Remove(info);
             }
-
-            model.GuidingProcecing = false;
         }
     }
 

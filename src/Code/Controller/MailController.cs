@@ -75,7 +75,7 @@ public class MailController : BaseSocketHandler, IController
 
     private void OnOpenView(IEvent evt)
 	{
-        if (!SystemOpenModel.IsSystemOpened(SystemOpenID.Smithy))
+        if (!SystemOpenModel.IsSystemOpened(SystemOpenID.Mail))
         {
             return;
         }

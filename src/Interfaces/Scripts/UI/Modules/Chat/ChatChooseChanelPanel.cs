@@ -198,6 +198,7 @@ class ChatChooseChanelPanel : UnityEngine.MonoBehaviour
 					valueList.Add (str);
 				}
 			}
+			valueList.Reverse ();
 			if (valueList.Contains (selectChanelId))
 			{
 				valueList.Remove(selectChanelId);
