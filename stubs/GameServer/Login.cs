@@ -28,9 +28,9 @@ namespace GameServer
         void Login(cs_10001 cs)
         {
             string name = string.IsNullOrEmpty(cs.suid) ? cs.account_name : cs.suid;
-            string sign;
+            HashSet<string> signs;
             sc_10001 sc = new sc_10001();
-            if (string.IsNullOrEmpty(name) || server.IssuedSigns.TryGetValue(name, out sign) && sign != cs.sign)
+            if (string.IsNullOrEmpty(name) || server.IssuedSigns.TryGetValue(name, out signs) && !signs.Contains(cs.sign))
             {
                 sc.result = 7; // 登陆校验失败
                 Send(10001, sc);

@@ -58,7 +58,7 @@ namespace GameServer
 
         public readonly object Sync = new object();
         public readonly HashSet<string> GmAccounts = new HashSet<string>();
-        public readonly Dictionary<string, string> IssuedSigns = new Dictionary<string, string>();
+        public readonly Dictionary<string, HashSet<string>> IssuedSigns = new Dictionary<string, HashSet<string>>();   // each sign the verify gave an account stays good
         public readonly Dictionary<long, Session> Online = new Dictionary<long, Session>();   // the role in game on each connection
         public readonly List<byte[]> Voices = new List<byte[]>();   // the voice lines' recordings, voice_id = index + 1
         public readonly HashSet<string> UsedGiftCodes = new HashSet<string>();   // each gift code is taken once

@@ -1,5 +1,6 @@
 // Stands in for the game's web side: the server list and the login verify answer, over HTTP on 127.0.0.1.
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -58,7 +59,11 @@ namespace GameServer
                 if (suid.Length == 0) return "0";
                 long time = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 string sign = Md5(suid + "&" + time + "&" + secret);
-                lock (server.Sync) server.IssuedSigns[suid] = sign;
+                lock (server.Sync)
+                {
+                    if (!server.IssuedSigns.ContainsKey(suid)) server.IssuedSigns[suid] = new HashSet<string>();
+                    server.IssuedSigns[suid].Add(sign);
+                }
                 return string.Join("|@#", "1", suid, user, request.QueryString["ext"] ?? "", sign, time, Md5(sign + secret));
             }
             if (path == "/preference")
